@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonMail : MonoBehaviour
+{
+    public static string netMess = string.Empty;
+
+    void Awake()
+    {
+       
+    }
+}

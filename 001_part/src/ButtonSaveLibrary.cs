@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ButtonSaveLibrary : MonoBehaviour
+{
+
+    void Update()
+    {
+
+    }
+}

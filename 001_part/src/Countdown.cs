@@ -1,0 +1,47 @@
+using System.Collections;
+using UnityEngine;
+
+public class Countdown : MonoBehaviour {
+
+    [SerializeField]
+    private AudioSource countdownAudio;
+
+    public GameObject[] counter;
+    
+    private void Awake() {
+        GM.countdown += OnCountdown;
+        foreach (var i in counter) {
+            i.SetActive(false);
+        }
+    }
+
+    private void OnCountdown() {
+        StartCoroutine(Animate());
+    }
+
+    private IEnumerator Animate() {
+        var wait = new WaitForSeconds(1);
+        yield return wait;
+        for (int i = counter.Length - 1; i >= 0; i--) {
+            var l = counter[i];
+            l.SetActive(true);
+            var oscale = l.transform.localScale;
+            LeanTween.value(gameObject, (value) => {
+                l.transform.localScale = oscale * value;
+            }, 2.5f, 1f, 0.95f).setEase(LeanTweenType.easeSpring);
+            yield return wait;
+            l.SetActive(false);
+
+            if (MusicStatic.Volume > 0) {
+                countdownAudio.Play();
+            }
+        }
+        InitGame();
+    }
+
+    private void InitGame() {
+        if(GM.startGame != null) {
+            GM.startGame();
+        }
+    }
+}

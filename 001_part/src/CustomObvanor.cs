@@ -1,0 +1,701 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class CustomObvanor : MonoBehaviour
+{
+    private enum CustomState
+    {
+        Package,
+        Custom
+    }
+
+    public enum PartCustom
+    {
+        Head,
+        Mouth,
+        Eyes,
+        Body,
+        Mix
+    }
+
+    private CustomState ObvanorState;
+
+    public LivingColours colorSelector;
+
+    public ProvisionalSwipe listSwipe;
+
+    public BasicButton btnReturn;
+
+    public GameObject indicators;
+
+    [SerializeField]
+    private UserInfo.Item[] Packages = new UserInfo.Item[6];
+
+    public GameObject roomsPalette;
+
+    public Renderer body;
+
+    public Renderer body2;
+
+    public Transform headPivot;
+
+    public Transform headPivot2;
+
+    public Transform Eyes;
+
+    public Transform Eyes2;
+
+    public Transform Mouth;
+
+    public Transform Mouth2;
+
+    public Transform waist;
+
+    public Transform waist2;
+
+    public Transform Hand;
+
+    public Transform Hand2;
+
+    public Transform packageList;
+
+    private Collider collMouth;
+
+    private Collider collEyes;
+
+    private Collider collHead;
+
+    private Collider collBody;
+
+    private int indexMouth = 1;
+
+    private int indexMix;
+
+    private int indexEyes = 1;
+
+    private int indexHead = 1;
+
+    private int indexBodies = 1;
+
+    private GameObject ActualEye;
+
+    private GameObject ActualEye2;
+
+    private GameObject ActualMouth;
+
+    private GameObject ActualMouth2;
+
+    private List<Texture> bodiesTexture = new List<Texture>();
+
+    private List<GameObject> heads = new List<GameObject>();
+
+    private string packageSelected = string.Empty;
+
+    private static bool specialPack;
+
+    private int s;
+
+    private Transform _PackBox;
+
+    private UserInfo.Item _Pack;
+
+    public void Setup()
+    {
+        CryptoPlayerPrefs.SetInt("PckBasic", 1);
+        collMouth = Mouth.collider;
+        collEyes = Eyes.collider;
+        collHead = headPivot.collider;
+        collBody = body.collider;
+        collMouth.enabled = false;
+        collEyes.enabled = false;
+        collHead.enabled = false;
+        collBody.enabled = false;
+        btnReturn.onClick += () =>
+        {
+            if (ObvanorState.Equals(CustomState.Package))
+            {
+                EditionManager.instance.goToGame();
+                return;
+            }
+            changeToPackageSelect();
+        };
+        int num = 0;
+        UserInfo.Item[] packages = Packages;
+        foreach (UserInfo.Item item in packages)
+        {
+            if (item.price <= 0)
+            {
+                item.unlocked = true;
+            }
+            if (item.unlocked)
+            {
+                Object.Destroy(packageList.GetChild(num).FindChild("Spell").gameObject);
+            }
+            else
+            {
+                packageList.GetChild(num).FindChild("Spell").FindChild("txPriceItem").GetComponent<TextMesh>().text = item.price.ToString();
+            }
+            num++;
+        }
+        FillCustomParts();
+        LoadPreviousCustom();
+    }
+
+    private void FillCustomParts()
+    {
+        packageSelected = CryptoPlayerPrefs.GetString("PckObvanor", "PckBasic");
+        heads.Clear();
+        bodiesTexture.Clear();
+        bodiesTexture = Resources.LoadAll<Texture>("Obvanor/" + packageSelected + "/Bodies").Cast<Texture>().ToList();
+        heads = Resources.LoadAll<GameObject>("Obvanor/" + packageSelected + "/Heads").Cast<GameObject>().ToList();
+        if (packageSelected.Equals("PckBasic"))
+        {
+            specialPack = false;
+            return;
+        }
+        specialPack = true;
+        int num = 0;
+        foreach (GameObject head in heads)
+        {
+            if (head.name.Equals(CryptoPlayerPrefs.GetString("MyHead", "6-DefaultHead")))
+            {
+                indexMix = num;
+                break;
+            }
+            num++;
+        }
+        if (num >= heads.Count)
+        {
+            indexMix = 0;
+        }
+    }
+
+    private void OnEnable()
+    {
+        ObvanorState = CustomState.Package;
+        collMouth.enabled = true;
+        collEyes.enabled = true;
+        collHead.enabled = true;
+        collBody.enabled = true;
+    }
+
+    private void OnDisable()
+    {
+        if ((bool)collBody)
+        {
+            collBody.enabled = false;
+        }
+        if ((bool)collMouth)
+        {
+            collMouth.enabled = false;
+        }
+        if ((bool)collEyes)
+        {
+            collEyes.enabled = false;
+        }
+        if ((bool)collHead)
+        {
+            collHead.enabled = false;
+        }
+    }
+
+    private void LoadPreviousCustom()
+    {
+        string headName = CryptoPlayerPrefs.GetString("MyHead", "6-DefaultHead");
+        string eyesName = CryptoPlayerPrefs.GetString("MyEyes", "Eye1");
+        string mouthName = CryptoPlayerPrefs.GetString("MyMouth", "Mouth1");
+        string bodyName = CryptoPlayerPrefs.GetString("MyBody", "10-TX_standard_NoFace");
+        Color color = default(Color);
+        color.r = CryptoPlayerPrefs.GetFloat("r", 1f);
+        color.g = CryptoPlayerPrefs.GetFloat("g", 1f);
+        color.b = CryptoPlayerPrefs.GetFloat("b", 1f);
+        body.material.color = color;
+        body2.material.color = color;
+        GD.ObvanorColor = color;
+        int num = 0;
+        foreach (Transform eye in Eyes)
+        {
+            if (eye.name.Equals(eyesName))
+            {
+                ActualEye = eye.gameObject;
+                ActualEye2 = Eyes2.GetChild(num).gameObject;
+                ActualEye.SetActive(true);
+                ActualEye2.SetActive(true);
+                GD.eyes = ActualEye.renderer.material.mainTexture.name;
+                indexEyes = num;
+                break;
+            }
+            num++;
+        }
+        num = 0;
+        foreach (Transform mouth in Mouth)
+        {
+            if (mouth.name.Equals(mouthName))
+            {
+                ActualMouth = mouth.gameObject;
+                ActualMouth2 = Mouth2.GetChild(num).gameObject;
+                ActualMouth.SetActive(true);
+                ActualMouth2.SetActive(true);
+                GD.mouth = ActualMouth.renderer.material.mainTexture.name;
+                indexMouth = num;
+                break;
+            }
+            num++;
+        }
+        num = 0;
+        foreach (Texture bodyTexture in bodiesTexture)
+        {
+            num++;
+            if (bodyTexture.name.Equals(bodyName))
+            {
+                body.materials[1].mainTexture = bodyTexture;
+                body2.materials[1].mainTexture = bodyTexture;
+                indexBodies = num;
+                GD.BodyName = bodyTexture.name;
+                if (indexBodies.Equals(bodiesTexture.Count))
+                {
+                    indexBodies = 0;
+                }
+            }
+        }
+        num = 0;
+        foreach (GameObject head in heads)
+        {
+            num++;
+            if (!head.name.Equals(headName))
+            {
+                continue;
+            }
+            if (headPivot.childCount > 0)
+            {
+                Object.Destroy(headPivot.GetChild(0).gameObject);
+                Object.Destroy(headPivot2.GetChild(0).gameObject);
+            }
+            if (Hand.childCount > 1)
+            {
+                Object.Destroy(Hand.GetChild(1).gameObject);
+                Object.Destroy(Hand2.GetChild(1).gameObject);
+            }
+            if (waist.childCount > 3)
+            {
+                Object.Destroy(waist.GetChild(3).gameObject);
+                Object.Destroy(waist2.GetChild(3).gameObject);
+            }
+            GameObject gameObject = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+            GD.Head = head.name;
+            gameObject.transform.parent = headPivot;
+            gameObject.transform.localPosition = Vector3.zero;
+            gameObject.transform.localEulerAngles = Vector3.zero;
+            GameObject gameObject2 = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+            gameObject2.transform.parent = headPivot2;
+            gameObject2.transform.localPosition = Vector3.zero;
+            gameObject2.transform.localEulerAngles = Vector3.zero;
+            if (gameObject.transform.childCount > 0 && gameObject.transform.childCount < 2)
+            {
+                Transform child = gameObject.transform.GetChild(0);
+                Transform child2 = gameObject2.transform.GetChild(0);
+                if (child.name.Equals("omnitrix"))
+                {
+                    if (Hand.childCount > 1)
+                    {
+                        Object.Destroy(Hand.GetChild(1).gameObject);
+                        Object.Destroy(Hand2.GetChild(1).gameObject);
+                    }
+                    child.parent = Hand;
+                    child.localPosition = Vector3.zero;
+                    child.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                    child2.parent = Hand2;
+                    child2.localPosition = Vector3.zero;
+                    child2.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                }
+                else
+                {
+                    child.parent = waist;
+                    child.localPosition = Vector3.zero;
+                    child.eulerAngles = Vector3.left * 90f;
+                    child2.parent = waist2;
+                    child2.localPosition = Vector3.zero;
+                    child2.eulerAngles = Vector3.left * 90f;
+                }
+            }
+            indexHead = num;
+            if (indexHead == heads.Count)
+            {
+                indexHead = 0;
+            }
+            break;
+        }
+    }
+
+    private void Update()
+    {
+        if (Mouse.State != Mouse.States.UP)
+        {
+            return;
+        }
+        if (ObvanorState.Equals(CustomState.Package))
+        {
+            s = 0;
+            foreach (Transform item in packageList)
+            {
+                if (rayImpact(item.collider))
+                {
+                    changeCustomObvanor(item, Packages[s]);
+                    GA.API.Design.NewEvent("Home:Customization:" + Packages[s].id);
+                    break;
+                }
+                s++;
+            }
+        }
+        else if (ObvanorState.Equals(CustomState.Custom))
+        {
+            if (rayImpact(collEyes))
+            {
+                CustomizedPart(PartCustom.Eyes);
+            }
+            else if (rayImpact(collMouth))
+            {
+                CustomizedPart(PartCustom.Mouth);
+            }
+            else if (rayImpact(collBody))
+            {
+                if (specialPack)
+                {
+                    CustomizedPart(PartCustom.Mix);
+                }
+                else
+                {
+                    CustomizedPart(PartCustom.Body);
+                }
+            }
+            else if (rayImpact(collHead))
+            {
+                if (specialPack)
+                {
+                    CustomizedPart(PartCustom.Mix);
+                }
+                else
+                {
+                    CustomizedPart(PartCustom.Head);
+                }
+            }
+        }
+    }
+
+    private void restartOldHead(string oldHead)
+    {
+        GameObject gameObject = null;
+        GameObject gameObject2 = null;
+        int num = 0;
+        foreach (GameObject head in heads)
+        {
+            if (head.name.Equals(oldHead))
+            {
+                gameObject = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+                gameObject2 = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+                indexHead = num;
+                break;
+            }
+            num++;
+        }
+        if (headPivot.childCount > 0)
+        {
+            Object.Destroy(headPivot.GetChild(0).gameObject);
+            Object.Destroy(headPivot2.GetChild(0).gameObject);
+        }
+        if (Hand.childCount > 1)
+        {
+            Object.Destroy(Hand.GetChild(1).gameObject);
+            Object.Destroy(Hand2.GetChild(1).gameObject);
+        }
+        if (waist.childCount > 0)
+        {
+            Object.Destroy(waist.GetChild(0).gameObject);
+            Object.Destroy(waist2.GetChild(0).gameObject);
+        }
+        gameObject.transform.parent = headPivot;
+        gameObject.transform.localPosition = Vector3.zero;
+        gameObject.transform.localEulerAngles = Vector3.zero;
+        gameObject2.transform.parent = headPivot2;
+        gameObject2.transform.localPosition = Vector3.zero;
+        gameObject2.transform.localEulerAngles = Vector3.zero;
+        CryptoPlayerPrefs.SetString("MyHead", gameObject.name);
+        CryptoPlayerPrefs.SetString("MyUniqueHead", gameObject.name);
+        indexHead++;
+        if (indexHead == heads.Count)
+        {
+            indexHead = 0;
+        }
+    }
+
+    private void restoreOldBody(string oldBody)
+    {
+        Texture texture = null;
+        int num = 0;
+        foreach (Texture bodyTexture in bodiesTexture)
+        {
+            if (bodyTexture.name.Equals(oldBody))
+            {
+                texture = bodyTexture;
+                indexBodies = num;
+                break;
+            }
+            num++;
+        }
+        body.materials[1].mainTexture = texture;
+        body2.materials[1].mainTexture = texture;
+        CryptoPlayerPrefs.SetString("MyBody", texture.name);
+        CryptoPlayerPrefs.SetString("MyUniqueBody", texture.name);
+        indexBodies++;
+        if (indexBodies.Equals(bodiesTexture.Count))
+        {
+            indexBodies = 0;
+        }
+    }
+
+    public void CustomizedPart(PartCustom Xonex)
+    {
+        GameSong.PlaySoundOnce(0);
+        switch (Xonex)
+        {
+            case PartCustom.Body:
+                body.materials[1].mainTexture = bodiesTexture[indexBodies];
+                body2.materials[1].mainTexture = bodiesTexture[indexBodies];
+                CryptoPlayerPrefs.SetString("MyBody", bodiesTexture[indexBodies].name);
+                CryptoPlayerPrefs.SetString("MyUniqueBody", bodiesTexture[indexBodies].name);
+                GD.BodyName = bodiesTexture[indexBodies].name;
+                indexBodies++;
+                if (indexBodies.Equals(bodiesTexture.Count))
+                {
+                    indexBodies = 0;
+                }
+                if (!CryptoPlayerPrefs.GetString("MyHead").Equals(CryptoPlayerPrefs.GetString("MyUniqueHead")))
+                {
+                    restartOldHead(CryptoPlayerPrefs.GetString("MyUniqueHead", "10-PapaNoel_Obvanor"));
+                }
+                break;
+            case PartCustom.Head:
+                if (headPivot.childCount > 0)
+                {
+                    Object.Destroy(headPivot.GetChild(0).gameObject);
+                    Object.Destroy(headPivot2.GetChild(0).gameObject);
+                }
+                if (Hand.childCount > 1)
+                {
+                    Object.Destroy(Hand.GetChild(1).gameObject);
+                    Object.Destroy(Hand2.GetChild(1).gameObject);
+                }
+                if (waist.childCount > 0)
+                {
+                    Object.Destroy(waist.GetChild(0).gameObject);
+                    Object.Destroy(waist2.GetChild(0).gameObject);
+                }
+                GameObject gameObject = Object.Instantiate(heads[indexHead], Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject gameObject2 = Object.Instantiate(heads[indexHead], Vector3.zero, Quaternion.identity) as GameObject;
+                GD.Head = heads[indexHead].name;
+                gameObject.transform.parent = headPivot;
+                gameObject.transform.localPosition = Vector3.zero;
+                gameObject.transform.localEulerAngles = Vector3.zero;
+                gameObject2.transform.parent = headPivot2;
+                gameObject2.transform.localPosition = Vector3.zero;
+                gameObject2.transform.localEulerAngles = Vector3.zero;
+                if (gameObject.transform.childCount > 0 && gameObject.transform.childCount < 2)
+                {
+                    Transform child = gameObject.transform.GetChild(0);
+                    Transform child2 = gameObject2.transform.GetChild(0);
+                    if (child.name.Equals("omnitrix"))
+                    {
+                        if (Hand.childCount > 1)
+                        {
+                            Object.Destroy(Hand.GetChild(1).gameObject);
+                            Object.Destroy(Hand2.GetChild(1).gameObject);
+                        }
+                        child.parent = Hand;
+                        child.localPosition = Vector3.zero;
+                        child.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                        child2.parent = Hand2;
+                        child2.localPosition = Vector3.zero;
+                        child2.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                    }
+                    else
+                    {
+                        child.parent = waist;
+                        child.localPosition = Vector3.zero;
+                        child.eulerAngles = Vector3.left * 90f;
+                        child2.parent = waist2;
+                        child2.localPosition = Vector3.zero;
+                        child2.eulerAngles = Vector3.left * 90f;
+                    }
+                }
+                CryptoPlayerPrefs.SetString("MyHead", heads[indexHead].name);
+                CryptoPlayerPrefs.SetString("MyUniqueHead", heads[indexHead].name);
+                indexHead++;
+                if (indexHead == heads.Count)
+                {
+                    indexHead = 0;
+                }
+                if (!CryptoPlayerPrefs.GetString("MyBody").Equals(CryptoPlayerPrefs.GetString("MyUniqueBody")))
+                {
+                    restoreOldBody(CryptoPlayerPrefs.GetString("MyUniqueBody", "9-PapaNoel"));
+                }
+                break;
+            case PartCustom.Mouth:
+                indexMouth++;
+                if (indexMouth == Mouth.childCount)
+                {
+                    indexMouth = 0;
+                }
+                ActualMouth.SetActive(false);
+                ActualMouth2.SetActive(false);
+                ActualMouth = Mouth.GetChild(indexMouth).gameObject;
+                ActualMouth2 = Mouth2.GetChild(indexMouth).gameObject;
+                ActualMouth.SetActive(true);
+                ActualMouth2.SetActive(true);
+                GD.mouth = ActualMouth.renderer.material.mainTexture.name;
+                CryptoPlayerPrefs.SetString("MyMouth", ActualMouth.name);
+                break;
+            case PartCustom.Eyes:
+                indexEyes++;
+                if (indexEyes == Eyes.childCount)
+                {
+                    indexEyes = 0;
+                }
+                ActualEye.SetActive(false);
+                ActualEye2.SetActive(false);
+                ActualEye = Eyes.GetChild(indexEyes).gameObject;
+                ActualEye2 = Eyes2.GetChild(indexEyes).gameObject;
+                ActualEye.SetActive(true);
+                ActualEye2.SetActive(true);
+                Eyes2.GetChild(indexEyes).gameObject.SetActive(true);
+                GD.eyes = ActualEye.renderer.material.mainTexture.name;
+                CryptoPlayerPrefs.SetString("MyEyes", ActualEye.name);
+                break;
+            case PartCustom.Mix:
+                body.materials[1].mainTexture = bodiesTexture[indexMix];
+                body2.materials[1].mainTexture = bodiesTexture[indexMix];
+                CryptoPlayerPrefs.SetString("MyBody", bodiesTexture[indexMix].name);
+                GD.BodyName = bodiesTexture[indexMix].name;
+                if (headPivot.childCount > 0)
+                {
+                    Object.Destroy(headPivot.GetChild(0).gameObject);
+                    Object.Destroy(headPivot2.GetChild(0).gameObject);
+                }
+                if (Hand.childCount > 1)
+                {
+                    Object.Destroy(Hand.GetChild(1).gameObject);
+                    Object.Destroy(Hand2.GetChild(1).gameObject);
+                }
+                if (waist.childCount > 0)
+                {
+                    Object.Destroy(waist.GetChild(0).gameObject);
+                    Object.Destroy(waist2.GetChild(0).gameObject);
+                }
+                GameObject gameObject3 = Object.Instantiate(heads[indexMix], Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject gameObject4 = Object.Instantiate(heads[indexMix], Vector3.zero, Quaternion.identity) as GameObject;
+                GD.Head = heads[indexMix].name;
+                gameObject3.transform.parent = headPivot;
+                gameObject3.transform.localPosition = Vector3.zero;
+                gameObject3.transform.localEulerAngles = Vector3.zero;
+                gameObject4.transform.parent = headPivot2;
+                gameObject4.transform.localPosition = Vector3.zero;
+                gameObject4.transform.localEulerAngles = Vector3.zero;
+                if (gameObject3.transform.childCount > 0 && gameObject3.transform.childCount < 2)
+                {
+                    Transform child3 = gameObject3.transform.GetChild(0);
+                    Transform child4 = gameObject4.transform.GetChild(0);
+                    if (child3.name.Equals("omnitrix"))
+                    {
+                        if (Hand.childCount > 1)
+                        {
+                            Object.Destroy(Hand.GetChild(1).gameObject);
+                            Object.Destroy(Hand2.GetChild(1).gameObject);
+                        }
+                        child3.parent = Hand;
+                        child3.localPosition = Vector3.zero;
+                        child3.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                        child4.parent = Hand2;
+                        child4.localPosition = Vector3.zero;
+                        child4.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                    }
+                    else
+                    {
+                        child3.parent = waist;
+                        child3.localPosition = Vector3.zero;
+                        child3.eulerAngles = Vector3.left * 90f;
+                        child4.parent = waist2;
+                        child4.localPosition = Vector3.zero;
+                        child4.eulerAngles = Vector3.left * 90f;
+                    }
+                }
+                CryptoPlayerPrefs.SetString("MyHead", heads[indexMix].name);
+                indexMix++;
+                if (indexMix == heads.Count)
+                {
+                    indexMix = 0;
+                }
+                break;
+        }
+    }
+
+    private void changeToPackageSelect()
+    {
+        ObvanorState = CustomState.Package;
+        packageList.gameObject.SetActive(true);
+        if (IsInvoking("unactiveIndic"))
+        {
+            CancelInvoke("unactiveIndic");
+        }
+        indicators.SetActive(false);
+        if (colorSelector.gameObject.activeInHierarchy)
+        {
+            colorSelector.gameObject.SetActive(false);
+        }
+        if (roomsPalette.activeInHierarchy)
+        {
+            roomsPalette.SetActive(false);
+        }
+        base.collider.enabled = true;
+    }
+
+    private void OnUnlockedPack()
+    {
+        Object.Destroy(_PackBox.FindChild("Spell").gameObject);
+        changeCustomObvanor(_PackBox, _Pack);
+    }
+
+    private void changeCustomObvanor(Transform packBox, UserInfo.Item pack)
+    {
+        if (!pack.unlocked)
+        {
+            _PackBox = packBox;
+            _Pack = pack;
+            ItemPurchase.Show(_Pack, OnUnlockedPack, null);
+            return;
+        }
+        CryptoPlayerPrefs.SetString("PckObvanor", pack.id);
+        ObvanorState = CustomState.Custom;
+        FillCustomParts();
+        EditionManager.instance.customizeRoom.selectPackage(pack.id);
+        roomsPalette.SetActive(true);
+        packageList.gameObject.SetActive(false);
+        colorSelector.gameObject.SetActive(true);
+        indicators.SetActive(true);
+        base.collider.enabled = false;
+        Invoke("unactiveIndic", 5f);
+    }
+
+    private void unactiveIndic()
+    {
+        indicators.SetActive(false);
+    }
+
+    private bool rayImpact(Collider element)
+    {
+        if (Mouse.hasCollidedFirst(element) && Mouse.GetTouch.distPosMag < 30f)
+        {
+            return true;
+        }
+        return false;
+    }
+}

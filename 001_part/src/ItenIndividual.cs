@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ItenIndividual : MonoBehaviour
+{
+    #region Private methods
+    private void OnTriggerEnter(Collider other)
+    {
+        GM.instance.playersMovement[other.transform].properties.gotCoin(transform.position, false);
+        Destroy(gameObject);
+    }
+    #endregion
+}

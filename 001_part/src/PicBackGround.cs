@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class PicBackGround : MonoBehaviour
+{
+    public string[] backPath;
+
+    Texture text;
+
+    int index;
+
+    void Awake()
+    {
+        index = CryptoPlayerPrefs.GetInt("indexBack");
+        renderer.material.mainTexture = text = Resources.Load(backPath[index], typeof(Texture)) as Texture;
+    }
+
+    void OnDestroy()
+    {
+        CryptoPlayerPrefs.SetInt("indexBack", index);
+        Resources.UnloadAsset(text);
+    }
+
+    void Update()
+    {
+      
+    }
+}

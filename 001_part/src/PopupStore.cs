@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PopupStore : MonoBehaviour {
+    public void ClosePop() {
+        this.gameObject.GetComponent<UIPopUp>().Hide();
+    }
+}

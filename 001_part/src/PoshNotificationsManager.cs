@@ -1,0 +1,5 @@
+using UnityEngine;
+using SimpleJSON;
+
+public class PoshNotificationsManager : MonoBehaviour
+{}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using ZKWCryptoPlayerPrefs;
+
+
+public class TestStore : MonoBehaviour{
+
+	
+	[SerializeField] private BasicButton button;
+	
+	[SerializeField] private InGameStoreManager store;
+	[SerializeField] private InGameParentalControl parental;
+	[SerializeField] private InGameResponse response;
+	
+	private void Awake(){
+		store.Setup();
+		parental.Setup();
+		response.Setup();
+		button.onClick += () => {			
+			InGameStoreManager.Show();
+
+		};	
+		
+	}
+	
+
+}

@@ -1,0 +1,41 @@
+/*
+ * Plays a click sound through the sibling button's onClick, using its own AudioSource if
+ * playOwnSound is set and the shared ButtonGeneric clip otherwise. Hooking and unhooking run only
+ * when the stored music volume is zero or less.
+ */
+using UnityEngine;
+using System;
+
+[RequireComponent(typeof(BasicButton))]
+public class ButtonSound : MonoBehaviour {
+
+	private BasicButton buttom;
+	public bool playOwnSound;
+
+	void Start () {  
+		if(MusicStatic.Volume > 0f){
+			return;
+		}
+		buttom = (BasicButton)GetComponent(typeof(BasicButton));
+		buttom.onClick += new System.Action(OnClick); 
+	}
+
+	void OnDestroy() {
+		if(MusicStatic.Volume > 0f){
+			return;
+		}
+		if (buttom!=null && buttom.onClick!=null) { 
+			buttom.onClick-= new System.Action(OnClick);
+		}
+	}
+
+	void OnClick() {
+		if(playOwnSound) {
+			audio.Play();
+		} else {
+			PlaySound.Play("ButtonGeneric");
+		}
+	}
+
+
+}

@@ -1,0 +1,452 @@
+/*
+ * Gathers mouse and touch input once per Update into a singleton and answers queries about which
+ * pointer is over which collider. Update raycasts every pointer from each camera against
+ * Mouse.layer and stores the hits in reusable SimpleTouch slots (0-4 by finger id, 5 for the mouse
+ * when multi-touch is off). It lists the active slots in hits and advances each slot's phase,
+ * positions and colliders. The static queries only read that list, so they report the state of the
+ * last Update; TouchedAnything alone raycasts on the spot.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Mouse
+{
+	public enum States
+	{
+		normal,
+		startPress,
+		press,
+		endPress
+	}
+
+	private Mouse.States mouseState;
+
+	private int mainMouseIndex;
+
+	private const uint HIT_BUFFER = 20u;
+
+	/// <summary>
+	/// 1024 is 1 &lt;&lt; 10, so raycasts see only layer 10.
+	/// </summary>
+	public static LayerMask layer = 1024;
+
+	private SimpleTouch[] tHits;
+
+	private List<SimpleTouch> hits;
+
+	private static Mouse instance = new Mouse();
+
+	public Camera[] cameras
+	{
+		get;
+		set;
+	}
+
+	public static SimpleTouch GetTouch
+	{
+		get
+		{
+			// Returns the slot at mainMouseIndex, which this class never changes from 0.
+			return Mouse.instance.tHits[Mouse.instance.mainMouseIndex];
+		}
+	}
+
+	/// <summary>
+	/// Index 0 means the main slot; other values are clamped to 0..5, so 9 returns slot 5.
+	/// </summary>
+	public static SimpleTouch GetTouchByIndex(int index)
+	{
+		if (index == 0)
+		{
+			index = Mouse.instance.mainMouseIndex;
+		}
+		return Mouse.instance.tHits[Mathf.Clamp(index, 0, Mouse.instance.tHits.Length - 1)];
+	}
+
+	public static Mouse.States State
+	{
+		get
+		{
+			return Mouse.instance.mouseState;
+		}
+	}
+
+	/// <summary>
+	/// Uses the last listed slot with this touchID; 5 finds the mouse slot, whose touchID keeps its
+	/// default of 5. An idle mouse rests in Canceled, so it reports endPress rather than normal.
+	/// </summary>
+	public static Mouse.States TouchState(int fingerID)
+	{
+		SimpleTouch simpleTouch = null;
+		int count = Mouse.instance.hits.Count;
+		for (int i = 0; i < count; i++)
+		{
+			SimpleTouch simpleTouch2 = Mouse.instance.hits[i];
+			if (simpleTouch2.touchID == fingerID)
+			{
+				simpleTouch = simpleTouch2;
+			}
+		}
+		if (simpleTouch == null)
+		{
+			return Mouse.States.normal;
+		}
+		switch (simpleTouch.state)
+		{
+		case TouchPhase.Began:
+			return Mouse.States.startPress;
+		case TouchPhase.Moved:
+		case TouchPhase.Stationary:
+			return Mouse.States.press;
+		case TouchPhase.Ended:
+		case TouchPhase.Canceled:
+			return Mouse.States.endPress;
+		default:
+			return Mouse.States.normal;
+		}
+	}
+
+	/// <summary>
+	/// Matches against every ray hit of a slot, not just the closest, and returns the first listed
+	/// slot's touchID or -1.
+	/// </summary>
+	public static int hasCollidedTouchID(Collider coll)
+	{
+		int count = Mouse.instance.hits.Count;
+		for (int i = 0; i < count; i++)
+		{
+			SimpleTouch simpleTouch = Mouse.instance.hits[i];
+			int collisionCount = simpleTouch.collisionCount;
+			for (int j = 0; j < collisionCount; j++)
+			{
+				if (simpleTouch.hits[j].collider == coll)
+				{
+					return simpleTouch.touchID;
+				}
+			}
+		}
+		return -1;
+	}
+
+	public static SimpleTouch hasCollidedTouch(Collider coll)
+	{
+		int count = Mouse.instance.hits.Count;
+		for (int i = 0; i < count; i++)
+		{
+			SimpleTouch simpleTouch = Mouse.instance.hits[i];
+			int collisionCount = simpleTouch.collisionCount;
+			for (int j = 0; j < collisionCount; j++)
+			{
+				if (simpleTouch.hits[j].collider == coll)
+				{
+					return simpleTouch;
+				}
+			}
+		}
+		return null;
+	}
+
+	public static bool hasCollided(Collider coll)
+	{
+		return (Mouse.hasCollidedTouchID(coll) <= -1) ? false : true;
+	}
+
+	/// <summary>
+	/// Compares only each slot's closest hit.
+	/// </summary>
+	public static int hasCollidedFirstTouchID(Collider coll)
+	{
+		int count = Mouse.instance.hits.Count;
+		for (int i = 0; i < count; i++)
+		{
+			SimpleTouch simpleTouch = Mouse.instance.hits[i];
+			if (simpleTouch.hit.collider == coll)
+			{
+				return simpleTouch.touchID;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Skips slots with no ray hit this Update before comparing the closest hit.
+	/// </summary>
+	public static SimpleTouch hasCollidedFirstTouch(Collider coll)
+	{
+		int count = Mouse.instance.hits.Count;
+		for (int i = 0; i < count; i++)
+		{
+			SimpleTouch simpleTouch = Mouse.instance.hits[i];
+			if (simpleTouch.collisionCount >= 1)
+			{
+				if (simpleTouch.hit.collider == coll)
+				{
+					return simpleTouch;
+				}
+			}
+		}
+		return null;
+	}
+
+	public static bool hasCollidedFirst(Collider coll)
+	{
+		return (Mouse.hasCollidedFirstTouchID(coll) <= -1) ? false : true;
+	}
+
+	/// <summary>
+	/// Raycasts now instead of reading Update's results; cameras must already be set, which Update
+	/// does when none are assigned.
+	/// </summary>
+	public static bool TouchedAnything()
+	{
+		for (int i = 0; i < Mouse.instance.cameras.Length; i++)
+		{
+			if (Physics.Raycast(Mouse.instance.cameras[i].ScreenPointToRay(Input.mousePosition), 100f, Mouse.layer))
+			{
+				return true;
+			}
+		}
+		Touch[] touches = Input.touches;
+		int j = 0;
+		int num = touches.Length;
+		while (j < num)
+		{
+			Touch touch = touches[j];
+			for (int k = 0; k < Mouse.instance.cameras.Length; k++)
+			{
+				if (Physics.Raycast(Mouse.instance.cameras[k].ScreenPointToRay(touch.position), 100f, Mouse.layer))
+				{
+					return true;
+				}
+			}
+			j++;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Returns the nearest of the first lenght hits (all when -1); an empty array gives a default
+	/// RaycastHit. The buffer is reused, so only the first lenght entries belong to the current
+	/// Update.
+	/// </summary>
+	private RaycastHit getClosest(RaycastHit[] hits, int lenght = -1)
+	{
+		if (hits.Length <= 0)
+		{
+			return default(RaycastHit);
+		}
+		RaycastHit result = hits[0];
+		if (lenght == -1)
+		{
+			lenght = hits.Length;
+		}
+		for (int i = 0; i < lenght; i++)
+		{
+			RaycastHit raycastHit = hits[i];
+			if (raycastHit.distance < result.distance)
+			{
+				result = raycastHit;
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Six slots, each with a 20-entry hit buffer that every Update overwrites rather than
+	/// reallocates.
+	/// </summary>
+	private Mouse()
+	{
+		this.tHits = new SimpleTouch[6];
+		this.hits = new List<SimpleTouch>();
+		for (int i = 0; i < this.tHits.Length; i++)
+		{
+			this.tHits[i] = new SimpleTouch();
+			this.tHits[i].hits = new RaycastHit[20];
+		}
+	}
+
+	public void Update()
+	{
+		this.hits.Clear();
+		SimpleTouch simpleTouch = this.tHits[5];
+		Touch[] touches = Input.touches;
+		int num = touches.Length;
+		// At most five touches are read, one for each of slots 0-4.
+		if (num > 5)
+		{
+			num = 5;
+		}
+		// With no cameras assigned, rays are cast from Camera.main only.
+		if (this.cameras == null || this.cameras.Length < 1)
+		{
+			this.cameras = new Camera[]
+			{
+				Camera.main
+			};
+		}
+		// Without multi-touch the mouse uses slot 5, and hits from every camera are appended into
+		// its one buffer.
+		if (!Input.multiTouchEnabled)
+		{
+			simpleTouch.collisionCount = 0;
+			for (int i = 0; i < this.cameras.Length; i++)
+			{
+				RaycastHit[] array = Physics.RaycastAll(this.cameras[i].ScreenPointToRay(Input.mousePosition), 100f, Mouse.layer);
+				if (this.hits != null && array.Length > 0)
+				{
+					for (int j = 0; j < array.Length; j++)
+					{
+						simpleTouch.hits[simpleTouch.collisionCount] = array[j];
+						simpleTouch.collisionCount++;
+					}
+				}
+			}
+			simpleTouch.isTouch = false;
+			this.hits.Add(simpleTouch);
+		}
+		for (int k = 0; k < num; k++)
+		{
+			Touch touch = touches[k];
+			// Each touch's slot is chosen by its fingerId.
+			simpleTouch = this.tHits[touch.fingerId];
+			simpleTouch.touch = touch;
+			simpleTouch.touchID = touch.fingerId;
+			simpleTouch.collisionCount = 0;
+			for (int l = 0; l < this.cameras.Length; l++)
+			{
+				RaycastHit[] array2 = Physics.RaycastAll(this.cameras[l].ScreenPointToRay(touch.position), 100f, Mouse.layer);
+				if (this.hits != null && array2.Length > 0)
+				{
+					for (int m = 0; m < array2.Length; m++)
+					{
+						simpleTouch.hits[simpleTouch.collisionCount] = array2[m];
+						simpleTouch.collisionCount++;
+					}
+				}
+			}
+			simpleTouch.isTouch = true;
+			this.hits.Add(simpleTouch);
+		}
+		num = this.hits.Count;
+		for (int n = 0; n < num; n++)
+		{
+			SimpleTouch simpleTouch2 = this.hits[n];
+			Vector2 vector = Vector2.zero;
+			simpleTouch2.hit = this.getClosest(simpleTouch2.hits, simpleTouch2.collisionCount);
+			// The mouse has no phase of its own, so one is emulated. While the button is held,
+			// Canceled becomes Began and Began becomes Stationary. When it is released, Began,
+			// Moved and Stationary become Ended and Ended becomes Canceled. A click thus runs
+			// Began, then Stationary, then Ended for one frame, and then rests in Canceled.
+			if (!simpleTouch2.isTouch)
+			{
+				if (Input.GetMouseButton(0))
+				{
+					switch (simpleTouch2.state)
+					{
+					case TouchPhase.Canceled:
+						simpleTouch2.state = TouchPhase.Began;
+						break;
+					case TouchPhase.Began:
+						simpleTouch2.state = TouchPhase.Stationary;
+						break;
+					}
+				}
+				else
+				{
+					switch (simpleTouch2.state)
+					{
+					case TouchPhase.Began:
+					case TouchPhase.Moved:
+					case TouchPhase.Stationary:
+						simpleTouch2.state = TouchPhase.Ended;
+						break;
+					case TouchPhase.Ended:
+						simpleTouch2.state = TouchPhase.Canceled;
+						break;
+					}
+				}
+				vector = Input.mousePosition;
+			}
+			else
+			{
+				simpleTouch2.state = simpleTouch2.touch.phase;
+				vector = simpleTouch2.touch.position;
+			}
+			// Began resets the start position and colliders; Moved and Stationary update delta and
+			// distance from the start; Ended and Canceled record the end position and the collider
+			// under it.
+			switch (simpleTouch2.state)
+			{
+			case TouchPhase.Began:
+				simpleTouch2.beganPos = vector;
+				simpleTouch2.currentPos = vector;
+				simpleTouch2.distPos = Vector2.zero;
+				simpleTouch2.distPosMag = 0f;
+				simpleTouch2.beganColl = (simpleTouch2.currentColl = simpleTouch2.hit.collider);
+				simpleTouch2.endColl = null;
+				break;
+			case TouchPhase.Moved:
+			case TouchPhase.Stationary:
+				simpleTouch2.deltaPos = vector - simpleTouch2.currentPos;
+				simpleTouch2.currentPos = vector;
+				simpleTouch2.distPos = vector - simpleTouch2.beganPos;
+				simpleTouch2.distPosMag = simpleTouch2.distPos.magnitude;
+				simpleTouch2.currentColl = simpleTouch2.hit.collider;
+				simpleTouch2.endColl = null;
+				break;
+			case TouchPhase.Ended:
+			case TouchPhase.Canceled:
+				simpleTouch2.endPos = vector;
+				simpleTouch2.distPos = vector - simpleTouch2.beganPos;
+				simpleTouch2.distPosMag = simpleTouch2.distPos.magnitude;
+				simpleTouch2.currentColl = null;
+				simpleTouch2.endColl = simpleTouch2.hit.collider;
+				break;
+			}
+		}
+		// mouseState steps normal, startPress, press, endPress and back: endPress lasts one
+		// Update, press needs startPress first, and endPress needs press first.
+		if (this.mouseState == Mouse.States.endPress)
+		{
+			this.mouseState = Mouse.States.normal;
+		}
+		SimpleTouch simpleTouch3 = this.tHits[this.mainMouseIndex];
+		switch (simpleTouch3.state)
+		{
+		case TouchPhase.Began:
+			this.mouseState = Mouse.States.startPress;
+			break;
+		case TouchPhase.Moved:
+		case TouchPhase.Stationary:
+			if (this.mouseState == Mouse.States.startPress)
+			{
+				this.mouseState = Mouse.States.press;
+			}
+			break;
+		case TouchPhase.Ended:
+		case TouchPhase.Canceled:
+			if (this.mouseState == Mouse.States.press)
+			{
+				this.mouseState = Mouse.States.endPress;
+			}
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Returns the instance built by the static initializer, creating one only if the field is
+	/// null.
+	/// </summary>
+	public static Mouse Instance
+	{
+		get
+		{
+			if (Mouse.instance == null)
+			{
+				Mouse.instance = new Mouse();
+			}
+			return Mouse.instance;
+		}
+	}
+}
