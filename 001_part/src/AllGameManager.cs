@@ -46,7 +46,7 @@ public class AllGameManager : MonoBehaviour
 	public static void Show(string pck)
 	{
 		Pack = pck;
-		if (Pack == PopupPurchase.All)
+		if (Pack == PopupPurchase.FullGame)
 		{
 			if (PopupPurchase.InAppPrices.Count > 0)
 				agm.txPriceAll.text = PopupPurchase.InAppPrices[Pack];
@@ -55,17 +55,17 @@ public class AllGameManager : MonoBehaviour
 			string picture = string.Empty, localization = string.Empty;
 			switch (Pack)
 			{
-				case PopupPurchase.ModAdventureTime: 	picture = "PckAdventureTime";	localization = "AT_Pack";		break;
-				case PopupPurchase.ModRegular: 			picture = "PckRegularShow";		localization = "RS_Pack";		break;
-				case PopupPurchase.ModBen10: 			picture = "PckBen10";			localization = "B10_Pack";		break;
-				case PopupPurchase.ModGumball: 			picture = "PckWorldOfGumball";	localization = "TAWOG_Pack";	break;
+				case PopupPurchase.AdvTime: 	picture = "PckAdventureTime";	localization = "AT_Pack";		break;
+				case PopupPurchase.RegShow: 			picture = "PckRegularShow";		localization = "RS_Pack";		break;
+				case PopupPurchase.Ben10: 			picture = "PckBen10";			localization = "B10_Pack";		break;
+				case PopupPurchase.Gumball: 			picture = "PckWorldOfGumball";	localization = "TAWOG_Pack";	break;
 			}
 
-			agm.generical = Pack == PopupPurchase.ModBen10 ? agm.ben10Values : agm.othersValues;
+			agm.generical = Pack == PopupPurchase.Ben10 ? agm.ben10Values : agm.othersValues;
 
 			for (int i = 0; i < agm.packValues.Length; i++)
 			{
-				if (Pack == PopupPurchase.ModGumball && i == 2)
+				if (Pack == PopupPurchase.Gumball && i == 2)
 					agm.packValues[i].text = "0";
 				else
 					agm.packValues[i].text = agm.generical[i].ToString();
@@ -80,8 +80,8 @@ public class AllGameManager : MonoBehaviour
 				agm.txPricePack.text = PopupPurchase.InAppPrices[Pack];
 		}
 
-		agm.Center.transform.FindChild("AllGame").gameObject.SetActive (Pack == PopupPurchase.All);
-		agm.Center.transform.FindChild("CustomPackages").gameObject.SetActive (Pack != PopupPurchase.All);
+		agm.Center.transform.FindChild("AllGame").gameObject.SetActive (Pack == PopupPurchase.FullGame);
+		agm.Center.transform.FindChild("CustomPackages").gameObject.SetActive (Pack != PopupPurchase.FullGame);
 
 		agm.gameObject.SetActive(true);
 	}
@@ -140,27 +140,27 @@ public class AllGameManager : MonoBehaviour
 			case PopupPurchase.Coins2:
 			case PopupPurchase.Coins3:
 				break;
-			case PopupPurchase.ModAdventureTime:
+			case PopupPurchase.AdvTime:
 				localytics = "PckAdventureTime";
 				CryptoPlayerPrefs.SetInt(localytics, 1);
 				PopupPurchase.unlockItem(localytics);
 				break;
-			case PopupPurchase.ModBen10:
+			case PopupPurchase.Ben10:
 				localytics = "PckBen10";
 				CryptoPlayerPrefs.SetInt(localytics, 1);
 				PopupPurchase.unlockItem(localytics);
 				break;
-			case PopupPurchase.ModGumball:
+			case PopupPurchase.Gumball:
 				localytics = "PckWorldOfGumball";
 				CryptoPlayerPrefs.SetInt(localytics, 1);
 				PopupPurchase.unlockItem(localytics);
 				break;
-			case PopupPurchase.ModRegular:
+			case PopupPurchase.RegShow:
 				localytics = "PckRegularShow";
 				CryptoPlayerPrefs.SetInt(localytics, 1);
 				PopupPurchase.unlockItem(localytics);
 				break;
-			case PopupPurchase.All:
+			case PopupPurchase.FullGame:
 				localytics = "AllGame";
 				string[] items = new string[5]{"PckMix", "PckAdventureTime", "PckBen10", "PckWorldOfGumball", "PckRegularShow"};
 				foreach (string it in items)

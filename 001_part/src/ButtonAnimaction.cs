@@ -43,15 +43,15 @@ public class ButtonAnimaction : MonoBehaviour
 	{
 
 		switch (state) {
-		case BasicButton.State.hover:
-		case BasicButton.State.press:
+		case BasicButton.State.RollOver:
+		case BasicButton.State.Press:
 			
 			iTween.ScaleTo (gameObject, iTween.Hash ("scale", nScale, "time", 0.15f, "easetype", iTween.EaseType.easeOutElastic));
 			break;
-		case BasicButton.State.up:
-		case BasicButton.State.drag:
-		case BasicButton.State.slide_up:
-		case BasicButton.State.slide_down:
+		case BasicButton.State.EndPress:
+		case BasicButton.State.RoolOff:
+		case BasicButton.State.EndPressRollOver:
+		case BasicButton.State.Normal:
 			if (button.click)
 				break;
 			iTween.ScaleTo (gameObject, iTween.Hash ("scale", oScale, "time", 0.1f, "easetype", iTween.EaseType.easeOutElastic));

@@ -38,7 +38,7 @@ public class ButtonEvent : MonoBehaviour {
 					te.Play();
 				}
 				break;
-			case BasicButton.State.RollOff:
+			case BasicButton.State.RoolOff:
 				foreach(iTweenEvent te in onRollOff){
 					te.Play();
 				}
@@ -53,7 +53,7 @@ public class ButtonEvent : MonoBehaviour {
 					te.Play();
 				}
 				break;
-			case BasicButton.State.EndPressRollOover:
+			case BasicButton.State.EndPressRollOver:
 				foreach(iTweenEvent te in onEndPressRollOover){
 					te.Play();
 				}

@@ -330,7 +330,7 @@ public class CustomObvanor : MonoBehaviour
 
     private void Update()
     {
-        if (Mouse.State != Mouse.States.UP)
+        if (Mouse.State != Mouse.States.endPress)
         {
             return;
         }

@@ -46,18 +46,18 @@ public class CustomRoom : MonoBehaviour
                 }
 
             }
-            if (btnReturn.state == BasicButton.State.up && Mouse.GetTouch.distPosMag < 30)
+            if (btnReturn.state == BasicButton.State.EndPress && Mouse.GetTouch.distPosMag < 30)
             {
                 EditionManager.instance.goToGame();
-                btnReturn.state = BasicButton.State.idle;
+                btnReturn.state = BasicButton.State.Normal;
             }
         }
         else if (RoomState == CustomState.Custom)
         {
-            if (btnReturn.state == BasicButton.State.up && Mouse.GetTouch.distPosMag < 30)
+            if (btnReturn.state == BasicButton.State.EndPress && Mouse.GetTouch.distPosMag < 30)
             {
                 returnToPackage();
-                btnReturn.state = BasicButton.State.idle;
+                btnReturn.state = BasicButton.State.Normal;
             }
         }
     }

@@ -300,12 +300,12 @@ public class GUIEnd : MonoBehaviour {
                 }
                 data = web.text;
             }
-            int index = data.findIndexSubString ("\"success\"", 0, 1);
+            int index = StringHelper.findIndexSubString (data, "\"success\"", 0, 1);
             if(index < 0){
                 Debug.LogError("Return file not default");
                 yield break;
             }
-            index = data.findIndexChar (':', index, 1) + 2;
+            index = StringHelper.findIndexChar (data, ':', index, 1) + 2;
             if (data.Substring (index, 5).Equals ("false")) {
                 Debug.LogError("Sending parameter incorrect");
                 yield break;

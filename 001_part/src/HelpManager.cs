@@ -45,7 +45,7 @@ public class HelpManager : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (Mouse.State == Mouse.States.Up) {
+		if (Mouse.State == Mouse.States.endPress) {
 			if(canPress && Mouse.GetTouch.currentColl != null){
 				switch(Mouse.GetTouch.currentColl.name){
 				case "ButtonBackHelp":

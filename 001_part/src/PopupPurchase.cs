@@ -370,7 +370,7 @@ public class PopupPurchase : MonoBehaviour {
 	}
 	#endregion
 	void Update () {
-		if(Mouse.State.Equals(Mouse.States.MOVING) && Mouse.hasCollided(myCol)){
+		if(Mouse.State.Equals(Mouse.States.press) && Mouse.hasCollided(myCol)){
 			float divProporcao = 2.5f;			
 			float mDir = Input.GetTouch(0).deltaPosition.y * (0.01f * divProporcao);			
 			aspecto.position += new Vector3(0,mDir,0);

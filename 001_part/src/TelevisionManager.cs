@@ -177,16 +177,16 @@ public class TelevisionManager : MonoBehaviour
 								if (CryptoPlayerPrefs.GetInt (Levels [index], 0) == 0) {
 										switch (index) {
 										case 0:
-												AllGameManager.Show ("com.example.obvanor.collectiongumball");
+												AllGameManager.Show (PopupPurchase.Gumball);
 												break;
 										case 1:
-												AllGameManager.Show ("com.example.obvanor.collectionben10");
+												AllGameManager.Show (PopupPurchase.Ben10);
 												break;
 										case 2:
-												AllGameManager.Show ("com.example.obvanor.collectionadventuretime");
+												AllGameManager.Show (PopupPurchase.AdvTime);
 												break;
 										case 3:
-												AllGameManager.Show ("com.example.obvanor.collectionregularshow");
+												AllGameManager.Show (PopupPurchase.RegShow);
 												break;
 										}
 										return;
@@ -363,7 +363,7 @@ public class TelevisionManager : MonoBehaviour
 		{
 				GA.API.Design.NewEvent ("Home:Customization:Head:" + GD.Head);
 				GA.API.Design.NewEvent ("Home:Customization:Body:" + GD.BodyName);
-				GA.API.Design.NewEvent ("Home:Customization:Eyes:" + GD.Head);
+				GA.API.Design.NewEvent ("Home:Customization:Eyes:" + GD.eyes);
 				GA.API.Design.NewEvent ("Home:Customization:Mouth:" + GD.mouth);
 				GA.API.Design.NewEvent ("Home:Customization:Skate:" + CryptoPlayerPrefs.GetString ("CurrentSkate", "SkateBen10Generic"));
 		}

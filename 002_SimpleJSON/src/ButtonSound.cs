@@ -1,7 +1,7 @@
 /*
  * Plays a click sound through the sibling button's onClick, using its own AudioSource if
  * playOwnSound is set and the shared ButtonGeneric clip otherwise. Hooking and unhooking run only
- * when the stored music volume is zero or less.
+ * when the stored music volume is above zero.
  */
 using UnityEngine;
 using System;
@@ -13,7 +13,7 @@ public class ButtonSound : MonoBehaviour {
 	public bool playOwnSound;
 
 	void Start () {  
-		if(MusicStatic.Volume > 0f){
+		if(MusicStatic.Volume <= 0f){
 			return;
 		}
 		buttom = (BasicButton)GetComponent(typeof(BasicButton));
@@ -21,7 +21,7 @@ public class ButtonSound : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		if(MusicStatic.Volume > 0f){
+		if(MusicStatic.Volume <= 0f){
 			return;
 		}
 		if (buttom!=null && buttom.onClick!=null) { 

@@ -15,7 +15,7 @@ public class StringHelper
 {
     public static int findIndexSubString(string text, string pattern, int startIndex, int index)
     {
-        return StringHelper.findIndexSubString(text, pattern, startIndex, index, text.Length - pattern.Length - 1);
+        return StringHelper.findIndexSubString(text, pattern, startIndex, index, text.Length - pattern.Length);
     }
 
     /// <summary>
@@ -111,10 +111,6 @@ public class StringHelper
 		return new string(array, 0, num);
 	}
 
-    /// <summary>
-    /// For arrays the default last start position is text.Length - pattern.Length, one later than
-    /// in the string overload.
-    /// </summary>
     public static int findIndexSubString(char[] text, string pattern, int startIndex, int index)
     {
         return StringHelper.findIndexSubString(text, pattern, startIndex, index, text.Length - pattern.Length);
