@@ -145,6 +145,7 @@ namespace UnityEngine
 			else if (ext == ".prefab") o = GameObject.Asset(name);
 			else if (ext == ".wav" || ext == ".mp3" || ext == ".ogg") o = new AudioClip();
 			else if (ext == ".mat") o = new Material((Shader)null);
+			else if (ext == ".ttf" || ext == ".fontsettings") o = new Font();
 			else if (ext == ".png" || ext == ".jpg")
 			{
 				if (type == typeof(Sprite)) o = new Sprite(new Texture2D(4, 4) { name = name });
@@ -156,7 +157,8 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static void UnloadAsset(Object asset) { }
+		// Forgets the asset, so the next Load reads it afresh.
+		public static void UnloadAsset(Object asset) { foreach (string k in cache.Where(kv => ReferenceEquals(kv.Value, asset)).Select(kv => kv.Key).ToList()) cache.Remove(k); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
