@@ -160,4 +160,26 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(t0, v0, 0f, k), new Keyframe(t1, v1, k, 0f));
 		}
 	}
+
+	public struct GradientColorKey { public Color color; public float time; }
+	public struct GradientAlphaKey { public float alpha, time; }
+
+	// Colours blended between the keys around the given time.
+	public class Gradient
+	{
+		GradientColorKey[] colors = new GradientColorKey[0];
+		GradientAlphaKey[] alphas = new GradientAlphaKey[0];
+		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { colors = colorKeys.OrderBy(k => k.time).ToArray(); alphas = alphaKeys.OrderBy(k => k.time).ToArray(); }
+		public Color Evaluate(float t)
+		{
+			Color c = Color.white;
+			for (int i = 0; i < colors.Length; i++)
+				if (i == 0 || colors[i - 1].time < t) c = i == 0 || t >= colors[i].time ? colors[i].color : Color.Lerp(colors[i - 1].color, colors[i].color, (t - colors[i - 1].time) / (colors[i].time - colors[i - 1].time));
+			float a = 1f;
+			for (int i = 0; i < alphas.Length; i++)
+				if (i == 0 || alphas[i - 1].time < t) a = i == 0 || t >= alphas[i].time ? alphas[i].alpha : Mathf.Lerp(alphas[i - 1].alpha, alphas[i].alpha, (t - alphas[i - 1].time) / (alphas[i].time - alphas[i - 1].time));
+			c.a = a;
+			return c;
+		}
+	}
 }
