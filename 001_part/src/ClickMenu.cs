@@ -39,7 +39,7 @@ public class ClickMenu : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		mainMenuAnim ();
 		yield return new WaitForSeconds(6);
-		ElrovoManagerTwo.Show();
+		ElrovoManager.Show();
 	}
 
 	void mainMenuAnim()
@@ -76,7 +76,7 @@ public class ClickMenu : MonoBehaviour {
 	IEnumerator gotoMenuTime()
 	{
 		yield return new WaitForSeconds(0.9f);
-		ElrovoManagerTwo.Hide ();
+		ElrovoManager.Hide ();
 		mainMenuAnim ();
 	}
 
@@ -110,6 +110,6 @@ public class ClickMenu : MonoBehaviour {
 
 	IEnumerator ShowAboutBanner(){
 		yield return new WaitForSeconds(1);
-		ElrovoManagerTwo.ShowAbout(false);
+		ElrovoManager.ShowAbout(false);
 	}
 }

@@ -73,8 +73,8 @@ public class GM : MonoBehaviour {
     public List<Transform> respawnPoints { get; set; }
 
     [SerializeField] private InGameStoreManager store;
-    [SerializeField] private InGameParentalControl parental;
-    [SerializeField] private InGameResponse response;
+    [SerializeField] private UIParentalControl parental;
+    [SerializeField] private UIResponse response;
 
     public static bool canPause { get; set; }
 

@@ -25,7 +25,7 @@ public class InGameStoreManager : MonoBehaviour {
 	
 	private static bool InAppSetup = false;
 	
-	private BasicPopUp popUp;
+	private UIPopUp popUp;
 	
 	private Action response;
 	
@@ -44,7 +44,7 @@ public class InGameStoreManager : MonoBehaviour {
 		
 		storeManager = this;
 		
-		popUp = GetComponent<BasicPopUp>();
+		popUp = GetComponent<UIPopUp>();
 		popUp.Setup(.25f);
 		buttonStars1.onClick += PurchaseStars1;
 		buttonStars2.onClick += PurchaseStars2;		
@@ -126,19 +126,19 @@ public class InGameStoreManager : MonoBehaviour {
 	
 	
 	public void PurchaseStars1(){
-		InGameParentalControl.Show(ProductList[1]);
+		UIParentalControl.Show(ProductList[1]);
 	}
 	
 	public void PurchaseStars2(){
-		InGameParentalControl.Show(ProductList[2]);
+		UIParentalControl.Show(ProductList[2]);
 	}	
 	public void PurchaseStars3(){
-		InGameParentalControl.Show(ProductList[3]);
+		UIParentalControl.Show(ProductList[3]);
 	}
 	
 	
 	public void PurchaseAllGame(){
-		InGameParentalControl.Show(ProductList[0]);
+		UIParentalControl.Show(ProductList[0]);
 	}
 	
 	public static void PurchaseProduct(string id){
@@ -174,7 +174,7 @@ public class InGameStoreManager : MonoBehaviour {
 		
 		
 		
-		InGameLoading.Show(true);
+		Loading.Show(true);
 	}
 	
 	
@@ -249,16 +249,16 @@ public class InGameStoreManager : MonoBehaviour {
 		
 		
 		//Response here
-		InGameResponse.Show(InGameResponse.Response.Success);
+		UIResponse.Show(UIResponse.Response.Success);
 		
-		InGameLoading.Show(false);
+		Loading.Show(false);
 	}
 	
 	
 	private void OnPurchaseFail(string error){
-		InGameResponse.Show(InGameResponse.Response.Fail);
+		UIResponse.Show(UIResponse.Response.Fail);
 		
-		InGameLoading.Show(false);
+		Loading.Show(false);
 	}
 	
 	

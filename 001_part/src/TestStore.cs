@@ -8,8 +8,8 @@ public class TestStore : MonoBehaviour{
 	[SerializeField] private BasicButton button;
 	
 	[SerializeField] private InGameStoreManager store;
-	[SerializeField] private InGameParentalControl parental;
-	[SerializeField] private InGameResponse response;
+	[SerializeField] private UIParentalControl parental;
+	[SerializeField] private UIResponse response;
 	
 	private void Awake(){
 		store.Setup();
