@@ -25,6 +25,7 @@ public class LTDescr
 	public LTDescr setLoopClamp() { loop = 1; return this; }
 	public LTDescr setLoopPingPong() { loop = 2; return this; }
 	public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
+	public LTDescr setOnComplete(Action<object> onComplete, object onCompleteParam = null) { this.onComplete = () => onComplete(onCompleteParam); return this; }
 	public void cancel() { LeanTween.Remove(this); }
 
 	// Advances by this frame's time; true when the tween has ended.

@@ -200,6 +200,8 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
 		public Bounds bounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
+		public void RecalculateNormals() { }
 	}
 
 	public class MeshFilter : Component
