@@ -89,10 +89,10 @@ namespace UnityHost
 		public static void Move(int finger, Vector2 position) { Input.Move(finger, position); }
 		public static void Up(int finger) { Input.Up(finger); }
 
-		// A tap at a point: down for a frame, then up.
+		// A tap at a point: down for a few frames, as a finger is, then up.
 		public static void Tap(Vector2 position, int finger = 0)
 		{
-			Down(finger, position); Step();
+			Down(finger, position); Step(3);
 			Up(finger); Step();
 		}
 
