@@ -10,40 +10,15 @@ using Xunit;
 
 public class HubTests
 {
-	// As the scene file would: every empty serialized reference of a game component gets an object of
-	// its own (named after the field, with a box collider) inside the component's part of the scene.
-	static void Fill(Component c, int depth)
-	{
-		Transform under = depth <= 1 ? c.transform : c.transform.parent;
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-		{
-			Type t = f.FieldType;
-			if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-				continue;
-			if (typeof(IList).IsAssignableFrom(t) && !t.IsArray) { f.SetValue(c, Activator.CreateInstance(t)); continue; }
-			if (t != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract))
-				continue;
-			GameObject go = new GameObject(f.Name, typeof(BoxCollider));
-			go.transform.parent = under;
-			Component v = t == typeof(GameObject) ? null : go.GetComponent(t) ?? go.AddComponent(t);
-			f.SetValue(c, t == typeof(GameObject) ? go : (object)v);
-			if (v is MonoBehaviour && t.Assembly == typeof(EditionManager).Assembly && depth < 3)
-				Fill(v, depth + 1);
-		}
-	}
-
 	[Fact]
 	public void TheHubSetsUpItsPartsAndATapOpensTheRoomCustomizer()
 	{
-		Host.Reset(Directory.CreateTempSubdirectory("hub").FullName);
+		Scene.Fresh();
 		EditionManager hub = null;
 		Host.Build(() => {
-			GameObject cam = new GameObject("camera", typeof(Camera));
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 0f, -10f);
-			new GameObject("mouse").AddComponent<MouseUpdate>().layerMask = -1;
+			Scene.Camera();
 			hub = new GameObject("hub").AddComponent<EditionManager>();
-			Fill(hub, 0);
+			Scene.Fill(hub);
 			foreach (Component part in new Component[] { hub.customizeObvanor, hub.customizeRoom, hub.photoManager,
 				Host.Get<SkatesManager>(hub, "skates"), Host.Get<PopupPurchase>(hub, "store"), Host.Get<ItemPurchase>(hub, "itemPurchase"),
 				Host.Get<AlertManager>(hub, "alert"), Host.Get<ParentalControl>(hub, "parental"),
@@ -88,10 +63,8 @@ public class HubTests
 
 		BasicButton btnRoom = Host.Get<BasicButton>(hub, "btnRoom");
 		btnRoom.transform.position = new Vector3(2f, 2f, 0f);
-		Host.Down(0, Host.ScreenPoint(btnRoom.transform.position));
-		Host.Step(2);
-		Host.Up(0);
-		Host.Step(2);
+		Host.TapOn(btnRoom);
+		Host.Step();
 		Assert.Equal(EditionManager.GameState.Room, hub.state);
 		Assert.True(hub.customizeRoom.gameObject.activeSelf);
 		Assert.False(hub.buttons.activeSelf);
