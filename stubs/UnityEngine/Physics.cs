@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: plain physics. Colliders are world-aligned boxes; raycasts and
 // sphere casts test them by layer mask; rigidbodies move by velocity, fall by gravity and rest on
-// the colliders below; triggers and collisions are reported on overlap.
+// the colliders below; triggers and collisions are reported on overlap, except for pairs told to ignore each other.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -276,7 +276,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (!(a.isTrigger || b.isTrigger) || (a.attachedRigidbody == null && b.attachedRigidbody == null) || a.attachedRigidbody == b.attachedRigidbody && a.attachedRigidbody != null) continue;
+					if (!(a.isTrigger || b.isTrigger) || (a.attachedRigidbody == null && b.attachedRigidbody == null) || a.attachedRigidbody == b.attachedRigidbody && a.attachedRigidbody != null || ignored.Contains(Tuple.Create(a, b))) continue;
 					if (Overlap(a.bounds, b.bounds)) now.Add(Tuple.Create(a, b));
 				}
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Report("OnTriggerEnter", pair);
