@@ -225,6 +225,8 @@ public class RaceTests
 		Fill(Host.Get<InGameStoreManager>(gm, "store"));
 		foreach (Component c in new Component[] { Host.Get<PauseMenu>(gm, "pauseMenu"), Host.Get<DeathMenu>(gm, "deathMenu") })
 			Host.Set(c, "anims", new ShowAndHideIgnore[0]);
+		foreach (string n in new[] { "deathMenu", "parental", "response" })
+			Host.Get<Component>(gm, n).gameObject.SetActive(false);
 		GUIEnd end = Host.Get<GUIEnd>(gm, "guiEnd");
 		end.gameObject.AddComponent<Animator>();
 		Host.Get<ParentalControl>(end, "parentalControl").gameObject.SetActive(false);
@@ -402,5 +404,163 @@ public class RaceTests
 		for (int i = 0; i < 300 && !ai.inTurbo; i++)
 			Host.Send(brain, "UpdatePowerUps");
 		Assert.True(ai.inTurbo);
+	}
+
+	[Fact]
+	public void PauseStopsThePlayResumesAfterItsCountdownRetryReloadsAndCancelGoesToGameMode()
+	{
+		Race();
+		Host.Seconds(1);
+		PauseMenu menu = Host.Get<PauseMenu>(gm, "pauseMenu");
+		Click(pause);
+		Host.Seconds(0.3f);
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		float z = me.transform.position.z;
+		Host.Seconds(1);
+		Assert.Equal(z, me.transform.position.z);
+		bool unpaused = false;
+		GM.unpause += () => unpaused = true;
+		Click(Host.Get<BasicButton>(menu, "play"));
+		Host.Seconds(1.6f);
+		Assert.Equal("2", Host.Get<TextMesh>(menu, "countdown").text);
+		Until(() => unpaused, 3);
+		Assert.False(menu.gameObject.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Host.Seconds(0.2f);
+		Assert.True(me.transform.position.z > z + 2);
+
+		GM old = gm;
+		Click(pause);
+		Host.Seconds(0.3f);
+		Click(Host.Get<BasicButton>(Host.Get<PauseMenu>(gm, "pauseMenu"), "retry"));
+		Until(() => GM.instance != null && GM.instance != old, 1);
+		Assert.Equal("Level_ben10", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+
+		Click(pause);
+		Host.Seconds(0.3f);
+		Click(Host.Get<BasicButton>(Host.Get<PauseMenu>(gm, "pauseMenu"), "cancel"));
+		Until(() => Application.loadedLevelName == "GameMode", 1);
+		Assert.Equal(IM.StartPoint.TV, IM.StarsIn);
+	}
+
+	[Fact]
+	public void AFallCountsDownAndPayingStarsContinuesTheRace()
+	{
+		Race();
+		DeathMenu death = Host.Get<DeathMenu>(gm, "deathMenu");
+		Until(() => death.gameObject.activeSelf);
+		TextMesh count = Host.Get<TextMesh>(death, "countdown");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("4", Host.Get<TextMesh>(death, "price").text);
+		Assert.Equal("5", count.text);
+		Host.Seconds(1.1f);
+		Assert.Equal("4", count.text);
+		int stars = UserInfo.Coins;
+		Click(Host.Get<BasicButton>(death, "button"));
+		Assert.Equal(stars - 4, UserInfo.Coins);
+		Assert.False(death.gameObject.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Host.Seconds(0.5f);
+		Assert.Equal(122f, me.transform.position.z);
+		Host.Tap(new Vector2(100, 100));
+		Assert.True(me.inTurbo);
+		Until(() => me.transform.position.z > 145, 4);
+		Assert.False(death.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WithTooFewStarsTheStoreOpensItsPacksGoThroughTheGateUnpaidAndTheCountdownEndsTheRace()
+	{
+		Race(before: () => UserInfo.Coins = 2);
+		string billing = null;
+		GoogleIABManager.purchaseFailedEvent += e => billing = e;
+		DeathMenu death = Host.Get<DeathMenu>(gm, "deathMenu");
+		InGameStoreManager store = Host.Get<InGameStoreManager>(gm, "store");
+		GUIEnd end = Host.Get<GUIEnd>(gm, "guiEnd");
+		Until(() => death.gameObject.activeSelf);
+		Click(Host.Get<BasicButton>(death, "button"));
+		Assert.True(store.gameObject.activeSelf);
+		Host.Seconds(6);
+		Assert.False(end.gameObject.activeSelf);
+
+		UIParentalControl gate = Host.Get<UIParentalControl>(gm, "parental");
+		Click(Host.Get<BasicButton>(store, "buttonStars1"));
+		Assert.True(gate.gameObject.activeSelf);
+		string[] q = Host.Get<UILabel>(gate, "mathOperation").text.Split('x');
+		Host.Get<UILabel>(gate, "userResult").text = (int.Parse(q[0]) * int.Parse(q[1])).ToString();
+		gate.OnClickAccept();
+		Host.Seconds(0.5f);
+		Assert.False(gate.gameObject.activeSelf);
+		Click(Host.Get<BasicButton>(store, "buttonClose"));
+		Host.Seconds(0.5f);
+		Assert.False(store.gameObject.activeSelf);
+		Assert.True(death.gameObject.activeSelf);
+		Until(() => end.gameObject.activeSelf, 6);
+		Assert.Equal(1f, Time.timeScale);
+		Until(() => billing != null, 1);
+		Assert.Equal(3, UserInfo.Coins);
+	}
+
+	[Fact]
+	public void TheTutorialShowsATipOnceWhenAnObstacleIsAheadAndRemembersIt()
+	{
+		Race(tipsSeen: false);
+		TutorialGameplay tut = Host.Get<TutorialGameplay>(gm, "tutorialGameplay");
+		Until(() => tut.gameObject.activeSelf);
+		Assert.InRange(me.transform.position.z, 115f, 125f);
+		Assert.True(Host.Get<GameObject>(tut, "o01").activeSelf);
+		Assert.False(Host.Get<GameObject>(tut, "o02").activeSelf);
+		Assert.Equal(0.001f, Time.timeScale);
+		Click(Host.Get<ButtonAnimation>(tut, "button").GetComponent<BasicButton>());
+		Host.Seconds(0.6f);
+		Assert.False(tut.gameObject.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(new[] { 1, 0, 0 }, new[] { "TG00", "TG01", "TG02" }.Select(k => PlayerPrefs.GetInt(k, 0)));
+		Host.Seconds(0.3f);
+		Assert.False(tut.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheFinishLineShowsTheResultsSavesTheRecordPostsTheScoreAndDoublesTheStars()
+	{
+		using GameServer server = GameServer.Start();
+		Web.baseURL = server.BaseUrl.TrimEnd('/');
+		server.Users["ann"] = new GameServer.User { deviceId = "ann", name = "Ann" };
+		GameServer.Tourney t = server.Tourneys.Values.First(x => x.level == "Level_ben10");
+		Race(before: () => {
+			UserInfo.newInfo = new NewInfo("{\"user\":{\"deviceId\":\"ann\",\"name\":\"Ann\"}}") { Track = t.code };
+			UserInfo.doubleCoin = true;
+		});
+		GUIEnd end = Host.Get<GUIEnd>(gm, "guiEnd");
+		float dist = 0;
+		GM.finishGame += () => dist = DistanceCounter.distanceMax;
+		Until(() => me.transform.position.z > 122.5f && !me.inLoopImpulse);
+		Host.Press(KeyCode.Space);
+		Until(() => end.gameObject.activeSelf);
+		Assert.InRange(dist, 148f, 151f);
+		Assert.False(Host.Get<BasicButton>(end, "doubleButton").gameObject.activeSelf);
+		Host.Seconds(6f);
+		Assert.Equal("00201", Host.Get<TextMesh>(end, "money").text);
+		Assert.Equal((dist / 1000f).ToString("N"), Host.Get<TextMesh>(end, "distance").text);
+		Assert.Equal(dist, PlayerPrefs.GetFloat("Level_ben10D"));
+		Assert.True(Host.Get<GameObject>(end, "newRecord").activeSelf);
+		Assert.True(Host.StepUntil(() => t.scores.ContainsKey("ann")));
+		Assert.Equal(dist, t.scores["ann"], 2);
+		Assert.Equal(me.properties.money, server.Users["ann"].secondaryMoney);
+
+		Assert.True(gameEnd.gameObject.activeSelf);
+		Assert.Equal(me.properties.money.ToString(), gameEnd.money.text);
+		int place = me.properties.finalPosition;
+		Assert.Same(new[] { gameEnd.pos1, gameEnd.pos2 }[place], gameEnd.position.sprite);
+		Host.Send(endScore, "EnterCharacter");
+		Host.Seconds(0.6f);
+		Assert.True(endScore.character.IsPlaying(new[] { "End_1_In", "End_2" }[place]));
+
+		Click(Host.Get<BasicButton>(end, "cancel"));
+		Assert.Equal(202, UserInfo.Coins);
+		Until(() => Application.loadedLevelName == "GameMode", 2);
+		Assert.Equal(IM.StartPoint.TV, IM.StarsIn);
 	}
 }
