@@ -1,9 +1,10 @@
 /*
  * The room hub of the Obvanor scene, reached through EditionManager.instance. Start sets up every
- * part of the room (the pop-ups first, then the customizers, the skates, the photo and the TV),
- * shows the coins and joins the hub's buttons: a part opens over the room and hides the buttons;
- * goToGame closes the parts and ReturnToMain brings the room back in the Playing state. While the
- * rooms palette is out, a tapped sphere puts its scenario on the background.
+ * part of the room (the pop-ups first, then the customizers, the Obvanor's before the rooms' as it
+ * frees the basic package they read, then the skates, the photo and the TV), shows the coins and
+ * joins the hub's buttons: a part opens over the room and hides the buttons; goToGame closes the
+ * parts and ReturnToMain brings the room back in the Playing state. While the rooms palette is out,
+ * a tapped sphere puts its scenario on the background.
  */
 using UnityEngine;
 
@@ -77,8 +78,8 @@ public class EditionManager : MonoBehaviour
 		buyCoins.Setup();
 		allGame.Setup();
 		store.Setup();
-		customizeRoom.Setup();
 		customizeObvanor.Setup();
+		customizeRoom.Setup();
 		skates.Setup();
 		photoManager.Setup();
 		television.Setup();

@@ -200,8 +200,8 @@ public class PopupPurchase : MonoBehaviour {
 			if (Application.isEditor) {
 				Fail("isEditor");
 			}else{
-				RestoreAllPurchases();
 				BuyButton.lockAllButtons();	
+				RestoreAllPurchases();
 			}
 		};
 
