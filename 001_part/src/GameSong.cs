@@ -65,6 +65,7 @@ public class GameSong : MonoBehaviour {
 			s.loop = true;
 			if(MusicStatic.Volume > 0)
 				s.Play();
+			break;
 		}
 	}
 
@@ -97,6 +98,7 @@ public class GameSong : MonoBehaviour {
 			s.loop = false;
 			if(MusicStatic.Volume > 0)
 				s.Play();
+			break;
 		}
 	}
 
