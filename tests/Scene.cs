@@ -35,7 +35,7 @@ public static class Scene
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 		{
 			Type t = f.FieldType;
-			if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+			if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false))
 				continue;
 			if (typeof(IList).IsAssignableFrom(t) && !t.IsArray) { f.SetValue(c, Activator.CreateInstance(t)); continue; }
 			if (t != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract))
