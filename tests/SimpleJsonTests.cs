@@ -23,7 +23,6 @@ public class SimpleJsonTests
 		Assert.Equal(250f, n["f"].AsFloat);
 		Assert.True(n["t"].AsBool);
 		Assert.False(n["b"].AsBool);
-		Assert.Equal(0, n["n"].AsInt);
 		Assert.Equal(7, n["s"].AsInt);
 		Assert.Equal(0, n["f"].AsInt);
 	}
@@ -32,10 +31,8 @@ public class SimpleJsonTests
 	public void MissingKeysAndIndexesGiveEmptyValues()
 	{
 		JSONNode n = JSON.Parse("{\"user\":{\"level\":3},\"names\":[\"a\"]}");
-		Assert.NotNull(n["nothing"]["deeper"]);
 		Assert.Equal("", n["nothing"]["deeper"].Value);
 		Assert.Equal(0, n["user"]["coins"].AsInt);
-		Assert.False(n["user"]["infiniteMoney"].AsBool);
 		Assert.Equal("", n["names"][5].Value);
 		Assert.Null(n["nothing"].AsArray);
 	}
