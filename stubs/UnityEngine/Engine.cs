@@ -320,7 +320,7 @@ namespace UnityEngine
 				{
 					if (engineOnly.Contains(f.Name) || f.IsInitOnly && !engineType || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute))) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 		}
