@@ -2,8 +2,9 @@
  * The game's texts by id in the current language. Init takes the language saved by the settings
  * (PlayerPrefs "Language", a code such as "es") or else the device's, English when the game has no
  * texts for it, and reads Resources/Localization/<code>.txt: one entry a line,
- * id<TAB>text[<TAB>font[<TAB>size]]. NewLanguage switches, saves the choice and raises
- * onLoadLanguage so the texts on show refill. Texts load on first use if Init has not run yet.
+ * id<TAB>text[<TAB>font[<TAB>size]], where "\n" in the text breaks the line. NewLanguage switches,
+ * saves the choice and raises onLoadLanguage so the texts on show refill. Texts load on first use
+ * if Init has not run yet.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -61,7 +62,7 @@ public static class LocalizationManager {
 				continue;
 			}
 			LocationText lt = new LocationText();
-			lt.text = field[1];
+			lt.text = field[1].Replace("\\n", "\n");
 			lt.font = (field.Length > 2 && field[2] != "") ? field[2] : null;
 			lt.size = field.Length > 3 ? StringHelper.StringToInt(field[3]) : 0;
 			texts[field[0]] = lt;

@@ -59,7 +59,7 @@ public class Web : MonoBehaviour
         byte[] rawData = currentMethod.Equals(method.GET) ? null : form.data;
 
         headers["Authorization"] = "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("API_USER:API_PASSWORD"));
-        WWW www = new WWW(url, rawData, headers);
+        WWW www = null;
 
 
         int tries = 5;
@@ -68,7 +68,7 @@ public class Web : MonoBehaviour
 
         while (tries > 0)
         {
-            yield return www;
+            yield return www = new WWW(url, rawData, headers);
 
             if (www.error != null)
             {
