@@ -46,8 +46,8 @@ public class HelpManager : MonoBehaviour {
 	
 	void Update () {
 		if (Mouse.State == Mouse.States.endPress) {
-			if(canPress && Mouse.GetTouch.currentColl != null){
-				switch(Mouse.GetTouch.currentColl.name){
+			if(canPress && Mouse.GetTouch.endColl != null){
+				switch(Mouse.GetTouch.endColl.name){
 				case "ButtonBackHelp":
 					canPress = false;
 					ClickMenu.gotoMenu();
@@ -61,7 +61,7 @@ public class HelpManager : MonoBehaviour {
 					break;
 				}
 			}
-			if(Mouse.GetTouch.currentColl != null && Mouse.GetTouch.currentColl.name == "ButtonBackCredits" && pressCredits){
+			if(Mouse.GetTouch.endColl != null && Mouse.GetTouch.endColl.name == "ButtonBackCredits" && pressCredits){
 				pressCredits = false;
 				ClickMenu.gotoHelp();
 			}

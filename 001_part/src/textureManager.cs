@@ -190,6 +190,7 @@ public class TextureManager : MonoBehaviour {
     }
     public void setFace()
     {
+        obvanor.renderer.materials[0].mainTexture = faceAtual;
     }
 
     public IEnumerator faceCaiLevanta()
