@@ -1,6 +1,7 @@
 // The room hub: EditionManager sets up every part of the Obvanor scene; each job runs from its start,
 // driven by taps on the colliders and buttons the parts read.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -41,6 +42,7 @@ public class HubTests
 	{
 		TelevisionManager.Lockdown = UserInfo.resting = false;
 		TelevisionManager.index = 0;
+		PopupPurchase.InAppPrices.Clear();
 		EditionManager hub = null;
 		Host.Build(() => {
 			Scene.Camera();
@@ -391,6 +393,8 @@ public class HubTests
 		bool loaded = false;
 		Host.Scene("Level_gumball_2", () => loaded = true);
 		EditionManager hub = Hub();
+		// The store's inventory answer, priced as the shop would price it.
+		GoogleIABManager.queryInventorySucceededEvent(new List<GooglePurchase>(), new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = PopupPurchase.Ben10, price = "$1.99" } });
 		TelevisionManager tv = F<TelevisionManager>(hub, "television");
 		AllGameManager all = F<AllGameManager>(hub, "allGame");
 		Tap(F<BasicButton>(hub, "btnPlay"));
@@ -406,7 +410,7 @@ public class HubTests
 		Assert.True(all.Center.transform.FindChild("CustomPackages").gameObject.activeSelf);
 		Assert.Equal("PckBen10", F<SpriteRenderer>(all, "iconPack").sprite.name);
 		Assert.Equal("Ben 10 pack", F<TextMesh>(all, "txTitlePack").text);
-		Assert.Equal(PopupPurchase.InAppPrices[PopupPurchase.Ben10], F<TextMesh>(all, "txPricePack").text);
+		Assert.Equal("$1.99", F<TextMesh>(all, "txPricePack").text);
 		Assert.Equal("7315", string.Concat(F<TextMesh[]>(all, "packValues").Select(t => t.text)));
 		Tap(F<BasicButton>(all, "btnCloseCustom"));
 		Host.Seconds(0.3f);
