@@ -213,28 +213,24 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial = new Material((Shader)null);
-		public Material[] sharedMaterials;
-		Material[] instances;
+		public Material[] sharedMaterials = { new Material((Shader)null) };
 		bool instanced;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 		public bool castShadows, receiveShadows;
-		// The first read of material gives this renderer its own copy, as Unity does.
-		public Material material
-		{
-			get { if (!instanced) { sharedMaterial = new Material(sharedMaterial); instanced = true; } return sharedMaterial; }
-			set { sharedMaterial = value; instanced = true; }
-		}
+		public Material sharedMaterial { get { return sharedMaterials[0]; } set { sharedMaterials[0] = value; } }
+		// The first read of material or materials gives this renderer its own copies, as Unity does;
+		// material is the first of materials.
 		public Material[] materials
 		{
 			get
 			{
-				if (instances == null) instances = (sharedMaterials ?? new[] { sharedMaterial }).Select(m => new Material(m)).ToArray();
-				return instances;
+				if (!instanced) { sharedMaterials = sharedMaterials.Select(m => new Material(m)).ToArray(); instanced = true; }
+				return sharedMaterials;
 			}
-			set { instances = value; }
+			set { sharedMaterials = value; instanced = true; }
 		}
+		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
