@@ -2,6 +2,7 @@
 // one AI opponent, the cameras, the HUD, a track with coins, a star, a rail, a spring, an impulse, a pit
 // and the finish line), then one test a job, each run from GM's Awake.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityHost;
@@ -89,10 +90,10 @@ public class RaceTests
 			if (t.renderer == null && t.camera == null) t.gameObject.AddComponent<MeshRenderer>();
 		}
 		foreach (BasicButton b in c.GetComponentsInChildren<BasicButton>(true))
-			if (b.colliders == null) b.colliders = new System.Collections.Generic.List<Collider>();
+			if (b.colliders == null) b.colliders = new List<Collider>();
 	}
 
-	PlayerMovement Racer(string name, float x, Camera gameCam)
+	PlayerMovement Racer(string name, float x)
 	{
 		GameObject p = Box(name, new Vector3(x, 1.2f, 0), Vector3.one);
 		p.AddComponent<Rigidbody>();
@@ -137,7 +138,7 @@ public class RaceTests
 		Box("groundA", new Vector3(0, -0.5f, 32.5f), new Vector3(20, 1, 85), layer: Ground);
 		Box("rail", new Vector3(0, -0.5f, 82.5f), new Vector3(20, 1, 15), "Rail", layer: Ground);
 		Box("groundB", new Vector3(0, -0.5f, 107.5f), new Vector3(20, 1, 35), layer: Ground);
-		Box("groundC", new Vector3(0, 0, 175), new Vector3(20, 1, 80), layer: Ground);
+		Box("groundC", new Vector3(0, -4.75f, 175), new Vector3(20, 10.5f, 80), layer: Ground);
 		Box("out", new Vector3(0, -6, 130), new Vector3(20, 6, 10), "Out", true);
 		Box("block", new Vector3(3, 0.5f, 30), new Vector3(1.5f, 1, 1), layer: Ground);
 		Spring spring = Box("spring", new Vector3(0, 0.5f, 98), new Vector3(2, 1, 1), "Spring", true).AddComponent<Spring>();
@@ -149,7 +150,7 @@ public class RaceTests
 		respawn = new GameObject("respawn");
 		respawn.transform.position = new Vector3(0, 1, 122);
 
-		// Coins: two segments laid from a template filling its whole grid.
+		// Coins: three segments laid from a template filling its whole grid.
 		ItenManager items = new GameObject("items").AddComponent<ItenManager>();
 		items.coin = Prefab("coin");
 		GameObject template = Prefab("template", typeof(ItenSegmentDefinition));
@@ -183,9 +184,9 @@ public class RaceTests
 		}
 
 		// Racers: the main one first on GM's list, then the AI with a random look and a name.
-		me = Racer("player", 0, gameCam);
+		me = Racer("player", 0);
 		cg.player = me.transform;
-		ai = Racer("rival", 3, gameCam);
+		ai = Racer("rival", 3);
 		ai.gameObject.AddComponent<PlayerAI>();
 		GameCustomObvanor look = ai.gameObject.AddComponent<GameCustomObvanor>();
 		foreach (string n in new[] { "head", "face", "feets", "obvanorBachimo" }) {
@@ -259,7 +260,7 @@ public class RaceTests
 		count.counter = new[] { "1", "2", "3" }.Select(n => Child(n, count.transform)).ToArray();
 		Fill(count);
 
-		// The end screen's final place; nothing in the game calls its Setup, the level's scene would.
+		// The end screen's final place: nothing in the game calls its Setup or EnterCharacter (an animation event).
 		gameEnd = Child("gameEnd", hud.transform, typeof(GameEndGUI)).GetComponent<GameEndGUI>();
 		Sprite[] places = Enumerable.Range(0, 4).Select(i => new Sprite(new Texture2D(1, 1))).ToArray();
 		gameEnd.pos1 = places[0]; gameEnd.pos2 = places[1]; gameEnd.pos3 = places[2]; gameEnd.pos4 = places[3];
@@ -276,7 +277,7 @@ public class RaceTests
 	{
 		foreach (bool skip in new[] { false, true }) {
 			Race(intro: true);
-			var at = new System.Collections.Generic.Dictionary<string, float>();
+			var at = new Dictionary<string, float>();
 			GM.presetPlayers += () => at["present"] = Time.time;
 			GM.countdown += () => at["countdown"] = Time.time;
 			GM.startGame += () => at["start"] = Time.time;
@@ -297,10 +298,10 @@ public class RaceTests
 	public void ThePlayerRunsJumpsGrindsBouncesAndFallsBackToTheNearestRespawnPoint()
 	{
 		Race();
-		var ev = new System.Collections.Generic.List<string>();
+		var ev = new List<string>();
 		me.playerJump.jump += air => ev.Add(air ? "double" : "jump");
 		me.grindRails.StateChange += st => { if (st != GrindRails.State.Normal) ev.Add(st.ToString()); };
-		me.springActive += () => ev.Add("spring");
+		me.springActive += () => ev.Add("spring " + me.rigidbody.velocity.y);
 		me.loopImpulse += on => ev.Add("impulse " + on);
 		me.playerFall.fallen += () => ev.Add("fallen");
 		Host.Seconds(1);
@@ -314,7 +315,7 @@ public class RaceTests
 		Until(() => me.transform.position.z > 58);
 		Host.Press(KeyCode.Space);
 		Until(() => Time.timeScale == 0);
-		Assert.Equal(new[] { "jump", "double", "jump", "Entering", "Grinding", "spring", "impulse True", "impulse False", "fallen" }, ev);
+		Assert.Equal(new[] { "jump", "double", "jump", "Entering", "Grinding", "spring 6", "impulse True", "impulse False", "fallen" }, ev);
 		Assert.Equal(new Vector3(0, 1.25f, 122), me.transform.position);
 		Assert.Equal((DistanceCounter.distance / 1000).ToString("N"), Host.Get<TextMesh>(Object.FindObjectOfType<DistanceCounter>(), "number").text);
 		Host.Step();
