@@ -220,6 +220,7 @@ namespace UnityEngine
 				if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
 				c.waiting = y is YieldInstruction || y is WWW ? y : null;
 				if (y is WaitForSeconds) c.until = Time.time + ((WaitForSeconds)y).seconds;
+				if (y is WaitForEndOfFrame) c.frame = frameNumber - 1;
 				break;
 			}
 		}
