@@ -38,9 +38,10 @@ public class HubTests
 	static Sprite Pic() { return new Sprite(new Texture2D(1, 1)); }
 
 	// The Obvanor scene as its file builds it, started: the hub, its parts (closed) and what they hold.
-	static EditionManager Hub()
+	static EditionManager Hub(bool resting = false)
 	{
-		TelevisionManager.Lockdown = UserInfo.resting = false;
+		TelevisionManager.Lockdown = false;
+		UserInfo.resting = resting;
 		TelevisionManager.index = 0;
 		PopupPurchase.InAppPrices.Clear();
 		EditionManager hub = null;
@@ -348,6 +349,8 @@ public class HubTests
 		Assert.Same(Photograph.ScreenShot, share.myImage.material.mainTexture);
 		Assert.Equal(Screen.width, Photograph.ScreenShot.width);
 		Tap(share.btnSave);
+		Tap(share.btnSave);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Gallery", "MyObvanor1-1.png")));
 		string png = Path.Combine(Application.persistentDataPath, "Gallery", "MyObvanor1.png");
 		Assert.True(Png.Size(File.ReadAllBytes(png), out int w, out int h) && w == Screen.width);
 		Assert.Same(p.savedPhoto, p.spriteDownload.sprite);
@@ -369,12 +372,19 @@ public class HubTests
 		ObvanorHealth h = hub.guis.GetComponent<ObvanorHealth>();
 		Assert.Equal("55%", h.txtHealth.text);
 		Assert.False(h.btnAccelerate.gameObject.activeSelf);
+		Host.Seconds(10f);
 		Tap(h.btnRepair);
 		Assert.True(UserInfo.resting);
 		Assert.Equal("10", h.txtRepairPrice.text);
 		Assert.False(h.btnGame.collider.enabled);
 		Assert.True(h.menuTimer.activeSelf);
 		Host.Seconds(2f);
+		Assert.StartsWith("01:19:5", h.txtTimer.text);
+		Host.Scene("MainMenu", () => { });
+		Application.LoadLevel("MainMenu");
+		Host.Step();
+		hub = Hub(UserInfo.resting);
+		h = hub.guis.GetComponent<ObvanorHealth>();
 		Assert.StartsWith("01:19:5", h.txtTimer.text);
 
 		Tap(h.btnAccelerate);

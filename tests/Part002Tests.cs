@@ -36,6 +36,10 @@ public class Part002Tests
 		Host.Up(0); Host.Step();
 		Assert.Equal(BasicButton.State.EndPress, b.state);
 		Assert.Equal(1, clicks);
+		Host.Down(0, p); Host.Step();
+		Host.Move(0, new Vector2(0f, 0f)); Host.Step();
+		Host.Up(0); Host.Step();
+		Assert.Null(Mouse.GetTouch.endColl);
 	}
 
 	static void DragFrom(Component c, float dx)
@@ -181,7 +185,9 @@ public class Part002Tests
 		Assert.Null(GameObject.Find("PlaySound"));
 
 		MusicStatic music = null;
+		PlayerPrefs.SetFloat("MusicVolume", 0.5f);
 		Host.Build(() => music = new GameObject("music").AddComponent<MusicStatic>());
+		Assert.Equal(0.5f, music.audio.volume);
 		MusicStatic.Volume = 0.3f;
 		SoundEffectsStatic.Volume = 0.6f;
 		Assert.Equal(0.3f, music.audio.volume);

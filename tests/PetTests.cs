@@ -116,6 +116,10 @@ public class PetTests
 		Host.Step(10);
 		Assert.Equal("CairTraz", AnimManager.status);
 		Assert.Equal("8 / 24", am.animCounter.texto.text);
+		LocalizationManager.NewLanguage(SystemLanguage.Arabic);
+		string arabic = PetRoom().animCounter.texto.text;
+		LocalizationManager.NewLanguage(SystemLanguage.English);
+		Assert.Equal("24 / 8", arabic);
 
 		am = PetRoom();
 		Assert.Equal("8 / 24", am.animCounter.texto.text);

@@ -166,7 +166,8 @@ public class RaceTests
 		// Cameras: the rig follows the main player; the camera inside it shakes.
 		GameObject rig = new GameObject("rig", typeof(CameraGameplay), typeof(CameraCountdown), typeof(CameraFinish));
 		Camera gameCam = Child("gameCamera", rig.transform, typeof(Camera), typeof(CameraOffset), typeof(CameraShaker)).camera;
-		Host.Set(gameCam.GetComponent<CameraOffset>(), "gameCamera", gameCam);
+		foreach (var (n, v) in new (string, object)[] { ("gameCamera", gameCam), ("speed", 5f), ("maxOffset", 3f) })
+			Host.Set(gameCam.GetComponent<CameraOffset>(), n, v);
 		CameraGameplay cg = rig.GetComponent<CameraGameplay>();
 		cg.offset = new Vector3(6, 3, -6);
 		cg.follower = new GameObject("follower").transform;
@@ -280,7 +281,8 @@ public class RaceTests
 			var at = new Dictionary<string, float>();
 			GM.presetPlayers += () => at["present"] = Time.time;
 			GM.countdown += () => at["countdown"] = Time.time;
-			GM.startGame += () => at["start"] = Time.time;
+			float z = me.transform.position.z, zAtStart = 0;
+			GM.startGame += () => { at["start"] = Time.time; zAtStart = me.transform.position.z; };
 			Transform skipAnim = Host.Get<ShowHideAnim>(gameGUI, "skip").transform;
 			Host.Seconds(0.2f);
 			Assert.Equal(0f, skipAnim.localPosition.y, 2);
@@ -291,6 +293,7 @@ public class RaceTests
 			Assert.Equal(4f, at["start"] - at["countdown"], 0.1f);
 			Assert.Equal(-5f, skipAnim.localPosition.y, 2);
 			Assert.True(Object.FindObjectOfType<CameraGameplay>().enabled);
+			Assert.Equal(z, zAtStart, 1);
 		}
 	}
 
@@ -302,7 +305,9 @@ public class RaceTests
 		me.playerJump.jump += air => ev.Add(air ? "double" : "jump");
 		me.grindRails.StateChange += st => { if (st != GrindRails.State.Normal) ev.Add(st.ToString()); };
 		me.springActive += () => ev.Add("spring " + me.rigidbody.velocity.y);
-		me.loopImpulse += on => ev.Add("impulse " + on);
+		Transform cam = Object.FindObjectOfType<CameraOffset>().transform;
+		float pulled = 0;
+		me.loopImpulse += on => { ev.Add("impulse " + on); if (!on) pulled = cam.localPosition.z; };
 		me.playerFall.fallen += () => ev.Add("fallen");
 		Host.Seconds(1);
 		Assert.True(me.transform.position.z > 5 && me.rigidbody.velocity.z > 10);
@@ -317,6 +322,7 @@ public class RaceTests
 		Until(() => Time.timeScale == 0);
 		Assert.Equal(new[] { "jump", "double", "jump", "Entering", "Grinding", "spring 6", "impulse True", "impulse False", "fallen" }, ev);
 		Assert.Equal(new Vector3(0, 1.25f, 122), me.transform.position);
+		Assert.True(pulled > 1 && cam.localPosition.z < pulled, pulled + " " + cam.localPosition.z);
 		Assert.Equal((DistanceCounter.distance / 1000).ToString("N"), Host.Get<TextMesh>(Object.FindObjectOfType<DistanceCounter>(), "number").text);
 		Host.Step();
 		Assert.Equal("02", position.text);
@@ -494,14 +500,29 @@ public class RaceTests
 		gate.OnClickAccept();
 		Host.Seconds(0.5f);
 		Assert.False(gate.gameObject.activeSelf);
+		Assert.NotNull(billing);
+		Click(Host.Get<BasicButton>(store, "buttonStars1"));
+		Host.Get<UILabel>(gate, "userResult").text = "0";
+		gate.OnClickAccept();
+		Host.Seconds(0.6f);
+		Assert.Equal(Vector3.one, Host.Get<GameObject>(gate, "incorrect").transform.localScale);
+		Host.Seconds(2.5f);
+		Assert.False(gate.gameObject.activeSelf);
 		Click(Host.Get<BasicButton>(store, "buttonClose"));
 		Host.Seconds(0.5f);
 		Assert.False(store.gameObject.activeSelf);
 		Assert.True(death.gameObject.activeSelf);
 		Until(() => end.gameObject.activeSelf, 6);
 		Assert.Equal(1f, Time.timeScale);
-		Until(() => billing != null, 1);
 		Assert.Equal(3, UserInfo.Coins);
+		billing = null;
+		ParentalControl pc = Host.Get<ParentalControl>(end, "parentalControl");
+		Click(Host.Get<BasicButton>(end, "doubleButton"));
+		string[] d = pc.mathOperation.text.Split('x');
+		pc.userResult.text = (int.Parse(d[0]) * int.Parse(d[1])).ToString();
+		Click(pc.myButton);
+		Until(() => billing != null, 1);
+		Assert.Contains(PopupPurchase.DoubleMoney, billing);
 	}
 
 	[Fact]
@@ -531,8 +552,9 @@ public class RaceTests
 		server.Users["ann"] = new GameServer.User { deviceId = "ann", name = "Ann" };
 		GameServer.Tourney t = server.Tourneys.Values.First(x => x.level == "Level_ben10");
 		Race(before: () => {
+			CryptoPlayerPrefs.SetInt("DoubleCoin", 1);
+			unsafe { ((delegate*<void>)typeof(UserInfo).TypeInitializer.MethodHandle.GetFunctionPointer())(); } // a new start
 			UserInfo.newInfo = new NewInfo("{\"user\":{\"deviceId\":\"ann\",\"name\":\"Ann\"}}") { Track = t.code };
-			UserInfo.doubleCoin = true;
 		});
 		GUIEnd end = Host.Get<GUIEnd>(gm, "guiEnd");
 		float dist = 0;

@@ -14,7 +14,7 @@ public class AnimCounter : MonoBehaviour {
 	[SerializeField] Sprite[] fillSprites = new Sprite[4];
 
 	void Start () {
-		texto.text = animsDescobertas + " / " + numeroAnims;
+		texto.text = LocalizationManager.Language == SystemLanguage.Arabic ? numeroAnims + " / " + animsDescobertas : animsDescobertas + " / " + numeroAnims;
 		xpMeter.color = new Color(1,1,1,0);
 		texto.renderer.material.color = new Color(1,1,1,0);
 	}

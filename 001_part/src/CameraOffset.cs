@@ -42,5 +42,6 @@ public class CameraOffset : MonoBehaviour {
         float fov = gameCamera.fieldOfView;
         gameCamera.fieldOfView = ((targetMulti - fov) * Time.deltaTime * speed) + fov;
         localP.z = ((targetOffset - localP.z) * Time.deltaTime * speed) + localP.z;
+        t.localPosition = localP;
     }
 }

@@ -71,7 +71,7 @@ public class GUIEnd : MonoBehaviour {
             ParentalControl.OnClosed += CancelParental;
             //Click en doble dinero
             doubleButton.onClick += delegate {
-                ParentalControl.Show("com.example.obvanor.collectiondoublecoin");
+                ParentalControl.Show(PopupPurchase.DoubleMoney);
                 play.collider.enabled = false;
                 retry.collider.enabled = false;
                 cancel.collider.enabled = false;

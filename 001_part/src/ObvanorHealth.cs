@@ -44,16 +44,16 @@ public class ObvanorHealth : MonoBehaviour
 		};
 
 		Vector3 barScale;
-		DateTime startTime;
-		DateTime endTime;
+		static DateTime startTime;
+		static DateTime endTime;
 		DateTime counter;
 		TimeSpan difference;
 		int obvanorState;
 		int TimeInMinutes;
 		int timer;
-		int PriceReparation;
+		static int PriceReparation;
 
-		float initialTime;
+		static float initialTime;
 
 		string hours;
 		string minutes;
@@ -61,7 +61,6 @@ public class ObvanorHealth : MonoBehaviour
 
 		void Start ()
 		{
-				initialTime = Time.time;
 				btnRepair.onClick += RestObvanor;
 				btnAccelerate.onClick += AccelerateRest;
 		}
@@ -106,6 +105,7 @@ public class ObvanorHealth : MonoBehaviour
 				EvaluateState ();
 				txtRepairPrice.text = PriceReparation.ToString ();
 				startTime = DateTime.Now;
+				initialTime = Time.time;
 				endTime = startTime.AddMinutes (TimeInMinutes);
 				UserInfo.resting = true;
 		}

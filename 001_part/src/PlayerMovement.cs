@@ -178,7 +178,7 @@ public class PlayerMovement : PlayerBase {
 
         transform.position += Vector3.forward*desclock;
 
-        OnStartGame();
+        GM.startGame += OnStartGame;
     }
 
     private void OnStartGame() {

@@ -90,16 +90,16 @@ public class UIParentalControl : MonoBehaviour
 
 		if(userResult.text.Trim() == result.ToString())
 		{
-			Invoke("AnswerSuccess", popUp.time);
+			LeanTween.delayedCall(popUp.time, AnswerSuccess).setUseEstimatedTime(true);
 			popUp.Hide();
 		}
 		else
 		{
 			btnResponse.enabled = false;
-			LeanTween.scale(parentalDesc, Vector3.zero, 0.25f).setOnComplete(()=>{
-				LeanTween.scale(incorrect, Vector3.one, 0.25f).setEase(LeanTweenType.easeSpring);
+			LeanTween.scale(parentalDesc, Vector3.zero, 0.25f).setUseEstimatedTime(true).setOnComplete(()=>{
+				LeanTween.scale(incorrect, Vector3.one, 0.25f).setEase(LeanTweenType.easeSpring).setUseEstimatedTime(true);
 			});
-			popUp.Invoke("Hide", 2f);
+			popUp.Hide(2f);
 		}
 	}
 

@@ -44,7 +44,7 @@ public class UserInfo
 	/// <summary>
 	/// If true the player can recive double coins after the levels
 	/// </summary>
-	public static bool doubleCoin = false;
+	public static bool doubleCoin = CryptoPlayerPrefs.GetInt ("DoubleCoin", 0) > 0;
 
 	public static int TurboValue = 100;
 	public static int StarValue = 100;

@@ -225,13 +225,13 @@ public class Mouse
 	}
 
 	/// <summary>
-	/// Returns the nearest of the first lenght hits (all when -1); an empty array gives a default
-	/// RaycastHit. The buffer is reused, so only the first lenght entries belong to the current
+	/// Returns the nearest of the first lenght hits (all when -1); an empty array or a lenght of 0
+	/// gives a default RaycastHit. The buffer is reused, so only the first lenght entries belong to the current
 	/// Update.
 	/// </summary>
 	private RaycastHit getClosest(RaycastHit[] hits, int lenght = -1)
 	{
-		if (hits.Length <= 0)
+		if (hits.Length <= 0 || lenght == 0)
 		{
 			return default(RaycastHit);
 		}

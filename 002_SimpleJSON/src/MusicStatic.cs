@@ -11,10 +11,6 @@ public class MusicStatic : MonoBehaviour {
 	private AudioSource[] sources;
 	private static Action SetVolume;
 
-	/// <summary>
-	/// This starts at 0, so the sources stay silent until Volume is assigned; the getter reads
-	/// PlayerPrefs, not this field.
-	/// </summary>
 	static float volume =0;
 
 	void Awake() {
@@ -27,6 +23,7 @@ public class MusicStatic : MonoBehaviour {
 	}
 
 	void OnEnable() {
+		volume = Volume;
 		OnSetVolume();
 	}
 

@@ -175,6 +175,13 @@ public static class LeanTween
 		}, to);
 	}
 
+	// Calls back after the delay, as a tween of nothing kept by the driver.
+	public static LTDescr delayedCall(float delayTime, Action callback)
+	{
+		Init();
+		return Add(driver.gameObject, delayTime, null, r => { }).setOnComplete(callback);
+	}
+
 	public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time)
 	{
 		return Add(gameObject, time, null, r => callOnUpdate(from + (to - from) * r));

@@ -20,7 +20,10 @@ public static class EtceteraAndroid
 		if (!File.Exists(pathToPhoto)) return false;
 		string gallery = Path.Combine(Application.persistentDataPath, "Gallery");
 		Directory.CreateDirectory(gallery);
-		File.Copy(pathToPhoto, Path.Combine(gallery, title), true);
+		string file = Path.Combine(gallery, title);
+		for (int k = 1; File.Exists(file); k++)
+			file = Path.Combine(gallery, Path.GetFileNameWithoutExtension(title) + "-" + k + Path.GetExtension(title));
+		File.Copy(pathToPhoto, file);
 		return true;
 	}
 
