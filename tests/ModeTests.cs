@@ -22,24 +22,6 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void GameModeOpensAndClosesTheRankingThenLeavesForObvanor()
-	{
-		Scene.Fresh();
-		On<ObvanorLoader>("ObvanorLoader");
-		GameModeManager gm = null;
-		Host.Build(() => { Scene.Fill(gm = new GameObject("mode").AddComponent<GameModeManager>()); gm.rankingGeneral.SetActive(false); });
-		gm.OpenRanking();
-		Assert.True(gm.rankingGeneral.activeSelf);
-		Assert.False(gm.selectScreen.activeSelf);
-		gm.Close();
-		Assert.False(gm.rankingGeneral.activeSelf);
-		Assert.True(gm.selectScreen.activeSelf);
-		Wait(0.1f, "");
-		gm.Close();
-		Wait(0.1f, "Obvanor");
-	}
-
-	[Fact]
 	public void TournamentsListTheUsersTourneysAndAClaimPaysAfterARetry()
 	{
 		Scene.Fresh();
@@ -111,32 +93,56 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void UIRankingListsATourneysPlayersAndCloseEmptiesIt()
+	public void AFailedTourneyListRetriesAndATappedTourneyShowsItsRankingUntilClosed()
 	{
 		Scene.Fresh();
-		using GameServer server = Server("Me", "Bob");
-		server.Tourneys["TR-002"].scores["me"] = 1234;
-		server.Tourneys["TR-002"].scores["bob"] = 2500;
-		UIRanking r = null;
+		On<ObvanorLoader>("ObvanorLoader");
+		using GameServer server = Server("Me", "Ann", "Bob", "Cy");
+		server.Tourneys["TR-001"].scores = new() { ["me"] = 500, ["ann"] = 2500, ["bob"] = 1234, ["cy"] = 3000 };
+		server.Tourneys["TR-003"].scores["bob"] = 700;
+		GameServer dead = GameServer.Start();
+		dead.Stop();
+		Web.baseURL = dead.BaseUrl.TrimEnd('/');
+		GameModeManager gm = null;
+		Tournaments ts = null;
 		Host.Build(() => {
-			r = new GameObject("ranking", typeof(UIPopUp)).AddComponent<UIRanking>();
+			gm = new GameObject("mode").AddComponent<GameModeManager>();
+			UIRanking r = gm.ranking = (gm.rankingGeneral = new GameObject("ranking", typeof(UIPopUp))).AddComponent<UIRanking>();
 			r.gameObject.SetActive(false);
+			Scene.Fill(gm);
 			Scene.Fill(r);
 			Scene.Fill(r.item.AddComponent<UIRankingItem>());
 			r.container.AddComponent<UIGrid>();
 			r.container.transform.parent = new GameObject("view", typeof(UIScrollView)).transform;
+			gm.response.gameObject.SetActive(false);
+			Scene.Fill(ts = new GameObject("tournaments").AddComponent<Tournaments>());
+			ts.container.AddComponent<UIGrid>();
+			Scene.Fill(ts.item.AddComponent<Tournament>());
+			ts.item.GetComponent<Tournament>().icons = new Sprite[4];
 		});
-		r.Setup();
-		UIRanking.code = "TR-002";
-		r.popUp.Show();
-		Assert.True(Host.StepUntil(() => r.container.transform.childCount == 2));
-		UIRankingItem[] rows = r.container.GetComponentsInChildren<UIRankingItem>();
-		Assert.Equal(new[] { "Bob", 2.5f.ToString("0.00") + " km", "#1", "Me", 1.234f.ToString("0.00") + " km", "#2" },
-			rows.SelectMany(i => new[] { i.textName.text, i.textScore.text, i.textPosition.text }));
-		r.Close();
-		Host.Seconds(0.5f);
-		Assert.Equal(0, r.container.transform.childCount);
-		Assert.False(r.gameObject.activeSelf);
+		Assert.True(Host.StepUntil(() => gm.response.gameObject.activeSelf));
+		Assert.True(Host.Get<GameObject>(gm.response, "btnReload").activeSelf);
+		Web.baseURL = server.BaseUrl.TrimEnd('/');
+		gm.response.OnClickReload();
+		Assert.True(Host.StepUntil(() => ts.container.transform.childCount == 4));
+
+		foreach ((string code, string rows) in new[] { ("TR-001", $"#1 Cy {3f:0.00} km|#2 Ann {2.5f:0.00} km|#3 Bob {1.234f:0.00} km|#4 Me {0.5f:0.00} km|"), ("TR-003", $"#1 Bob {0.7f:0.00} km|") })
+		{
+			ts.container.transform.Find(code).GetComponent<Tournament>().OpenRanking();
+			Assert.True(Host.StepUntil(() => gm.ranking.container.transform.childCount > 0));
+			Host.Seconds(0.5f);
+			Assert.Equal(rows, string.Concat(gm.ranking.container.GetComponentsInChildren<UIRankingItem>().Select(i => $"{i.textPosition.text} {i.textName.text} {i.textScore.text}|")));
+			Assert.True(gm.ranking.transform.localScale == Vector3.one);
+			Assert.False(gm.selectScreen.activeSelf);
+			gm.ranking.Close();
+			Host.Seconds(0.5f);
+			Assert.Equal(0, gm.ranking.container.transform.childCount);
+			Assert.False(gm.rankingGeneral.activeSelf);
+		}
+		gm.Close();
+		Assert.True(gm.selectScreen.activeSelf);
+		gm.Close();
+		Wait(0.1f, "Obvanor");
 	}
 
 	[Fact]

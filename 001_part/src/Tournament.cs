@@ -64,6 +64,11 @@ public class Tournament : MonoBehaviour {
 		iconBGReward.sprite2D=haveCoins?sprtHaveReward:sprtHaveNoReward;
 	}
 
+	public void OpenRanking(){
+		UIRanking.code = this.gameObject.name;
+		((GameModeManager)FindObjectOfType (typeof(GameModeManager))).OpenRanking ();
+	}
+
 	public void ClaimReward(){
 		Hashtable parameters = new Hashtable ();
 		parameters.Add ("deviceId", UserInfo.newInfo.DeviceID);
