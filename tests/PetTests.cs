@@ -124,13 +124,15 @@ public class PetTests
 	}
 
 	// The avatar maker: the sliders under their shaker (the body with its counter, the colour window), the
-	// hat slider and its button, the pet, the tutorial, the share window, the background, the rumbling shake
-	// button and the build manager's switch. Hat 1's prefab carries its lock.
+	// hat slider and its button, the pet, the tutorial, the share button and window (with its save button),
+	// the background, the rumbling shake button and the build manager's switch. Hat 1's prefab carries its
+	// lock. The maker reads the touch screen itself (MakeManager): the camera's MouseUpdate only sets the layer.
 	static Transform AvatarMaker()
 	{
 		Transform m = null;
 		Host.Scene("Maker", () => {
 			Scene.Camera();
+			GameObject.Find("mouse").GetComponent<MouseUpdate>().enabled = false;
 			m = new GameObject("maker", typeof(MakeManager)).transform;
 			GameObject sliders = new GameObject("Sliders", typeof(SwipeShake));
 			sliders.transform.parent = m;
@@ -175,6 +177,8 @@ public class PetTests
 			TutorialBuilder tut = new GameObject("tutorial").AddComponent<TutorialBuilder>();
 			tut.transform.parent = m;
 			Scene.Fill(tut);
+			tut.exit.transform.position = new Vector3(-3f, 1f, 0f);
+			tut.noMore.transform.position = new Vector3(3f, 1f, 0f);
 			for (int i = 0; i < 3; i++)
 			{
 				tut.texts.Add(new GameObject("text"));
@@ -183,10 +187,17 @@ public class PetTests
 			GameObject share = new GameObject("share", typeof(ShareWindow));
 			share.transform.parent = m;
 			share.transform.position = new Vector3(0f, -10f, 0f);
-			PicBackGround bg = new GameObject("back", typeof(MeshRenderer)).AddComponent<PicBackGround>();
+			new GameObject("ButtonShare", typeof(BoxCollider), typeof(ButtonShare)).transform.position = new Vector3(-3f, -1f, 0f);
+			Transform save = new GameObject("ButtonSaveLibrary", typeof(BoxCollider), typeof(ButtonSaveLibrary)).transform;
+			save.parent = share.transform;
+			save.localPosition = new Vector3(3f, -1f, 0f);
+			PicBackGround bg = new GameObject("back", typeof(MeshRenderer), typeof(BoxCollider)).AddComponent<PicBackGround>();
 			bg.transform.parent = m;
+			bg.transform.position = new Vector3(0f, -1.5f, 5f);
 			bg.backPath = new[] { "Scenarios/PckBasicRoom/PckBasicRoom-1", "Scenarios/PckBasicRoom/PckBasicRoom-2" };
-			new GameObject("ButtonShake", typeof(RumbleAtWaiting)).transform.parent = m;
+			Transform shake = new GameObject("ButtonShake", typeof(BoxCollider), typeof(RumbleAtWaiting)).transform;
+			shake.parent = m;
+			shake.position = Vector3.up;
 			AvatarBuildManager ab = new GameObject("build", typeof(BoxCollider)).AddComponent<AvatarBuildManager>();
 			ab.transform.parent = m;
 			ab.transform.position = new Vector3(6f, 0f, 0f);
@@ -216,6 +227,12 @@ public class PetTests
 		Assert.Equal("PckBasicRoom-2", m.Find("back").renderer.material.mainTexture.name);
 		Host.Seconds(1f);
 		Assert.Equal(colour(0).ToString(), ch.renderer.material.color.ToString());
+		TutorialBuilder tut = m.GetComponentInChildren<TutorialBuilder>();
+		Host.TapOn(tut.exit);
+		Host.TapOn(m.Find("back"));
+		Host.Seconds(1f);
+		Assert.True(tut == null);
+		Assert.Equal("PckBasicRoom-1", m.Find("back").renderer.material.mainTexture.name);
 
 		Assert.False(PopupPurchase.show);
 		Host.TapOn(GameObject.Find("ButtonHat").transform);
@@ -247,7 +264,11 @@ public class PetTests
 		}
 		Host.Acceleration = new Vector3(0f, 0f, -1f);
 		Assert.True(seen.Count > 3);
-		Host.Step();
+		Host.Seconds(1f);
+		Assert.Equal(colour(1).ToString(), ch.renderer.material.color.ToString());
+		Host.Drag(Host.ScreenPoint(new Vector3(6f, -3f, 0f)), Host.ScreenPoint(new Vector3(-6f, -3f, 0f)));
+		Host.Seconds(1f);
+		Assert.Equal(colour(2).ToString(), ch.renderer.material.color.ToString());
 		int b = body.Current, c = color.Current;
 		Color cc = colour(c);
 
@@ -259,6 +280,8 @@ public class PetTests
 		Assert.Equal(c, m.Find("Sliders/color").GetComponent<SwipeVertical>().Current);
 		Assert.Equal(cc.g, CryptoPlayerPrefs.GetFloat("g"));
 		Assert.Equal(cc.ToString(), m.GetComponentInChildren<Character>().renderer.material.color.ToString());
+		Assert.NotNull(m.GetComponentInChildren<TutorialBuilder>());
+		Assert.Equal("PckBasicRoom-1", m.Find("back").renderer.material.mainTexture.name);
 	}
 
 	[Fact]
@@ -286,41 +309,46 @@ public class PetTests
 		Host.Seconds(1f);
 		Assert.Equal(Vector3.zero, tut.texts[0].transform.localScale);
 		Assert.Equal(Vector3.one, tut.ballons[1].transform.localScale);
-		tut.noMore.click = true;
+		Host.TapOn(tut.noMore);
 		Host.Seconds(1f);
 		Assert.True(tut == null);
 
 		GameObject share = m.Find("share").gameObject;
-		ShareWindow.show();
+		Character ch = m.GetComponentInChildren<Character>();
+		Host.Set(ch, "picPath", Host.Phone(Character.getScreenShotPath));
+		Host.TapOn(GameObject.Find("ButtonShare").transform);
 		Host.Seconds(1.5f);
 		Assert.True(ShareWindow.isActive && share.activeSelf);
 		Assert.Equal(0f, share.transform.position.y);
-		ShareWindow.hide();
+		Assert.Same(Character.screenShot, ch.pic.renderer.material.mainTexture);
+		Assert.Equal(Screen.width, Character.screenShot.width);
+		Host.TapOn(share.transform.Find("ButtonSaveLibrary"));
+		Assert.True(ShareWindow.isActive);
+		Assert.Equal(Character.screenShot.EncodeToPNG(), System.IO.File.ReadAllBytes(Application.persistentDataPath + "/Gallery/MyObvanor.png"));
+		Assert.False(System.IO.File.Exists(Character.getScreenShotPath));
+		Host.TapOn(m.Find("back"));
 		Host.Seconds(1.5f);
 		Assert.False(ShareWindow.isActive || share.activeSelf);
 		Assert.Equal(-10f, share.transform.position.y);
 
-		Character ch = m.GetComponentInChildren<Character>();
-		Host.Set(ch, "picPath", Application.persistentDataPath + "/MyObvanor.png");
-		Character.takeScreenShot();
+		SwipeVertical color = m.Find("Sliders/color").GetComponent<SwipeVertical>();
+		Assert.False(Host.Get<bool>(color, "random"));
+		Host.TapOn(m.Find("ButtonShake"));
 		Host.Step();
-		Assert.Same(Character.screenShot, ch.pic.renderer.material.mainTexture);
-		Assert.Equal(Screen.width, Character.screenShot.width);
-		Character.saveScreenShot();
-		Assert.Equal(Character.screenShot.EncodeToPNG(), System.IO.File.ReadAllBytes(Character.getScreenShotPath));
-		Character.deleteScreenShot();
-		Assert.False(System.IO.File.Exists(Character.getScreenShotPath));
+		Assert.True(Host.Get<bool>(color, "random"));
 
 		Assert.Null(AvatarMaker().GetComponentInChildren<TutorialBuilder>());
 	}
 
-	// The pet menu: the menu with its fades, the help page and its buttons, the credits and their back
-	// button, and the banner overlay reading its banners from the server.
+	// The pet menu: the menu with its help button and fades, the help page and its buttons, the credits and
+	// their back button, and the banner overlay reading its banners from the server.
 	static void PetMenu(string url)
 	{
 		Host.Scene("Menu", () => {
 			Scene.Camera();
-			Scene.Fill(new GameObject("menu").AddComponent<ClickMenu>());
+			ClickMenu cm = new GameObject("menu").AddComponent<ClickMenu>();
+			Scene.Fill(cm);
+			cm.GoHelp.transform.position = new Vector3(4f, 0f, 0f);
 			HelpManager hm = new GameObject("help").AddComponent<HelpManager>();
 			Scene.Fill(hm);
 			hm.objs.Add(new GameObject("tip"));
@@ -357,7 +385,7 @@ public class PetTests
 		Transform cam = Camera.main.transform;
 		Assert.Equal(new Vector3(0f, 1f, -10f), cam.position);
 
-		ClickMenu.gotoHelp();
+		Host.TapOn(GameObject.Find("menu/GoHelp").transform);
 		Host.Seconds(3f);
 		Assert.Equal(new Vector3(20f, 1f, -10f), cam.position);
 		Assert.Equal(7.495302f, GameObject.Find("help/obvanor").transform.localScale.x, 4);

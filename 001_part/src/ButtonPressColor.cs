@@ -19,6 +19,6 @@ public class ButtonPressColor : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        click = false;
+        click = Mouse.State == Mouse.States.endPress && Mouse.GetTouch.endColl == collider;
     }
 }

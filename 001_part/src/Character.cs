@@ -52,6 +52,8 @@ public class Character : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
+        if (colorSwipe.getCurrent != null)
+            setColor = colorSwipe.getCurrent.renderer.material.color;
         if (MakeManager.isShaking)
         {
     
@@ -109,6 +111,7 @@ public class Character : MonoBehaviour
             return;
 
         saveScreenShot();
+        EtceteraAndroid.saveImageToGallery(picPath, "MyObvanor.png");
         deleteScreenShot();
     }
 

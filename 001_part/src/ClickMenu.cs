@@ -20,6 +20,11 @@ public class ClickMenu : MonoBehaviour {
 				mainMenuAnim ();
 	}
 
+	void Update() {
+		if (Mouse.State == Mouse.States.endPress && Mouse.GetTouch.endColl == GoHelp.collider)
+			gotoHelp();
+	}
+
 	IEnumerator fade(string level)
 	{
 		yield return new WaitForSeconds(0.95f);

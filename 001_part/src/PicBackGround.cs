@@ -22,6 +22,7 @@ public class PicBackGround : MonoBehaviour
 
     void Update()
     {
-      
+        if (Mouse.State == Mouse.States.endPress && Mouse.GetTouch.endColl == collider)
+            renderer.material.mainTexture = text = Resources.Load(backPath[index = (index + 1) % backPath.Length], typeof(Texture)) as Texture;
     }
 }

@@ -28,7 +28,9 @@ public class RumbleAtWaiting : MonoBehaviour
             shaking = true;
         }
 
-        buttonShake = false;
+        buttonShake = Mouse.State == Mouse.States.endPress && Mouse.GetTouch.endColl == collider;
+        if (buttonShake)
+            MakeManager.isShaking = true;
     }
 
     public void rumbleEnd()

@@ -20,6 +20,8 @@ public class ShareWindow : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		if (Mouse.State == Mouse.States.endPress && (Mouse.GetTouch.endColl == null || !Mouse.GetTouch.endColl.transform.IsChildOf(transform)))
+			hide();
 	}
 
 

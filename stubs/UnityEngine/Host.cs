@@ -28,6 +28,9 @@ namespace UnityHost
 			PlayerPrefs.Load();
 		}
 
+		// A phone path on this machine: the phone's storage /sdcard/ is the data folder.
+		public static string Phone(string path) { return path.StartsWith("/sdcard/") ? Path.Combine(Application.persistentDataPath, path.Substring(8)) : path; }
+
 		// The scene file for a name: Application.LoadLevel clears the old scene and runs this builder.
 		public static void Scene(string name, Action builder) { Engine.scenes[name] = builder; }
 
