@@ -7,7 +7,7 @@ public class AnimationExtensions : MonoBehaviour
 	//animation to play
 	[SerializeField] Animation anim;
 	
-	//name of clip to play, empty for all
+	//name of clip to play, empty for the default clip
 	[SerializeField] string clipName;
 	
 	//when component enabled start coroutine...
@@ -26,6 +26,7 @@ public class AnimationExtensions : MonoBehaviour
 	IEnumerator Play(Animation animation, string clipName)
 	{
 		//get state info
+		if(string.IsNullOrEmpty(clipName)) clipName = animation.clip.name;
 		AnimationState _currState = animation[clipName];
 		
 		//playing...

@@ -21,6 +21,12 @@ public class ButtonAnimation : MonoBehaviour {
         localScale = transform.localScale;
     }
 
+    void OnDestroy() {
+        if (LeanTween.isTweening(gameObject)) {
+            inAction = false;
+        }
+    }
+
     private static bool inAction = false;
     private void OnButton() {
         if (inAction) {

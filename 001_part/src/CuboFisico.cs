@@ -6,7 +6,7 @@ public class CuboFisico : MonoBehaviour {
 	
 	}
 	
-	void Update () {
+	void FixedUpdate () {
 		if(Globals.getInstance.posDefault){
 			gameObject.rigidbody.AddForce(0, -25, 0);
 		}

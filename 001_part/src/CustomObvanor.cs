@@ -399,6 +399,10 @@ public class CustomObvanor : MonoBehaviour
             }
             num++;
         }
+        if (gameObject == null)
+        {
+            return;
+        }
         if (headPivot.childCount > 0)
         {
             Object.Destroy(headPivot.GetChild(0).gameObject);
@@ -420,8 +424,8 @@ public class CustomObvanor : MonoBehaviour
         gameObject2.transform.parent = headPivot2;
         gameObject2.transform.localPosition = Vector3.zero;
         gameObject2.transform.localEulerAngles = Vector3.zero;
-        CryptoPlayerPrefs.SetString("MyHead", gameObject.name);
-        CryptoPlayerPrefs.SetString("MyUniqueHead", gameObject.name);
+        CryptoPlayerPrefs.SetString("MyHead", oldHead);
+        CryptoPlayerPrefs.SetString("MyUniqueHead", oldHead);
         indexHead++;
         if (indexHead == heads.Count)
         {
@@ -442,6 +446,10 @@ public class CustomObvanor : MonoBehaviour
                 break;
             }
             num++;
+        }
+        if (texture == null)
+        {
+            return;
         }
         body.materials[1].mainTexture = texture;
         body2.materials[1].mainTexture = texture;

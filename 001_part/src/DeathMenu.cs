@@ -54,6 +54,7 @@ public class DeathMenu : MonoBehaviour
                 LeanTween.cancel(lightCountdown.gameObject);
                 count = 1000;
                 InGameStoreManager.Show(delegate {
+                    pausedTime += System.Environment.TickCount - initTime;
                     Continue();
                 });
                 return;

@@ -118,6 +118,10 @@ public class IntroAnimation : MonoBehaviour
     {
         LeanTween.cancel(gameCamera);
         LeanTween.cancel(gameObject);
+        if (presentationType == Type.Escape)
+        {
+            LeanTween.cancel(cameraEscape.gameObject);
+        }
 
         if (IsInvoking("PresentPlayers"))
         {
@@ -128,8 +132,9 @@ public class IntroAnimation : MonoBehaviour
             CancelInvoke("EndAnim");
         }
 
-        Vector3[] path = GetPositionsInOrder(presentation.cameraTrack);
-        Vector3[] lookPath = GetPositionsInOrder(presentation.cameraLookTrack);
+        AnimationSequence track = (presentationType == Type.Escape) ? escape : presentation;
+        Vector3[] path = GetPositionsInOrder(track.cameraTrack);
+        Vector3[] lookPath = GetPositionsInOrder(track.cameraLookTrack);
 
         gameCamera.transform.position = path[path.Length - 1];
         gameCamera.transform.LookAt(lookPath[lookPath.Length - 1]);
@@ -137,6 +142,10 @@ public class IntroAnimation : MonoBehaviour
         if (GM.countdown != null)
         {
             GM.countdown();
+        }
+        else
+        {
+            this.Invoke("EndCountdown", 3f);
         }
     }
 	#endregion

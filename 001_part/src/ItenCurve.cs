@@ -55,7 +55,7 @@ public class ItenCurve : MonoBehaviour
     /// <summary>
     /// The list of players inside the trigger.
     /// </summary>
-    private List<Transform> players;
+    private List<Transform> players = new List<Transform>();
     /// <summary>
     /// List of objects in the collection.
     /// </summary>
@@ -175,7 +175,7 @@ public class ItenCurve : MonoBehaviour
                 float dY = p.y - l.y - 0.5f;
                 float dZ = p.z - l.z;
 
-                if (dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
+                if (!toRemove.Contains(objs[j]) && dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
                 {
                     toRemove.Add(objs[j]);
                     properties.gotCoin(l, false);

@@ -82,7 +82,7 @@ public class ItenGroup : MonoBehaviour
                 float dY = p.y - l.y - 0.5f;
                 float dZ = p.z - l.z;
 
-                if (dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
+                if (!toRemove.Contains(objs[j].gameObject) && dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
                 {
                     toRemove.Add(objs[j].gameObject);
                     properties.gotCoin(l, false);

@@ -126,7 +126,7 @@ public class ItenSegment : MonoBehaviour
                 float dY = p.y - l.y - 0.5f;
                 float dZ = p.z - l.z;
 
-                if (dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
+                if (!toRemove.Contains(objs[j]) && dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
                 {
                     toRemove.Add(objs[j]);
                     properties.gotCoin(l, false);

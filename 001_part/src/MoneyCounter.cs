@@ -49,7 +49,7 @@ public class MoneyCounter : MonoBehaviour
 		p.gotCoin += OnGotCoin;
 
 		//Show money change from other actions
-		DelayMainMoney(p.mainMoney);
+		StartCoroutine(DelayMainMoney(p.mainMoney));
 		p.mainMoneyChange += OnMainMoneyChange;
 		p.gotMainMoney += OnGotMainMoney;
 

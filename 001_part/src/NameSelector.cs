@@ -129,7 +129,7 @@ public class NameSelector : MonoBehaviour {
                 count++;
             }
 
-        } while (count < 3);
+        } while (count < 2);
 
 
         return list;

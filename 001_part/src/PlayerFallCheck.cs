@@ -81,6 +81,11 @@ public class PlayerFallCheck : PlayerBase {
                     CancelInvoke("Respoition");
                 }
             }
+            else if (transform.up.y < 0.75f && !IsInvoking("Respoition")) {
+                isFallen = true;
+                repositioning = true;
+                Invoke("Respoition", repositionTime);
+            }
             return;
         }
     }

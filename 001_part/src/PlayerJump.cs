@@ -137,6 +137,7 @@ public class PlayerJump : PlayerBase {
                     if (!Mouse.TouchedAnything()) {
                         touching = true;
                         Jump();
+                        break;
                     }                    
                 }
             }   

@@ -91,7 +91,7 @@ public class PlayerParticle : PlayerBase {
             trail.enabled = true;
 			trailAnim = LeanTween.value(gameObject, (val)=> trail.time = val, inImpulse?0:1, inImpulse?1:0, 0.25f).setOnComplete(()=> {
                 if ( ! inImpulse)
-					base.enabled = false;
+					trail.enabled = false;
             });
 		};
 	}

@@ -51,6 +51,10 @@ public class PowerUpButton : MonoBehaviour
 			};
 			break;
 		}
+		if(powerup != PowerUps.Turbo)
+		{
+			button.onClick += () => { coins = 0; OnChangeCoins(); };
+		}
 
 		button.renderer.material.SetFloat("_Level", 0);
 		effectParent.transform.localScale = Vector3.zero;

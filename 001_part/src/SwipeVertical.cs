@@ -84,6 +84,7 @@ public class SwipeVertical : MonoBehaviour
         foreach (Transform tr in objs)
         {
             positions.Add(tr.localPosition);
+            scales.Add(tr.localScale);
         }
 
         swipeCtrl.currentValue = CryptoPlayerPrefs.GetInt(this.name, 0);

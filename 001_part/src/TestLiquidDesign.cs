@@ -6,7 +6,7 @@ public class TestLiquidDesign : MonoBehaviour {
 	{
 		pos = transform.localPosition;
 		pos.x = Camera.main.aspect/0.75f;
-		transform.position = pos;
+		transform.localPosition = pos;
 		//width=1024 / height=600
 		Debug.Log(Mathf.Sqrt(Mathf.Pow(1024, 2) + Mathf.Pow(600, 2)) / 7);
 	}

@@ -49,7 +49,7 @@ public class Tournament : MonoBehaviour {
 		textReward.text=tournamentInfo["money"].ToString();
 		textPosition.text=tournamentInfo["position"].ToString();
 		textReward.text=tournamentInfo["money"].ToString();
-		coins=System.Convert.ToInt16(tournamentInfo["money"]);
+		coins=System.Convert.ToInt32(tournamentInfo["money"]);
 		bool haveCoins=!tournamentInfo["money"].ToString().Equals("0");
 		if(tournamentInfo["tourneyCode"].ToString().Equals("TR-001")){
 			iconTV.sprite2D=icons[0];

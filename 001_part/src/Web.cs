@@ -9,6 +9,7 @@ public class Web : MonoBehaviour
     private static Web web;
     public enum method { POST, GET }
     public static string baseURL = "https://game-api.example/tournament_emea/web";
+    public static string credentials = System.Environment.GetEnvironmentVariable("API_CREDENTIALS") ?? string.Empty;
 
     void Awake()
     {
@@ -50,7 +51,7 @@ public class Web : MonoBehaviour
                 str.Append(url + "?");
                 for (int i = 0; i < parameters.Count; i++)
                 {
-                    str.Append(keys[i].ToString() + "=" + values[i].ToString() + "&&");
+                    str.Append(keys[i].ToString() + "=" + System.Uri.EscapeDataString(values[i].ToString()) + "&");
                 }
                 url = (str.ToString());
             }
@@ -58,7 +59,7 @@ public class Web : MonoBehaviour
         Hashtable headers = form.headers;
         byte[] rawData = currentMethod.Equals(method.GET) ? null : form.data;
 
-        headers["Authorization"] = "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("API_USER:API_PASSWORD"));
+        headers["Authorization"] = "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(credentials));
         WWW www = null;
 
 

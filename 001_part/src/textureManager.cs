@@ -122,7 +122,7 @@ public class TextureManager : MonoBehaviour {
                 setFace();
                 break;
             case "Pulando":
-                faceAtual = Feliz;
+                faceAtual = Pulando;
                 setFace();
                 break;
             case "Standard":

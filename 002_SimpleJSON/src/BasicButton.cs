@@ -1,8 +1,8 @@
 /*
  * Turns touches over a set of colliders into button states, a click flag and callbacks. Start
- * merges the object's own collider into the list once. Update then polls each collider every
- * frame, sets state and oldState, and raises a flag that onStateChange sees on the following
- * frame.
+ * merges the object's own collider into the list once. Update then polls the colliders every
+ * frame until one is touched (or the last when none is), sets state and oldState, and raises a flag
+ * that onStateChange sees on the following frame.
  */
 using UnityEngine;
 using System;
@@ -70,6 +70,7 @@ public class BasicButton : MonoBehaviour {
 		for(int i =0; i <colls.Length; i++){
 			Collider col = colls[i];
 			SimpleTouch touch = Mouse.hasCollidedFirstTouch (col);
+			if(touch==null && i<colls.Length-1) continue;
 			if(touch!=null) {
 				switch(touch.state){ 
 				case TouchPhase.Began: 
@@ -117,6 +118,7 @@ public class BasicButton : MonoBehaviour {
 					oldTouch = null;
 					break;
 				}
+				break;
 			} else {
 				// With no touch here, a finished or absent touch resets the button to Normal; a
 				// still-active touch that has left turns a press into RoolOff.

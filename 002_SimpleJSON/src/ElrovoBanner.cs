@@ -96,14 +96,18 @@ public class ElrovoBanner : MonoBehaviour
         {
             yield break;
         }
-        index += 9;
+        index += 8;
         // Reads each tag name between the next < and >; for Root and URL, the text up to the next
         // < is the value. Other tags, including closing ones, are skipped, and parsing returns at
-        // /Banner.
+        // /Banner or where the text ends.
         while (true)
         {
             index = StringHelper.findIndexChar(source, '<', index, 1) + 1;
             endIndex = StringHelper.findIndexChar(source, '>', index, 1);
+            if (index == 0 || endIndex < 0)
+            {
+                yield break;
+            }
             string tag = source.Substring(index, endIndex - index);
             index = endIndex + 1;
 
@@ -111,11 +115,13 @@ public class ElrovoBanner : MonoBehaviour
             {
                 case "Root":
                     endIndex = StringHelper.findIndexChar(source, '<', index, 1);
+                    if (endIndex < 0) yield break;
                     StartCoroutine(LoadImage (source.Substring(index, endIndex - index)));
                     index = endIndex;
                     break;
                 case "URL":
                     endIndex = StringHelper.findIndexChar(source, '<', index, 1);
+                    if (endIndex < 0) yield break;
                     linkUrl = source.Substring(index, endIndex - index);
                     index = endIndex;
                     enabled = true;

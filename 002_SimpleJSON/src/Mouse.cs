@@ -1,7 +1,7 @@
 /*
  * Gathers mouse and touch input once per Update into a singleton and answers queries about which
  * pointer is over which collider. Update raycasts every pointer from each camera against
- * Mouse.layer and stores the hits in reusable SimpleTouch slots (0-4 by finger id, 5 for the mouse
+ * Mouse.layer and stores the hits in reusable SimpleTouch slots (0-4 by finger id modulo 5, 5 for the mouse
  * when multi-touch is off). It lists the active slots in hits and advances each slot's phase,
  * positions and colliders. The static queries only read that list, so they report the state of the
  * last Update; TouchedAnything alone raycasts on the spot.
@@ -308,8 +308,8 @@ public class Mouse
 		for (int k = 0; k < num; k++)
 		{
 			Touch touch = touches[k];
-			// Each touch's slot is chosen by its fingerId.
-			simpleTouch = this.tHits[touch.fingerId];
+			// Each touch's slot is chosen by its fingerId, modulo the five touch slots.
+			simpleTouch = this.tHits[touch.fingerId % 5];
 			simpleTouch.touch = touch;
 			simpleTouch.touchID = touch.fingerId;
 			simpleTouch.collisionCount = 0;

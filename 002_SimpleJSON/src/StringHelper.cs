@@ -40,6 +40,7 @@ public class StringHelper
 				flag = false;
 				if (text[j] == pattern[0])
 				{
+					flag = true;
 					for (int k = 1; k < length; k++)
 					{
 						if (text[j + k] == pattern[k])
@@ -132,6 +133,7 @@ public class StringHelper
 				flag = false;
 				if (text[j] == pattern[0])
 				{
+					flag = true;
 					for (int k = 1; k < length; k++)
 					{
 						if (text[j + k] == pattern[k])
@@ -240,9 +242,8 @@ public class StringHelper
 		subs = subs.Replace("<em>", string.Empty);
 		subs = subs.Replace("</em>", string.Empty);
 		subs = subs.Replace("_blank", string.Empty);
-		// Cuts each "<a " tag with attributes through its '>', which is searched for from 9
-		// characters after the tag start; each pass removes one tag, so the loop ends when none
-		// remain.
+		// Cuts each "<a " tag with attributes through its '>', which is searched for from the tag
+		// start; each pass removes one tag, so the loop ends when none remain or a tag is not closed.
 		while (true)
 		{
 			int num = StringHelper.findIndexSubString(subs, "<a ", 0, 1);
@@ -250,7 +251,11 @@ public class StringHelper
 			{
 				break;
 			}
-			int num2 = StringHelper.findIndexChar(subs, '>', num + 9, 1) + 1;
+			int num2 = StringHelper.findIndexChar(subs, '>', num, 1) + 1;
+			if (num2 <= 0)
+			{
+				break;
+			}
 			subs = subs.Remove(num, num2 - num);
 		}
 		return subs;
