@@ -235,6 +235,18 @@ public class HubTests
 		Tap(c.packageList.GetChild(1));
 		Tap(c.headPivot);
 		Assert.Equal(new[] { "1-Ben10Body", "1-Ben10Head" }, new[] { GD.BodyName, GD.Head });
+
+		// Back in the basic pack a body brings back the last basic head; a stored head or body no pack has is left alone.
+		Tap(c.btnReturn);
+		Tap(c.packageList.GetChild(0));
+		Tap(c.body);
+		Assert.Equal("10-PapaNoel_Obvanor", CryptoPlayerPrefs.GetString("MyHead"));
+		CryptoPlayerPrefs.SetString("MyUniqueHead", "10-PapaNoel_Obvanor(Clone)");
+		CryptoPlayerPrefs.SetString("MyUniqueBody", "9-PapaNoel(Clone)");
+		Tap(c.body);
+		Tap(c.headPivot);
+		Assert.Equal("6-DefaultHead(Clone)", c.headPivot.GetChild(0).name);
+		Assert.Equal("9-PapaNoel", c.body.materials[1].mainTexture.name);
 	}
 
 	[Fact]

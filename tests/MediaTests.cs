@@ -92,6 +92,13 @@ public class MediaTests
 		Assert.True(failed.enabled && notXml.enabled);
 		Assert.False(none.enabled || Loaded(none));
 		Assert.Equal(good, File.ReadAllText(cache));
+
+		// A cached copy with a tag right after <Banner> and no closing tag still gives its link.
+		ElrovoBanner cut = null;
+		Host.Build(() => cut = Banner("t", 0f));
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "Bannert.xml"), "<?xml?><Banner><URL>" + u + "promo/t</URL>");
+		cut.Load(u + "missing");
+		Assert.True(Host.StepUntil(() => cut.enabled));
 	}
 
 	[Fact]
@@ -298,6 +305,13 @@ public class MediaTests
 		Host.Seconds(0.6f);
 		Assert.Equal(1, clicks);
 		Assert.Equal(Vector3.one, anim.transform.localScale);
+		Host.TapOn(anim);
+		UnityEngine.Object.Destroy(anim.gameObject);
+		Host.Build(() => anim = Button<ButtonAnimation>("next", new Vector3(-6f, 3f, 0f)));
+		anim.onClick += () => clicks++;
+		Host.TapOn(anim);
+		Host.Seconds(0.6f);
+		Assert.Equal(2, clicks);
 
 		Host.Down(0, Host.ScreenPoint(grow.transform.position));
 		Host.Seconds(0.3f);
@@ -367,6 +381,17 @@ public class MediaTests
 		Assert.DoesNotContain("<b>Tests timed out!</b>", Debug.lines);
 		Host.Seconds(0.2f);
 		Assert.Contains("<b>Tests timed out!</b>", Debug.lines);
+
+		// AnimationExtensions with no clip name plays the default clip.
+		Animation a = null;
+		Host.Build(() => {
+			a = new GameObject("animated", typeof(Animation)).animation;
+			a.AddClip(new AnimationClip("Idle", 1f), "Idle");
+			Host.Set(a.gameObject.AddComponent<AnimationExtensions>(), "anim", a);
+		});
+		Host.Seconds(0.5f);
+		Assert.True(a.IsPlaying("Idle"));
+		Assert.Equal(0.5f, a["Idle"].normalizedTime, 1);
 	}
 
 	[Fact]

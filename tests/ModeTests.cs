@@ -27,6 +27,7 @@ public class ModeTests
 		Scene.Fresh();
 		using GameServer server = Server("Me");
 		server.Tourneys["TR-004"].scores["me"] = 700;
+		server.Tourneys["TR-004"].rewards = new[] { 40000 };
 		server.EndTourney("TR-004");
 		server.Tourneys["TR-001"].scores["me"] = 500;
 		CryptoPlayerPrefs.SetInt("TR-001-LastPosition", 3);
@@ -48,7 +49,7 @@ public class ModeTests
 		resp.GetComponent<UIPopUp>().Setup(0.25f);
 		Assert.True(Host.StepUntil(() => ts.container.transform.childCount == 4));
 		Tournament t1 = ts.container.transform.Find("TR-001").GetComponent<Tournament>(), t4 = ts.container.transform.Find("TR-004").GetComponent<Tournament>();
-		Assert.Equal(new[] { "0", "1", "1000", "1" }, new[] { t1.textReward.text, t1.textPosition.text, t4.textReward.text, t4.textPosition.text });
+		Assert.Equal(new[] { "0", "1", "40000", "1" }, new[] { t1.textReward.text, t1.textPosition.text, t4.textReward.text, t4.textPosition.text });
 		Assert.Same(p.icons[0], t1.iconTV.sprite2D);
 		Assert.Same(p.icons[3], t4.iconTV.sprite2D);
 		Assert.Same(p.positionUp, t1.iconPosition.sprite2D);
@@ -70,7 +71,7 @@ public class ModeTests
 		Web.baseURL = server.BaseUrl.TrimEnd('/');
 		resp.OnClickReload();
 		Assert.True(Host.StepUntil(() => ts.container.transform.childCount == 3));
-		Assert.Equal(coins + 1000, UserInfo.Coins);
+		Assert.Equal(coins + 40000, UserInfo.Coins);
 		Assert.Equal(0, UserInfo.newInfo.NumberOfNotifications);
 		Assert.Null(ts.container.transform.Find("TR-004"));
 		Assert.Empty(server.Notifications);

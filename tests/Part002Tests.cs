@@ -40,6 +40,17 @@ public class Part002Tests
 		Host.Move(0, new Vector2(0f, 0f)); Host.Step();
 		Host.Up(0); Host.Step();
 		Assert.Null(Mouse.GetTouch.endColl);
+
+		Host.Tap(p, 6);
+		Assert.Equal(2, clicks);
+		BoxCollider second = b.gameObject.AddComponent<BoxCollider>();
+		second.center = new Vector3(1f, 0f, 0f);
+		second.size = new Vector3(0.5f, 1f, 1f);
+		Host.Set(b, "colls", new Collider[] { b.collider, second });
+		Host.Down(0, p); Host.Step(2);
+		Assert.Equal(BasicButton.State.Press, b.state);
+		Host.Up(0); Host.Step();
+		Assert.Equal(3, clicks);
 	}
 
 	static void DragFrom(Component c, float dx)
@@ -115,6 +126,8 @@ public class Part002Tests
 		Assert.Equal(3, StringHelper.findIndexSubString("abxab".ToCharArray(), "ab", 0, 2));
 		Assert.Equal(4, StringHelper.findIndexChar("a,b,,", ',', 0, 3));
 		Assert.Equal(-1, StringHelper.findIndexChar("a,b", ',', 2, 1));
+		Assert.Equal(2, StringHelper.findIndexSubString("ab,c", ",", 0, 1));
+		Assert.Equal(2, StringHelper.findIndexSubString("ab,c".ToCharArray(), ",", 0, 1));
 	}
 
 	[Fact]
@@ -122,6 +135,7 @@ public class Part002Tests
 	{
 		string html = "<p>Hi&nbsp;<strong>you</strong>\n</p><a href=\"x\" target=\"_blank\">go</a>&#8220;q&#8221;<br />&#8211;";
 		Assert.Equal("Hi you\ngo\"q\"\n-", StringHelper.removeHTMLCodes(html));
+		Assert.Equal("see go <a x", StringHelper.removeHTMLCodes("see <a id=x>go</a> <a x"));
 	}
 
 	[Fact]

@@ -70,8 +70,8 @@ public class PetTests
 		Assert.Equal("Levantando", face());
 		Assert.Equal(am.orPosDireita, pet.position);
 		cube.velocity = Vector3.zero;
-		Host.Step(5);
-		Assert.True(cube.velocity.x > 0f && cube.velocity.y == 0f);
+		Host.Seconds(1f);
+		Assert.True(cube.velocity.x > 24.5f && cube.velocity.x < 25.5f && cube.velocity.y == 0f);
 
 		Host.Press(KeyCode.T);
 		Host.Seconds(1f);
@@ -286,6 +286,8 @@ public class PetTests
 		Assert.Equal(cc.ToString(), m.GetComponentInChildren<Character>().renderer.material.color.ToString());
 		Assert.NotNull(m.GetComponentInChildren<TutorialBuilder>());
 		Assert.Equal("PckBasicRoom-1", m.Find("back").renderer.material.mainTexture.name);
+		body.Current = 0;
+		Assert.Equal(0, body.Current);
 	}
 
 	[Fact]

@@ -22,6 +22,7 @@ public class RaceTests
 	BasicButton pause;
 	GameEndGUI gameEnd;
 	CharacterEndAnimationScore endScore;
+	IntroAnimation.Type introType = IntroAnimation.Type.Race;
 
 	void Race(bool intro = false, bool tipsSeen = true, Action before = null)
 	{
@@ -181,7 +182,8 @@ public class RaceTests
 			a.gameCamera = rig;
 			a.sequences = new[] { Sequence(0) };
 			a.presentation = a.escape = Sequence(20);
-			Host.Set(a, "presentationType", IntroAnimation.Type.Race);
+			Host.Set(a, "presentationType", introType);
+			if (introType == IntroAnimation.Type.Escape) { a.presentation = null; a.escape.time = 4f; }
 		}
 
 		// Racers: the main one first on GM's list, then the AI with a random look and a name.
@@ -295,6 +297,18 @@ public class RaceTests
 			Assert.True(Object.FindObjectOfType<CameraGameplay>().enabled);
 			Assert.Equal(z, zAtStart, 1);
 		}
+
+		// An escape intro skipped with no countdown stops the escape camera and starts after three seconds.
+		introType = IntroAnimation.Type.Escape;
+		Race(intro: true);
+		GM.countdown = null;
+		bool started = false;
+		GM.startGame += () => started = true;
+		Host.Seconds(0.2f);
+		Click(Host.Get<BasicButton>(gameGUI, "skipButton"));
+		Assert.False(LeanTween.isTweening(GM.cameraEscape.gameObject));
+		Host.Seconds(3.5f);
+		Assert.True(started);
 	}
 
 	[Fact]
@@ -375,6 +389,7 @@ public class RaceTests
 
 		Click(Host.Get<BasicButton>(gold, "button"));
 		Assert.True(me.properties.inSpecial);
+		Assert.True(Host.Get<BasicButton>(gold, "button").block);
 		Host.Seconds(3.1f);
 		Assert.False(me.properties.inSpecial);
 
@@ -411,6 +426,14 @@ public class RaceTests
 		for (int i = 0; i < 300 && !ai.inTurbo; i++)
 			Host.Send(brain, "UpdatePowerUps");
 		Assert.True(ai.inTurbo);
+
+		// Overturned on the ground, it is put back upright.
+		bool back = false;
+		ai.playerFall.repositioned += () => back = true;
+		Until(() => !ai.inTurbo && ai.wheelsGrounded.state == WheelsGrounded.State.OnGround);
+		ai.rigidbody.rotation = ai.transform.rotation = Quaternion.Euler(0, 0, 180);
+		Until(() => back, 2);
+		Assert.Equal(1f, ai.transform.up.y, 3);
 	}
 
 	[Fact]

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -186,6 +187,12 @@ public class StartTests
 			Assert.Equal(last == "Star", Host.Get<GameObject>(tutorial, "tutPlay").activeSelf);
 			if (last == "Star") tutorial.OnClickOkay();
 		}
+		server.Settings["names"] = new JsonObject { ["en"] = new JsonArray("Ann", "Bo", "Cy") };
+		NameSelector three = null;
+		Host.Build(() => { three = new GameObject("three").AddComponent<NameSelector>(); Scene.Fill(three); });
+		Assert.True(Host.StepUntil(() => Host.Get<UILabel>(three, "textName3").text != ""));
+		Assert.Equal(3, new[] { "textName1", "textName2", "textName3" }.Select(n => Host.Get<UILabel>(three, n).text).Distinct().Count());
+		three.gameObject.SetActive(false);
 		server.Stop();
 		Assert.False(MouseUpdate.Locked);
 	}
