@@ -765,10 +765,10 @@ public class AnimManager : MonoBehaviour
 	Juice.renderer.enabled = false;
 	}
 
-	IEnumerator zerarTimiporTanto(int num)
+	IEnumerator zerarTimiporTanto(int seconds)
 	{
 		int i = 0;
-		while(i<num)
+		while(i<seconds)
 		{
 			timi = 0;
 			yield return new WaitForSeconds(1f);
