@@ -7,13 +7,13 @@ public class AspectInverse : MonoBehaviour {
 		if (Screen.height < Screen.width) //LANDSCAPE
 		{
 			float __refAspect = 2f/3f;
-			float __fixAspect = (float)Screen.height/(float)Screen.width;
+			float __fixAspect = (float)Screen.height/Screen.width;
 			t_tempScale.x *= __fixAspect/__refAspect;
 		}
 		else
 		{
 			float __refAspect = .75f;
-			float __fixAspect = (float)Screen.width/(float)Screen.height;
+			float __fixAspect = (float)Screen.width/Screen.height;
 			t_tempScale.x *= __refAspect/__fixAspect;
 		}
 		

@@ -5,8 +5,8 @@ public class AspectInverseSet : MonoBehaviour {
 
 	void Start () {
 		Vector3 t_tempScale = transform.localScale;
-		float __fixAspect = (float)Screen.height/(float)Screen.width;
-		t_tempScale.x *= (float)(__fixAspect/aspect);
+		float __fixAspect = (float)Screen.height/Screen.width;
+		t_tempScale.x *= __fixAspect/aspect;
 		transform.localScale = t_tempScale;
 		Destroy(this);
 	}

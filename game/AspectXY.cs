@@ -7,6 +7,6 @@ public class AspectXY : MonoBehaviour {
 	private float proportionY = 2;
 
 	void Start () {
-		transform.localScale += transform.localScale * ((float)Screen.width/(float)Screen.height - proportionX/proportionY) * (proportionY/proportionX);
+		transform.localScale += transform.localScale * ((float)Screen.width/Screen.height - proportionX/proportionY) * (proportionY/proportionX);
 	}
 }

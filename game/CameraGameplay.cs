@@ -18,7 +18,7 @@ public class CameraGameplay : MonoBehaviour {
 	GroundHit playerGround;
 	
 	void Awake () {
-		forward *= (float)Screen.width / (float)Screen.height;
+		forward *= (float)Screen.width / Screen.height;
 		enabled = false;
 		
 		GM.countdown = (System.Action)System.Delegate.Combine(GM.countdown, new System.Action(()=>{
