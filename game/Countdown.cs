@@ -10,8 +10,8 @@ public class Countdown : MonoBehaviour {
     
     private void Awake() {
         GM.countdown += OnCountdown;
-        foreach (var i in counter) {
-            i.SetActive(false);
+        foreach (var digit in counter) {
+            digit.SetActive(false);
         }
     }
 
@@ -23,14 +23,14 @@ public class Countdown : MonoBehaviour {
         var wait = new WaitForSeconds(1);
         yield return wait;
         for (int i = counter.Length - 1; i >= 0; i--) {
-            var l = counter[i];
-            l.SetActive(true);
-            var oscale = l.transform.localScale;
+            var digit = counter[i];
+            digit.SetActive(true);
+            var oscale = digit.transform.localScale;
             LeanTween.value(gameObject, (value) => {
-                l.transform.localScale = oscale * value;
+                digit.transform.localScale = oscale * value;
             }, 2.5f, 1f, 0.95f).setEase(LeanTweenType.easeSpring);
             yield return wait;
-            l.SetActive(false);
+            digit.SetActive(false);
 
             if (MusicStatic.Volume > 0) {
                 countdownAudio.Play();

@@ -45,16 +45,16 @@ public class Credits : MonoBehaviour {
 			t.localPosition = new Vector3 (0, 10, 0);
 		}
 
-		foreach (Touch t1 in Input.touches) {
-			switch (t1.phase) {
+		foreach (Touch touch in Input.touches) {
+			switch (touch.phase) {
 			case TouchPhase.Began:
-				speed = t1.deltaPosition.y * 2;
+				speed = touch.deltaPosition.y * 2;
 				break;
 			case TouchPhase.Moved:
-				speed = t1.deltaPosition.y * 2;
+				speed = touch.deltaPosition.y * 2;
 				break;
 			case TouchPhase.Stationary:
-				speed = t1.deltaPosition.y * 2;
+				speed = touch.deltaPosition.y * 2;
 				break;
 			case TouchPhase.Ended:
 				speed = textNormalSpeed;
