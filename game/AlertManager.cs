@@ -31,7 +31,7 @@ public class AlertManager : MonoBehaviour
 		scale = Center.transform.localScale;
 	}
 	
-	public static void Show(Alert a)
+	public static void Show(Alert alert)
 	{
 		// Starting from zero scale and a fully transparent background makes every showing animate
 		// in the same way.
@@ -41,7 +41,7 @@ public class AlertManager : MonoBehaviour
 		AM.gameObject.SetActive(true);
 		
 		LocationText lt = new LocationText();
-		switch(a)
+		switch(alert)
 		{
 			case Alert.Success:
 				lt = LocalizationManager.GetText("txPurchaseSuccess");
