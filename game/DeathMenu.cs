@@ -90,15 +90,15 @@ public class DeathMenu : MonoBehaviour
         if(LeanTween.isTweening(countdownSprite))
             LeanTween.cancel (countdownSprite);
         LeanTween.scale(countdownSprite, oScale, 0.5f).setUseEstimatedTime(true);
-        foreach(ShowAndHideIgnore obj in anims){
-            if(obj.setup == false)
-                obj.Setup();
-            obj.Show(false);
+        foreach(ShowAndHideIgnore anim in anims){
+            if(anim.setup == false)
+                anim.Setup();
+            anim.Show(false);
         }
         count = 5;
         countdown.text = count.ToString();
         price.text = money.ToString();
-        Contdown();
+        TickCountdown();
 
         PlayerProperties pp = GM.instance.mainPlayer.properties;
 
@@ -115,15 +115,15 @@ public class DeathMenu : MonoBehaviour
         button.collider.enabled = true;
 
     }
-    void Contdown () 
+    void TickCountdown () 
     {
         if(count == 0){
             pausedTime += System.Environment.TickCount - initTime;
             if(GM.finishGame != null)
                 GM.finishGame();
             Time.timeScale = 1;
-            foreach(ShowAndHideIgnore obj in anims)
-                obj.Hide(false);
+            foreach(ShowAndHideIgnore anim in anims)
+                anim.Hide(false);
             LeanTween.scale(countdownSprite, Vector3.zero, 0.5f).setUseEstimatedTime(true);
          
             Invoke("LockButton", 1f);
@@ -131,7 +131,7 @@ public class DeathMenu : MonoBehaviour
         }else {
             countdownAudio.volume = SoundEffectsStatic.Volume;
             countdownAudio.Play();
-            LeanTween.alpha(lightCountdown.gameObject, 0.5f, 1).setUseEstimatedTime(true).setOnComplete(Contdown);
+            LeanTween.alpha(lightCountdown.gameObject, 0.5f, 1).setUseEstimatedTime(true).setOnComplete(TickCountdown);
             countdown.text = count.ToString();
             --count;
         }
