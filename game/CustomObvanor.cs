@@ -94,7 +94,7 @@ public class CustomObvanor : MonoBehaviour
 
     private static bool specialPack;
 
-    private int s;
+    private int packageIndex;
 
     private Transform _PackBox;
 
@@ -155,17 +155,17 @@ public class CustomObvanor : MonoBehaviour
             return;
         }
         specialPack = true;
-        int num = 0;
+        int index = 0;
         foreach (GameObject head in heads)
         {
             if (head.name.Equals(CryptoPlayerPrefs.GetString("MyHead", "6-DefaultHead")))
             {
-                indexMix = num;
+                indexMix = index;
                 break;
             }
-            num++;
+            index++;
         }
-        if (num >= heads.Count)
+        if (index >= heads.Count)
         {
             indexMix = 0;
         }
@@ -213,45 +213,45 @@ public class CustomObvanor : MonoBehaviour
         body.material.color = color;
         body2.material.color = color;
         GD.ObvanorColor = color;
-        int num = 0;
+        int index = 0;
         foreach (Transform eye in Eyes)
         {
             if (eye.name.Equals(eyesName))
             {
                 ActualEye = eye.gameObject;
-                ActualEye2 = Eyes2.GetChild(num).gameObject;
+                ActualEye2 = Eyes2.GetChild(index).gameObject;
                 ActualEye.SetActive(true);
                 ActualEye2.SetActive(true);
                 GD.eyes = ActualEye.renderer.material.mainTexture.name;
-                indexEyes = num;
+                indexEyes = index;
                 break;
             }
-            num++;
+            index++;
         }
-        num = 0;
+        index = 0;
         foreach (Transform mouth in Mouth)
         {
             if (mouth.name.Equals(mouthName))
             {
                 ActualMouth = mouth.gameObject;
-                ActualMouth2 = Mouth2.GetChild(num).gameObject;
+                ActualMouth2 = Mouth2.GetChild(index).gameObject;
                 ActualMouth.SetActive(true);
                 ActualMouth2.SetActive(true);
                 GD.mouth = ActualMouth.renderer.material.mainTexture.name;
-                indexMouth = num;
+                indexMouth = index;
                 break;
             }
-            num++;
+            index++;
         }
-        num = 0;
+        index = 0;
         foreach (Texture bodyTexture in bodiesTexture)
         {
-            num++;
+            index++;
             if (bodyTexture.name.Equals(bodyName))
             {
                 body.materials[1].mainTexture = bodyTexture;
                 body2.materials[1].mainTexture = bodyTexture;
-                indexBodies = num;
+                indexBodies = index;
                 GD.BodyName = bodyTexture.name;
                 if (indexBodies.Equals(bodiesTexture.Count))
                 {
@@ -259,10 +259,10 @@ public class CustomObvanor : MonoBehaviour
                 }
             }
         }
-        num = 0;
+        index = 0;
         foreach (GameObject head in heads)
         {
-            num++;
+            index++;
             if (!head.name.Equals(headName))
             {
                 continue;
@@ -282,19 +282,19 @@ public class CustomObvanor : MonoBehaviour
                 Object.Destroy(waist.GetChild(3).gameObject);
                 Object.Destroy(waist2.GetChild(3).gameObject);
             }
-            GameObject gameObject = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject newHead = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
             GD.Head = head.name;
-            gameObject.transform.parent = headPivot;
-            gameObject.transform.localPosition = Vector3.zero;
-            gameObject.transform.localEulerAngles = Vector3.zero;
-            GameObject gameObject2 = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
-            gameObject2.transform.parent = headPivot2;
-            gameObject2.transform.localPosition = Vector3.zero;
-            gameObject2.transform.localEulerAngles = Vector3.zero;
-            if (gameObject.transform.childCount > 0 && gameObject.transform.childCount < 2)
+            newHead.transform.parent = headPivot;
+            newHead.transform.localPosition = Vector3.zero;
+            newHead.transform.localEulerAngles = Vector3.zero;
+            GameObject newHead2 = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+            newHead2.transform.parent = headPivot2;
+            newHead2.transform.localPosition = Vector3.zero;
+            newHead2.transform.localEulerAngles = Vector3.zero;
+            if (newHead.transform.childCount > 0 && newHead.transform.childCount < 2)
             {
-                Transform child = gameObject.transform.GetChild(0);
-                Transform child2 = gameObject2.transform.GetChild(0);
+                Transform child = newHead.transform.GetChild(0);
+                Transform child2 = newHead2.transform.GetChild(0);
                 if (child.name.Equals("omnitrix"))
                 {
                     if (Hand.childCount > 1)
@@ -319,7 +319,7 @@ public class CustomObvanor : MonoBehaviour
                     child2.eulerAngles = Vector3.left * 90f;
                 }
             }
-            indexHead = num;
+            indexHead = index;
             if (indexHead == heads.Count)
             {
                 indexHead = 0;
@@ -336,16 +336,16 @@ public class CustomObvanor : MonoBehaviour
         }
         if (ObvanorState.Equals(CustomState.Package))
         {
-            s = 0;
+            packageIndex = 0;
             foreach (Transform item in packageList)
             {
                 if (rayImpact(item.collider))
                 {
-                    changeCustomObvanor(item, Packages[s]);
-                    GA.API.Design.NewEvent("Home:Customization:" + Packages[s].id);
+                    changeCustomObvanor(item, Packages[packageIndex]);
+                    GA.API.Design.NewEvent("Home:Customization:" + Packages[packageIndex].id);
                     break;
                 }
-                s++;
+                packageIndex++;
             }
         }
         else if (ObvanorState.Equals(CustomState.Custom))
@@ -385,21 +385,21 @@ public class CustomObvanor : MonoBehaviour
 
     private void restartOldHead(string oldHead)
     {
-        GameObject gameObject = null;
-        GameObject gameObject2 = null;
-        int num = 0;
+        GameObject newHead = null;
+        GameObject newHead2 = null;
+        int index = 0;
         foreach (GameObject head in heads)
         {
             if (head.name.Equals(oldHead))
             {
-                gameObject = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
-                gameObject2 = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
-                indexHead = num;
+                newHead = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+                newHead2 = Object.Instantiate(head, Vector3.zero, Quaternion.identity) as GameObject;
+                indexHead = index;
                 break;
             }
-            num++;
+            index++;
         }
-        if (gameObject == null)
+        if (newHead == null)
         {
             return;
         }
@@ -418,12 +418,12 @@ public class CustomObvanor : MonoBehaviour
             Object.Destroy(waist.GetChild(0).gameObject);
             Object.Destroy(waist2.GetChild(0).gameObject);
         }
-        gameObject.transform.parent = headPivot;
-        gameObject.transform.localPosition = Vector3.zero;
-        gameObject.transform.localEulerAngles = Vector3.zero;
-        gameObject2.transform.parent = headPivot2;
-        gameObject2.transform.localPosition = Vector3.zero;
-        gameObject2.transform.localEulerAngles = Vector3.zero;
+        newHead.transform.parent = headPivot;
+        newHead.transform.localPosition = Vector3.zero;
+        newHead.transform.localEulerAngles = Vector3.zero;
+        newHead2.transform.parent = headPivot2;
+        newHead2.transform.localPosition = Vector3.zero;
+        newHead2.transform.localEulerAngles = Vector3.zero;
         CryptoPlayerPrefs.SetString("MyHead", oldHead);
         CryptoPlayerPrefs.SetString("MyUniqueHead", oldHead);
         indexHead++;
@@ -436,16 +436,16 @@ public class CustomObvanor : MonoBehaviour
     private void restoreOldBody(string oldBody)
     {
         Texture texture = null;
-        int num = 0;
+        int index = 0;
         foreach (Texture bodyTexture in bodiesTexture)
         {
             if (bodyTexture.name.Equals(oldBody))
             {
                 texture = bodyTexture;
-                indexBodies = num;
+                indexBodies = index;
                 break;
             }
-            num++;
+            index++;
         }
         if (texture == null)
         {
@@ -462,10 +462,10 @@ public class CustomObvanor : MonoBehaviour
         }
     }
 
-    public void CustomizedPart(PartCustom Xonex)
+    public void CustomizedPart(PartCustom part)
     {
         GameSong.PlaySoundOnce(0);
-        switch (Xonex)
+        switch (part)
         {
             case PartCustom.Body:
                 body.materials[1].mainTexture = bodiesTexture[indexBodies];
@@ -499,19 +499,19 @@ public class CustomObvanor : MonoBehaviour
                     Object.Destroy(waist.GetChild(0).gameObject);
                     Object.Destroy(waist2.GetChild(0).gameObject);
                 }
-                GameObject gameObject = Object.Instantiate(heads[indexHead], Vector3.zero, Quaternion.identity) as GameObject;
-                GameObject gameObject2 = Object.Instantiate(heads[indexHead], Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newHead = Object.Instantiate(heads[indexHead], Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newHead2 = Object.Instantiate(heads[indexHead], Vector3.zero, Quaternion.identity) as GameObject;
                 GD.Head = heads[indexHead].name;
-                gameObject.transform.parent = headPivot;
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localEulerAngles = Vector3.zero;
-                gameObject2.transform.parent = headPivot2;
-                gameObject2.transform.localPosition = Vector3.zero;
-                gameObject2.transform.localEulerAngles = Vector3.zero;
-                if (gameObject.transform.childCount > 0 && gameObject.transform.childCount < 2)
+                newHead.transform.parent = headPivot;
+                newHead.transform.localPosition = Vector3.zero;
+                newHead.transform.localEulerAngles = Vector3.zero;
+                newHead2.transform.parent = headPivot2;
+                newHead2.transform.localPosition = Vector3.zero;
+                newHead2.transform.localEulerAngles = Vector3.zero;
+                if (newHead.transform.childCount > 0 && newHead.transform.childCount < 2)
                 {
-                    Transform child = gameObject.transform.GetChild(0);
-                    Transform child2 = gameObject2.transform.GetChild(0);
+                    Transform child = newHead.transform.GetChild(0);
+                    Transform child2 = newHead2.transform.GetChild(0);
                     if (child.name.Equals("omnitrix"))
                     {
                         if (Hand.childCount > 1)
@@ -599,41 +599,41 @@ public class CustomObvanor : MonoBehaviour
                     Object.Destroy(waist.GetChild(0).gameObject);
                     Object.Destroy(waist2.GetChild(0).gameObject);
                 }
-                GameObject gameObject3 = Object.Instantiate(heads[indexMix], Vector3.zero, Quaternion.identity) as GameObject;
-                GameObject gameObject4 = Object.Instantiate(heads[indexMix], Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject mixHead = Object.Instantiate(heads[indexMix], Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject mixHead2 = Object.Instantiate(heads[indexMix], Vector3.zero, Quaternion.identity) as GameObject;
                 GD.Head = heads[indexMix].name;
-                gameObject3.transform.parent = headPivot;
-                gameObject3.transform.localPosition = Vector3.zero;
-                gameObject3.transform.localEulerAngles = Vector3.zero;
-                gameObject4.transform.parent = headPivot2;
-                gameObject4.transform.localPosition = Vector3.zero;
-                gameObject4.transform.localEulerAngles = Vector3.zero;
-                if (gameObject3.transform.childCount > 0 && gameObject3.transform.childCount < 2)
+                mixHead.transform.parent = headPivot;
+                mixHead.transform.localPosition = Vector3.zero;
+                mixHead.transform.localEulerAngles = Vector3.zero;
+                mixHead2.transform.parent = headPivot2;
+                mixHead2.transform.localPosition = Vector3.zero;
+                mixHead2.transform.localEulerAngles = Vector3.zero;
+                if (mixHead.transform.childCount > 0 && mixHead.transform.childCount < 2)
                 {
-                    Transform child3 = gameObject3.transform.GetChild(0);
-                    Transform child4 = gameObject4.transform.GetChild(0);
-                    if (child3.name.Equals("omnitrix"))
+                    Transform mixChild = mixHead.transform.GetChild(0);
+                    Transform mixChild2 = mixHead2.transform.GetChild(0);
+                    if (mixChild.name.Equals("omnitrix"))
                     {
                         if (Hand.childCount > 1)
                         {
                             Object.Destroy(Hand.GetChild(1).gameObject);
                             Object.Destroy(Hand2.GetChild(1).gameObject);
                         }
-                        child3.parent = Hand;
-                        child3.localPosition = Vector3.zero;
-                        child3.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
-                        child4.parent = Hand2;
-                        child4.localPosition = Vector3.zero;
-                        child4.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                        mixChild.parent = Hand;
+                        mixChild.localPosition = Vector3.zero;
+                        mixChild.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
+                        mixChild2.parent = Hand2;
+                        mixChild2.localPosition = Vector3.zero;
+                        mixChild2.localEulerAngles = new Vector3(336.4297f, 270.9454f, 268.1622f);
                     }
                     else
                     {
-                        child3.parent = waist;
-                        child3.localPosition = Vector3.zero;
-                        child3.eulerAngles = Vector3.left * 90f;
-                        child4.parent = waist2;
-                        child4.localPosition = Vector3.zero;
-                        child4.eulerAngles = Vector3.left * 90f;
+                        mixChild.parent = waist;
+                        mixChild.localPosition = Vector3.zero;
+                        mixChild.eulerAngles = Vector3.left * 90f;
+                        mixChild2.parent = waist2;
+                        mixChild2.localPosition = Vector3.zero;
+                        mixChild2.eulerAngles = Vector3.left * 90f;
                     }
                 }
                 CryptoPlayerPrefs.SetString("MyHead", heads[indexMix].name);
