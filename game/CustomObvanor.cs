@@ -182,19 +182,19 @@ public class CustomObvanor : MonoBehaviour
 
     private void OnDisable()
     {
-        if ((bool)collBody)
+        if (collBody)
         {
             collBody.enabled = false;
         }
-        if ((bool)collMouth)
+        if (collMouth)
         {
             collMouth.enabled = false;
         }
-        if ((bool)collEyes)
+        if (collEyes)
         {
             collEyes.enabled = false;
         }
-        if ((bool)collHead)
+        if (collHead)
         {
             collHead.enabled = false;
         }
