@@ -74,13 +74,13 @@ public class CustomRoom : MonoBehaviour
         myRoom = package + "Room";
         CryptoPlayerPrefs.SetString("PckRoom", myRoom);
         RoomState = CustomState.Custom;
-        Texture[] bakufuu = Resources.LoadAll("Spheres/" + myRoom).Cast<Texture>().ToArray();
+        Texture[] textures = Resources.LoadAll("Spheres/" + myRoom).Cast<Texture>().ToArray();
         foreach(Transform child in roomsPalette.transform)
         {
             child.gameObject.SetActive(false);
         }
         int index = 0;
-        foreach(Texture tex in bakufuu)
+        foreach(Texture tex in textures)
         {
             roomsPalette.transform.GetChild(index).renderer.material.mainTexture = tex;
             roomsPalette.transform.GetChild(index).gameObject.SetActive(true);
@@ -98,9 +98,9 @@ public class CustomRoom : MonoBehaviour
         {
             if(t.name.Equals(textureName))
             {
-                string[] bakufuu = t.name.Split('-');
-                myRoom = bakufuu[0];
-                ChangeBackground(int.Parse(bakufuu[1]));
+                string[] nameParts = t.name.Split('-');
+                myRoom = nameParts[0];
+                ChangeBackground(int.Parse(nameParts[1]));
                 break;
             }
         }
