@@ -18,7 +18,7 @@ public class GuiEndRanking : MonoBehaviour
 
 	TimeSpan countdown;
 
-	RankingTournament.RankingUser fisrt;    
+	RankingTournament.RankingUser first;    
 
 	public void Setup()
 	{
@@ -31,17 +31,17 @@ public class GuiEndRanking : MonoBehaviour
 
 			PlayerProperties p = GM.instance.mainPlayer.properties;
 			float totalDistance = (p.endPos.z - p.startPos.z);
-			if(fisrt != null)
+			if(first != null)
 			{
-				if(totalDistance > fisrt.distance)
+				if(totalDistance > first.distance)
 				{ 
 					firstPlaceName.text = UserInfo.userName;
 					firstPlaceDistance.text = (totalDistance / 1000f).ToString("N") + " Km";
 				}
 				else
 				{ 
-					firstPlaceName.text = fisrt.name;
-					firstPlaceDistance.text = (fisrt.distance / 1000f).ToString("N") + " Km";
+					firstPlaceName.text = first.name;
+					firstPlaceDistance.text = (first.distance / 1000f).ToString("N") + " Km";
 				}
 			}
 			else
@@ -57,10 +57,10 @@ public class GuiEndRanking : MonoBehaviour
 			InvokeRepeating("Countdown", 0f, 1f);
 		};
 
-		LocationText t = LocalizationManager.GetText("tournamentString");
-		string tournamentString = t == null ? ("Torneo") : t.text;
-		t = LocalizationManager.GetText(Application.loadedLevelName);
-		string level = t == null ? (Application.loadedLevelName) : t.text;
+		LocationText localized = LocalizationManager.GetText("tournamentString");
+		string tournamentString = localized == null ? ("Torneo") : localized.text;
+		localized = LocalizationManager.GetText(Application.loadedLevelName);
+		string level = localized == null ? (Application.loadedLevelName) : localized.text;
 
 		tournamentName.text = tournamentString + " " + level;
 
@@ -69,14 +69,14 @@ public class GuiEndRanking : MonoBehaviour
 			List<RankingTournament.RankingUser> list = RankingTournament.levelRanking[Application.loadedLevelName];
 			if(list != null && list.Count > 0)
 			{ 
-				fisrt = list[0];
+				first = list[0];
 			}
 
-			string pattern = string.IsNullOrEmpty (UserInfo.userID) ? (SystemInfo.deviceName) : (UserInfo.userID);
+			string userId = string.IsNullOrEmpty (UserInfo.userID) ? (SystemInfo.deviceName) : (UserInfo.userID);
 			RankingTournament.RankingUser user = null;
 			foreach(RankingTournament.RankingUser u in list)
 			{ 
-				if(u.id.Equals(pattern))
+				if(u.id.Equals(userId))
 				{ 
 					user = u;
 					break;
@@ -84,13 +84,13 @@ public class GuiEndRanking : MonoBehaviour
 			}
 			if(user == null)
 			{ 
-				float distance1 = Mathf.RoundToInt(PlayerPrefs.GetFloat(Application.loadedLevelName + "D", 0f));
-				if(fisrt == null || distance1 > fisrt.distance)
+				float savedDistance = Mathf.RoundToInt(PlayerPrefs.GetFloat(Application.loadedLevelName + "D", 0f));
+				if(first == null || savedDistance > first.distance)
 				{ 
 					user = new RankingTournament.RankingUser();
 					user.name = string.IsNullOrEmpty (UserInfo.userName) ? ("You") : (UserInfo.userName);
-					user.distance = Mathf.RoundToInt(distance1);
-					fisrt = user;
+					user.distance = Mathf.RoundToInt(savedDistance);
+					first = user;
 				}
 			}
 		}
