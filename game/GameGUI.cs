@@ -25,40 +25,40 @@ public class GameGUI : MonoBehaviour {
             if(list != null && list.Count > 0)
                 firstUser = list[0];
             string uid = string.IsNullOrEmpty(UserInfo.userID) ? SystemInfo.deviceName : UserInfo.userID;
-            RankingTournament.RankingUser pUser = null;
-            foreach(var u in list)
+            RankingTournament.RankingUser playerUser = null;
+            foreach(var user in list)
             {
-                if(u.id.Equals(uid))
+                if(user.id.Equals(uid))
                 {
-                    pUser = u;
+                    playerUser = user;
                     break;
                 }
             }
-            if(pUser == null)
+            if(playerUser == null)
             {
                 float myDist = Mathf.RoundToInt(PlayerPrefs.GetFloat(Application.loadedLevelName +"D", 0));
                 
                 if(firstUser == null)
                 {
-                    pUser = new RankingTournament.RankingUser();
-                    pUser.name=string.IsNullOrEmpty(UserInfo.userName) ? "You" : UserInfo.userName;
-                    pUser.distance=Mathf.RoundToInt(myDist);
-                    firstUser = pUser;
+                    playerUser = new RankingTournament.RankingUser();
+                    playerUser.name=string.IsNullOrEmpty(UserInfo.userName) ? "You" : UserInfo.userName;
+                    playerUser.distance=Mathf.RoundToInt(myDist);
+                    firstUser = playerUser;
                 }else if(myDist > firstUser.distance)
                 {
-                    pUser = new RankingTournament.RankingUser();
-                    pUser.name=string.IsNullOrEmpty(UserInfo.userName) ? "You" : UserInfo.userName;
-                    pUser.distance=Mathf.RoundToInt(myDist);
-                    firstUser = pUser;
+                    playerUser = new RankingTournament.RankingUser();
+                    playerUser.name=string.IsNullOrEmpty(UserInfo.userName) ? "You" : UserInfo.userName;
+                    playerUser.distance=Mathf.RoundToInt(myDist);
+                    firstUser = playerUser;
                 }
             }
         }
         if(Tournaments.FirstPlaceUser != null)
         {
             firstPlaceName.transform.localScale = Vector3.one * 0.127f;
-            Vector3 p = firstPlaceName.transform.localPosition;
-            p.x = 0.529f;
-            firstPlaceName.transform.localPosition = p;
+            Vector3 namePosition = firstPlaceName.transform.localPosition;
+            namePosition.x = 0.529f;
+            firstPlaceName.transform.localPosition = namePosition;
             firstPlaceName.text = Tournaments.FirstPlaceUser.name;
             firstPlaceDistance.text = (Tournaments.FirstPlaceUser.distance / 1000f).ToString ("N")+ " Km";
         }else{
@@ -67,8 +67,8 @@ public class GameGUI : MonoBehaviour {
     }
 
     void Start () {
-        foreach(ShowAndHideAnim obj in objects)
-            obj.HideImd();
+        foreach(ShowAndHideAnim item in objects)
+            item.HideImd();
         skip.HideImd();
         if(GM.introAnimation != null)
             GM.introAnimation += OnIntro;
@@ -89,13 +89,13 @@ public class GameGUI : MonoBehaviour {
 
 	void OnStartGame () {
 
-        foreach(ShowAndHideAnim obj in objects)
-            obj.Show();
+        foreach(ShowAndHideAnim item in objects)
+            item.Show();
         skip.Hide();
 	}
     void OnFinishGame () {
-        foreach(ShowAndHideAnim obj in objects)
-            obj.Hide();
+        foreach(ShowAndHideAnim item in objects)
+            item.Hide();
     }
     void FindTutorial () {
         PlayerBase mainPlayer = GM.instance.mainPlayer;
@@ -103,11 +103,11 @@ public class GameGUI : MonoBehaviour {
         if(Physics.Raycast(mainPlayer.transform.position + V3.down * 0.75f
                     , V3.forward, out hit, 20f, mainPlayer.groundHit.layer))
         {
-            RaycastHit hit2;
+            RaycastHit upperHit;
             if( Physics.Raycast(mainPlayer.transform.position + V3.up * 1.25f
-                    , V3.forward, out hit2, 16f, mainPlayer.groundHit.layer))
+                    , V3.forward, out upperHit, 16f, mainPlayer.groundHit.layer))
             {
-                if(180 - Vector3.Angle(mainPlayer.transform.forward, hit2.normal) < 45)
+                if(180 - Vector3.Angle(mainPlayer.transform.forward, upperHit.normal) < 45)
                 {
                     if(GM.tutorial != null)
                         GM.tutorial(1);
