@@ -24,19 +24,19 @@ public class GrindRails : PlayerBase {
 
     void FixedUpdate () {
         // muda entre entering, grinding e exiting de acordo com wheels
-        State oldState = state;
+        State newState = state;
         switch (wheelsGrounded.state) {
             case WheelsGrounded.State.OnAir:
                 if (rigidbody.velocity.y <= 0) {
                     if (groundHit.distance <= distanceDetect) {
                         if (groundHit.hit.collider == null) {
                             if (state != State.Normal)
-                                oldState = State.Exiting;
+                                newState = State.Exiting;
                         } else {
                             if (state != State.Normal && !groundHit.hit.collider.tag.Equals("Rail"))
-                                oldState = State.Exiting;
+                                newState = State.Exiting;
                             else if (state != State.Normal)
-                                oldState = State.Entering;
+                                newState = State.Entering;
                         }
                     }
                 }
@@ -44,39 +44,39 @@ public class GrindRails : PlayerBase {
 
             case WheelsGrounded.State.OnGround:
                 if (groundHit.hit.collider == null) {
-                    if (state != State.Normal) oldState = State.Exiting;
+                    if (state != State.Normal) newState = State.Exiting;
                 } else {
-                    oldState = groundHit.hit.collider.tag.Equals("Rail") ? State.Grinding : State.Normal;
+                    newState = groundHit.hit.collider.tag.Equals("Rail") ? State.Grinding : State.Normal;
                 }
             break;
         }
 
-        if (state != oldState) {
-            if (StateChange != null) StateChange(oldState);
-            state = oldState;
+        if (state != newState) {
+            if (StateChange != null) StateChange(newState);
+            state = newState;
         }
     }
 
     void OnLand(WheelsGrounded.State wheelState) {
-        State oldState = state;
+        State newState = state;
         switch (wheelState) {
             case WheelsGrounded.State.OnGround:
                 if (groundHit.hit.collider == null) {
-                    oldState = State.Normal;
+                    newState = State.Normal;
                 } else {
-                    oldState = groundHit.hit.collider.tag.Equals("Rail") ? ((state == State.Normal) ? State.Entering : State.Grinding) : State.Normal;
+                    newState = groundHit.hit.collider.tag.Equals("Rail") ? ((state == State.Normal) ? State.Entering : State.Grinding) : State.Normal;
                 }
 
-                if (StateChange != null) StateChange(oldState);
-                state = oldState;
+                if (StateChange != null) StateChange(newState);
+                state = newState;
             break;
 
             case WheelsGrounded.State.OnAir:
-                if (state != State.Normal) oldState = State.Exiting;
+                if (state != State.Normal) newState = State.Exiting;
 
-                if (state != oldState) {
-                    if (StateChange != null) StateChange(oldState);
-                    state = oldState;
+                if (state != newState) {
+                    if (StateChange != null) StateChange(newState);
+                    state = newState;
                 }
             break;
         }
