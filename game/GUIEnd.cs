@@ -128,15 +128,15 @@ public class GUIEnd : MonoBehaviour {
         play.collider.enabled = false;
         retry.collider.enabled = false;
         cancel.collider.enabled = false;
-        ll = levelName;
+        levelToLoad = levelName;
         Invoke("LoadAnotherLevel", 0.5f);//Se cargará el nivel cuando termine la animacion
 
     }
 
-    private static string ll;
+    private static string levelToLoad;
     //Carga el siguiente nivel
     void LoadAnotherLevel () {
-        ObvanorLoader.LoadLevel(ll);
+        ObvanorLoader.LoadLevel(levelToLoad);
 
     }
     void OnDestroy () {
@@ -288,8 +288,8 @@ public class GUIEnd : MonoBehaviour {
             form.AddField ("serie",  serie);
             form.AddField ("distance", Mathf.RoundToInt(distance));
 
-            string text = System.TimeSpan.FromMilliseconds(time).ToString();
-            form.AddField ("time", text.Length > 8 ? text.Substring (3, 8) : text.Substring(3) + ".00");
+            string timeText = System.TimeSpan.FromMilliseconds(time).ToString();
+            form.AddField ("time", timeText.Length > 8 ? timeText.Substring (3, 8) : timeText.Substring(3) + ".00");
         
             string data;
             using (WWW web = new WWW ("http://ranking-host.example/obvanor/web/api/user/ranking_update/", form)) {
