@@ -20,49 +20,49 @@ public class GD : MonoBehaviour {
         CombineHeadAndBody();
 
         if (!string.IsNullOrEmpty(neoHead)) {
-            GameObject head1 = Instantiate(Resources.Load("HeadsGameplay/" + neoHead, typeof(GameObject)), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject headObject = Instantiate(Resources.Load("HeadsGameplay/" + neoHead, typeof(GameObject)), Vector3.zero, Quaternion.identity) as GameObject;
 
-            if (head1.transform.childCount > 0) {
-                foreach (Transform tempt in head1.transform) {
-                    if (tempt.GetComponent<SyncWithCharColor>() != null) {
-                        Destroy(tempt.GetComponent<SyncWithCharColor>());
-                        tempt.renderer.material.color = myColor;
+            if (headObject.transform.childCount > 0) {
+                foreach (Transform child in headObject.transform) {
+                    if (child.GetComponent<SyncWithCharColor>() != null) {
+                        Destroy(child.GetComponent<SyncWithCharColor>());
+                        child.renderer.material.color = myColor;
                     }
                 }
             }
-            if (head1.GetComponent<SyncWithCharColor>() != null) {
-                Destroy(head1.GetComponent<SyncWithCharColor>());
-                head1.renderer.material.color = myColor;
+            if (headObject.GetComponent<SyncWithCharColor>() != null) {
+                Destroy(headObject.GetComponent<SyncWithCharColor>());
+                headObject.renderer.material.color = myColor;
             }
-            head1.transform.parent = head;
-            head1.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
-            head1.transform.localPosition = HeadsPosition;
-            head1.transform.localScale = Vector3.one;
+            headObject.transform.parent = head;
+            headObject.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
+            headObject.transform.localPosition = HeadsPosition;
+            headObject.transform.localScale = Vector3.one;
         }
         if (!string.IsNullOrEmpty(bodies)) {
-            Texture body2 = Resources.Load("BodiesGameplay/" + bodies, typeof(Texture)) as Texture;
+            Texture bodyTexture = Resources.Load("BodiesGameplay/" + bodies, typeof(Texture)) as Texture;
             body.materials[0].color = myColor;
-            body.materials[1].mainTexture = body2;
+            body.materials[1].mainTexture = bodyTexture;
         }
         if (!string.IsNullOrEmpty(mouths)) {
-            Texture mouth1 = Resources.Load("Obvanor/MouthsZX/" + mouths, typeof(Texture)) as Texture;
+            Texture mouthTexture = Resources.Load("Obvanor/MouthsZX/" + mouths, typeof(Texture)) as Texture;
             if (face != null) {
-                face.renderer.materials[0].mainTexture = mouth1;
+                face.renderer.materials[0].mainTexture = mouthTexture;
             }
         }
         if (!string.IsNullOrEmpty(eye)) {
-            Texture eyes1 = Resources.Load("Obvanor/EyesZX/" + eye, typeof(Texture)) as Texture;
+            Texture eyesTexture = Resources.Load("Obvanor/EyesZX/" + eye, typeof(Texture)) as Texture;
             if (face != null) {
-                face.renderer.materials[1].mainTexture = eyes1;
+                face.renderer.materials[1].mainTexture = eyesTexture;
             }
         }
         if (!string.IsNullOrEmpty(skate)) {
             obvanorSkatePivot.transform.GetChild(0).renderer.enabled = false;
-            GameObject skate1 = Instantiate(Resources.Load("Skates/" + skate, typeof(GameObject))) as GameObject;
-            skate1.transform.parent = obvanorSkatePivot;
-            skate1.transform.localScale = Vector3.one;
-            skate1.transform.localPosition = Vector3.zero;
-            skate1.transform.localEulerAngles = new Vector3(90f, 0, 0);
+            GameObject skateObject = Instantiate(Resources.Load("Skates/" + skate, typeof(GameObject))) as GameObject;
+            skateObject.transform.parent = obvanorSkatePivot;
+            skateObject.transform.localScale = Vector3.one;
+            skateObject.transform.localPosition = Vector3.zero;
+            skateObject.transform.localEulerAngles = new Vector3(90f, 0, 0);
         }
         return myColor;
     }
@@ -92,8 +92,8 @@ public class GD : MonoBehaviour {
     static void CombineHeadAndBody(){
         int pos=0;
 
-        List<string> list1 = new List<string>();
-        List<string> list2 = new List<string>();
+        List<string> headNames = new List<string>();
+        List<string> bodyNames = new List<string>();
 
         TextAsset textList = Resources.Load("ListHeads") as TextAsset;
         using (StringReader reader = new StringReader(textList.text)) {
@@ -101,7 +101,7 @@ public class GD : MonoBehaviour {
             do {
                 item = reader.ReadLine();
                 if (item != null && item.Length > 0) {
-                    list1.Add(item);
+                    headNames.Add(item);
                 }
             } while (item != null);
             reader.Close();
@@ -113,24 +113,24 @@ public class GD : MonoBehaviour {
             do {
                 item = reader.ReadLine();
                 if (item != null && item.Length > 0) {
-                    list2.Add(item);
+                    bodyNames.Add(item);
                 }
             } while (item != null);
             reader.Close();
         }
 
-        pos = Random.Range(0, list1.Count);
-        neoHead = list1[pos];
-        bodies = list2[pos];
+        pos = Random.Range(0, headNames.Count);
+        neoHead = headNames[pos];
+        bodies = bodyNames[pos];
 
 
 
     }
 	
 	public static Color ObvanorBody(Renderer obvanorBody){
-		Texture obvanorBody2 = (Texture)Resources.Load("BodiesGameplay/"+BodyName,typeof(Texture));
+		Texture bodyTexture = (Texture)Resources.Load("BodiesGameplay/"+BodyName,typeof(Texture));
 		obvanorBody.materials[0].color = ObvanorColor;
-		obvanorBody.materials[1].mainTexture = obvanorBody2;
+		obvanorBody.materials[1].mainTexture = bodyTexture;
 		
 		return ObvanorColor;
 	}
@@ -165,11 +165,11 @@ public class GD : MonoBehaviour {
 	
 	public static void ObvanorSkate(Transform obvanorSkatePivot){
 		obvanorSkatePivot.transform.GetChild(0).renderer.enabled = false;
-		GameObject skate1 = Instantiate(Resources.Load("Skates/"+CryptoPlayerPrefs.GetString("CurrentSkate","SkateBen10Generic"), typeof(GameObject))) as GameObject;
-		skate1.transform.parent = obvanorSkatePivot;
-		skate1.transform.localScale = Vector3.one;
-		skate1.transform.localPosition=Vector3.zero;
-		skate1.transform.localEulerAngles=new Vector3(90f,0,0);
+		GameObject skateObject = Instantiate(Resources.Load("Skates/"+CryptoPlayerPrefs.GetString("CurrentSkate","SkateBen10Generic"), typeof(GameObject))) as GameObject;
+		skateObject.transform.parent = obvanorSkatePivot;
+		skateObject.transform.localScale = Vector3.one;
+		skateObject.transform.localPosition=Vector3.zero;
+		skateObject.transform.localEulerAngles=new Vector3(90f,0,0);
 	}
 
 	public static void SaveTurbo(int quantity) {
