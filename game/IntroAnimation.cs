@@ -185,8 +185,8 @@ public class IntroAnimation : MonoBehaviour
             Gizmos.color = Color.blue;
 
             pos = GetPositionsInOrder(sequence.cameraLookTrack);
-            LTSpline spline2 = new LTSpline(pos);
-            spline2.gizmoDraw();
+            LTSpline lookSpline = new LTSpline(pos);
+            lookSpline.gizmoDraw();
 
             Gizmos.color = Color.blue * 0.25f;
 
@@ -197,7 +197,7 @@ public class IntroAnimation : MonoBehaviour
 
             for (float inter = 0f; inter <= 1.01f; inter += 0.25f)
             {
-                Gizmos.DrawLine(spline.point(inter), spline2.point(inter));
+                Gizmos.DrawLine(spline.point(inter), lookSpline.point(inter));
             }
         }
 
@@ -219,8 +219,8 @@ public class IntroAnimation : MonoBehaviour
                 Gizmos.color = Color.blue;
 
                 pos = GetPositionsInOrder(presentation.cameraLookTrack);
-                LTSpline spline2 = new LTSpline(pos);
-                spline2.gizmoDraw();
+                LTSpline lookSpline = new LTSpline(pos);
+                lookSpline.gizmoDraw();
 
                 Gizmos.color = Color.blue * 0.25f;
 
@@ -231,7 +231,7 @@ public class IntroAnimation : MonoBehaviour
 
                 for (float inter = 0f; inter <= 1.01f; inter += 0.25f)
                 {
-                    Gizmos.DrawLine(spline.point(inter), spline2.point(inter));
+                    Gizmos.DrawLine(spline.point(inter), lookSpline.point(inter));
                 }
             }
         }
@@ -254,8 +254,8 @@ public class IntroAnimation : MonoBehaviour
                 Gizmos.color = Color.blue;
 
                 pos = GetPositionsInOrder(escape.cameraLookTrack);
-                LTSpline spline2 = new LTSpline(pos);
-                spline2.gizmoDraw();
+                LTSpline lookSpline = new LTSpline(pos);
+                lookSpline.gizmoDraw();
 
                 Gizmos.color = Color.blue * 0.25f;
 
@@ -266,7 +266,7 @@ public class IntroAnimation : MonoBehaviour
 
                 for (float inter = 0f; inter <= 1.01f; inter += 0.25f)
                 {
-                    Gizmos.DrawLine(spline.point(inter), spline2.point(inter));
+                    Gizmos.DrawLine(spline.point(inter), lookSpline.point(inter));
                 }
             }
         }
