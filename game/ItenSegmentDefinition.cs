@@ -30,44 +30,44 @@ public class ItenSegmentDefinition : MonoBehaviour
     public void CalculatePoints()
     {
         int linesLongCube = LINES;
-        int collunsLongCube = COLLUNS;
+        int columnsLongCube = COLLUNS;
 
-        grid = new Pair[linesLongCube * collunsLongCube];
+        grid = new Pair[linesLongCube * columnsLongCube];
 
         float halfLineDistance = linesLongCube * 0.5f - 0.5f;
-        float halfCollunDistance = collunsLongCube * 0.5f - 0.5f;
+        float halfColumnDistance = columnsLongCube * 0.5f - 0.5f;
 
-        for (int i = 0; i < collunsLongCube; i++)
+        for (int i = 0; i < columnsLongCube; i++)
         {
             for (int j = 0; j < linesLongCube; j++)
             {
-                grid[i * linesLongCube + j] = new Pair(new Vector3(0.0f, j - halfLineDistance, i - halfCollunDistance), null, j, i);
+                grid[i * linesLongCube + j] = new Pair(new Vector3(0.0f, j - halfLineDistance, i - halfColumnDistance), null, j, i);
             }
         }
         // grid here contains all possible locations, the final positions are calculated on ItenSegment CalculatePoints()
 
         foreach (Transform t in transform)
         {
-            float d = float.MaxValue;
-            Pair p = null;
+            float nearestDistance = float.MaxValue;
+            Pair nearest = null;
 
-            foreach (Pair v in grid)
+            foreach (Pair candidate in grid)
             {
-                float dist = Vector3.Distance(v.p, t.localPosition);
+                float dist = Vector3.Distance(candidate.position, t.localPosition);
 
-                if (dist < d)
+                if (dist < nearestDistance)
                 {
-                    d = dist;
-                    p = v;
+                    nearestDistance = dist;
+                    nearest = candidate;
                 }
             }
 
-            if (p == null)
+            if (nearest == null)
             {
                 continue;
             }
 
-            p.t = t;
+            nearest.coin = t;
         }
     }
 	#endregion
@@ -79,9 +79,9 @@ public class ItenSegmentDefinition : MonoBehaviour
     public class Pair
     {
 		#region public fields
-        public Vector3 p;
-        public Transform t;
-        public int l, s;
+        public Vector3 position;
+        public Transform coin;
+        public int line, segment;
 		#endregion
 
 		#region public methods
@@ -94,10 +94,10 @@ public class ItenSegmentDefinition : MonoBehaviour
         /// <param name="segment">Column where the coin must reside, the section</param>
         public Pair(Vector3 position, Transform trans, int line, int segment)
         {
-            this.p = position;
-            this.t = trans;
-            this.l = line;
-            this.s = segment;
+            this.position = position;
+            this.coin = trans;
+            this.line = line;
+            this.segment = segment;
         }
 		#endregion
 	}
