@@ -96,7 +96,7 @@ public class ItenSegment : MonoBehaviour
 
         for(int i = 0; i < players.Count; i++)
         {
-            Vector3 p = players[i].position;
+            Vector3 playerPos = players[i].position;
 
             if (!GM.instance.playersMovement.ContainsKey(players[i]))
             {
@@ -108,28 +108,28 @@ public class ItenSegment : MonoBehaviour
 
             for (int j = 0; j < objs.Count; j++)
             {
-                Vector3 l = objs[j].transform.position;
+                Vector3 coinPos = objs[j].transform.position;
 
                 if (properties != null && properties.inSpecial)//Se estiver usando o power up de aproximação de moedas, aproxima cada moeda que estiver próxima do player.
                 {
-                    Vector3 diff = p - l;
+                    Vector3 diff = playerPos - coinPos;
 
                     float dist = diff.magnitude;
                     Vector3 dir = diff.normalized;
 
-                    l = l + dir * (0.5f / (dist * dist));
+                    coinPos = coinPos + dir * (0.5f / (dist * dist));
 
-                    objs[j].transform.position = l;//Only change position when using power up, update position on every update frame is slow.
+                    objs[j].transform.position = coinPos;//Only change position when using power up, update position on every update frame is slow.
                 }
 
-                float dX = p.x - l.x;
-                float dY = p.y - l.y - 0.5f;
-                float dZ = p.z - l.z;
+                float dX = playerPos.x - coinPos.x;
+                float dY = playerPos.y - coinPos.y - 0.5f;
+                float dZ = playerPos.z - coinPos.z;
 
                 if (!toRemove.Contains(objs[j]) && dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
                 {
                     toRemove.Add(objs[j]);
-                    properties.gotCoin(l, false);
+                    properties.gotCoin(coinPos, false);
                 }
             }
         }
@@ -156,23 +156,23 @@ public class ItenSegment : MonoBehaviour
         float offsetY = distanceY;
         float offsetZ = distanceZ;
 
-        int linesLongCube = 4;//cube grid
-        int collunsLongCube = 16;//cube grid
+        int linesLongCube = ItenSegmentDefinition.LINES;//cube grid
+        int columnsLongCube = ItenSegmentDefinition.COLLUNS;//cube grid
 
-        grid = new Vector3[linesLongCube * collunsLongCube];
+        grid = new Vector3[linesLongCube * columnsLongCube];
 
         float halfLineDistance = linesLongCube * distanceY * 0.5f - offsetY * 0.5f;//Half line size
-        float halfCollunDistance = collunsLongCube * distanceZ * 0.5f - offsetZ * 0.5f;//Half colunm size
+        float halfColumnDistance = columnsLongCube * distanceZ * 0.5f - offsetZ * 0.5f;//Half colunm size
 
         float curveX = this.curve * -0.5f;//Begin of curve X
-        float stepCurveX = this.curve / collunsLongCube;//Step for each position
+        float stepCurveX = this.curve / columnsLongCube;//Step for each position
 
         float curveY = this.curveY * -0.5f;//Begin of curve Y
-        float stepCurveY = this.curveY / collunsLongCube;//Step for each position
+        float stepCurveY = this.curveY / columnsLongCube;//Step for each position
 
-        for (int collun = 0; collun < collunsLongCube; collun++)//Run first all collun to optimize the cached curve value on each collun instead of line.
+        for (int column = 0; column < columnsLongCube; column++)//Run first all column to optimize the cached curve value on each column instead of line.
         {
-            curveX += stepCurveX;//Step to next collun
+            curveX += stepCurveX;//Step to next column
             float curveZ = curveX * curveX;
 
             if (this.curve < 0f)
@@ -180,7 +180,7 @@ public class ItenSegment : MonoBehaviour
                 curveZ *= -1f;
             }
 
-            curveY += stepCurveY;//Step to next collun
+            curveY += stepCurveY;//Step to next column
             float curveH = curveY * curveY;
 
             if (this.curveY < 0f)
@@ -190,7 +190,7 @@ public class ItenSegment : MonoBehaviour
 
             for (int line = 0; line < linesLongCube; line++)
             {
-				grid[collun * linesLongCube + line] = new Vector3(curveH, offsetY * line - halfLineDistance + curveZ, offsetZ * collun - halfCollunDistance);//Most efficient operation.
+				grid[column * linesLongCube + line] = new Vector3(curveH, offsetY * line - halfLineDistance + curveZ, offsetZ * column - halfColumnDistance);//Most efficient operation.
             }
         }
     }
@@ -211,14 +211,14 @@ public class ItenSegment : MonoBehaviour
 
 		foreach (ItenSegmentDefinition.Pair p in definition.grid)
         {
-            if (p.t == null)
+            if (p.coin == null)
             {
                 continue;
             }
 
 			GameObject go = Instantiate(iten) as GameObject;
             go.transform.parent = transform;
-            go.transform.localPosition = grid[p.s * 4 + p.l];
+            go.transform.localPosition = grid[p.segment * ItenSegmentDefinition.LINES + p.line];
 
             objs.Add(go);
         }
