@@ -80,9 +80,9 @@ public class ItenCurve : MonoBehaviour
             return;
         }
 
-        for (int plus = 0; plus < lines; plus++)
+        for (int line = 0; line < lines; line++)
         {
-            Vector3 finalOffset = offset * plus;
+            Vector3 finalOffset = offset * line;
 
             Vector3[] path = new Vector3[2 + childCount];
 
@@ -111,9 +111,9 @@ public class ItenCurve : MonoBehaviour
                 {
                     curDist = 0;
 
-                    GameObject obj = Instantiate(iten, prevP, iten.transform.rotation) as GameObject;
-                    obj.transform.parent = transform;
-                    objs.Add(obj);
+                    GameObject coin = Instantiate(iten, prevP, iten.transform.rotation) as GameObject;
+                    coin.transform.parent = transform;
+                    objs.Add(coin);
                 }
             }
         }
@@ -145,7 +145,7 @@ public class ItenCurve : MonoBehaviour
 
         for(int i = 0; i < players.Count; i++)
         {
-            Vector3 p = players[i].position;
+            Vector3 playerPos = players[i].position;
 
             if(!GM.instance.playersMovement.ContainsKey(players[i]))
             {
@@ -157,28 +157,28 @@ public class ItenCurve : MonoBehaviour
 
             for (int j = 0; j < objs.Count; j++)
             {
-                Vector3 l = objs[j].transform.position;
+                Vector3 coinPos = objs[j].transform.position;
 
                 if (properties != null && properties.inSpecial)//Se estiver usando o power up de aproximação de moedas, aproxima cada moeda que estiver próxima do player.
                 {
-                    Vector3 diff = p - l;
+                    Vector3 diff = playerPos - coinPos;
 
                     float dist = diff.magnitude;
                     Vector3 dir = diff.normalized;
 
-                    l = l + dir * (0.5f / (dist * dist));
+                    coinPos = coinPos + dir * (0.5f / (dist * dist));
 
-                    objs[j].transform.position = l;//Only change position when using power up, update position on every update frame is slow.
+                    objs[j].transform.position = coinPos;//Only change position when using power up, update position on every update frame is slow.
                 }
 
-                float dX = p.x - l.x;
-                float dY = p.y - l.y - 0.5f;
-                float dZ = p.z - l.z;
+                float dX = playerPos.x - coinPos.x;
+                float dY = playerPos.y - coinPos.y - 0.5f;
+                float dZ = playerPos.z - coinPos.z;
 
                 if (!toRemove.Contains(objs[j]) && dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
                 {
                     toRemove.Add(objs[j]);
-                    properties.gotCoin(l, false);
+                    properties.gotCoin(coinPos, false);
                 }
             }
         }
@@ -223,11 +223,11 @@ public class ItenCurve : MonoBehaviour
 
         grad.SetKeys(colorKey, alphaKey);
 
-        for (int plus = 0; plus < lines; plus++)
+        for (int line = 0; line < lines; line++)
         {
-            Color color = grad.Evaluate(plus / (lines - 1f));
+            Color color = grad.Evaluate(line / (lines - 1f));
 
-            Vector3 finalOffset = offset * plus;
+            Vector3 finalOffset = offset * line;
 
             Vector3[] path = new Vector3[2 + childCount];
 

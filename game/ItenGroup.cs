@@ -64,7 +64,7 @@ public class ItenGroup : MonoBehaviour
 
         for (int i = 0; i < players.Count; i++)
         {
-            Vector3 p = players[i].position;
+            Vector3 playerPos = players[i].position;
 
             if (!GM.instance.playersMovement.ContainsKey(players[i]))
             {
@@ -76,16 +76,16 @@ public class ItenGroup : MonoBehaviour
 
             for (int j = 0; j < objs.Count; j++)
             {
-                Vector3 l = objs[j].position;
+                Vector3 coinPos = objs[j].position;
 
-                float dX = p.x - l.x;
-                float dY = p.y - l.y - 0.5f;
-                float dZ = p.z - l.z;
+                float dX = playerPos.x - coinPos.x;
+                float dY = playerPos.y - coinPos.y - 0.5f;
+                float dZ = playerPos.z - coinPos.z;
 
                 if (!toRemove.Contains(objs[j].gameObject) && dX < boundingSize && dX > -boundingSize && dZ < boundingSize && dZ > -boundingSize && dY < boundingSize && dY > -boundingSize)
                 {
                     toRemove.Add(objs[j].gameObject);
-                    properties.gotCoin(l, false);
+                    properties.gotCoin(coinPos, false);
                 }
             }
         }
