@@ -21,7 +21,7 @@ public class ItenManager : MonoBehaviour
 	#region Unity Methods
     private void Start()
     {
-        ItenSegment[] gridArray = GetComponentsInChildren<ItenSegment>();
+        ItenSegment[] segments = GetComponentsInChildren<ItenSegment>();
 
         List<ItenSegmentDefinition> definitions = new List<ItenSegmentDefinition>(templates.Length);
 
@@ -41,9 +41,9 @@ public class ItenManager : MonoBehaviour
             return;
         }
 
-        for (int i = 0; i < gridArray.Length; i++)
+        for (int i = 0; i < segments.Length; i++)
         {
-            ItenSegment segment = gridArray[i];
+            ItenSegment segment = segments[i];
             segment.CreateObject(coin, segment.template == null ? definitions[Random.Range(0, definitions.Count)] : segment.template.GetComponent<ItenSegmentDefinition>());
         }
     }
