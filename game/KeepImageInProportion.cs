@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class KeepImageInProportion : MonoBehaviour
 {
-    float xP;
+    float proportion;
 
     public int withOriginal = 1, heightOriginal = 1;
 
@@ -19,11 +19,11 @@ public class KeepImageInProportion : MonoBehaviour
         {
             Vector3 newScale = gameObject.transform.localScale;
 
-            xP = (float)heightOriginal / (float)withOriginal;
+            proportion = (float)heightOriginal / withOriginal;
 
             if (oldScale.x != newScale.x)
             {
-                newScale.z = newScale.x * xP;
+                newScale.z = newScale.x * proportion;
             }
 
             gameObject.transform.localScale = newScale;
