@@ -10,8 +10,8 @@ public class LevelSelector : MonoBehaviour{
 		levelList = new List<string>();
 		
 		
-		TextAsset f = Resources.Load("ListLevels") as TextAsset;
-        using (StringReader reader = new StringReader(f.text))
+		TextAsset levelsAsset = Resources.Load("ListLevels") as TextAsset;
+        using (StringReader reader = new StringReader(levelsAsset.text))
 		{
 			string line = null;
 			do 
