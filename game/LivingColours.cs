@@ -8,9 +8,9 @@ public class LivingColours : MonoBehaviour
 
     private Material obvanorMat;
 
-    private Material obvanorMat2;
+    private Material posesMat;
 
-    private Collider smash;
+    private Collider pressedCollider;
 
     private Color neoColor;
 
@@ -18,7 +18,7 @@ public class LivingColours : MonoBehaviour
     {
         neoColor = obvanor.renderer.material.color;
         obvanorMat = obvanor.renderer.materials[0];
-        obvanorMat2 = obvanorPoses.renderer.materials[0];
+        posesMat = obvanorPoses.renderer.materials[0];
     }
 
     private void Update()
@@ -30,10 +30,10 @@ public class LivingColours : MonoBehaviour
                 if (Mouse.hasCollidedFirst(item.collider))
                 {
                     neoColor = item.renderer.material.color;
-                    if (item.collider != smash)
+                    if (item.collider != pressedCollider)
                     {
                         PlaySound.Play("ButtonGeneric");
-                        smash = item.collider;
+                        pressedCollider = item.collider;
                     }
                     iTween.PunchScale(item.gameObject, iTween.Hash("x", 0.5f, "y", 0.5f));
                 }
@@ -44,7 +44,7 @@ public class LivingColours : MonoBehaviour
             SaveColor();
         }
         obvanorMat.color = Color.Lerp(obvanorMat.color, neoColor, 0.25f);
-        obvanorMat2.color = Color.Lerp(obvanorMat2.color, neoColor, 0.25f);
+        posesMat.color = Color.Lerp(posesMat.color, neoColor, 0.25f);
     }
 
     public void SaveColor()
