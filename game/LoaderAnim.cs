@@ -5,24 +5,24 @@ public class LoaderAnim : MonoBehaviour {
 	public bool moveInHorizontal = true;
 	public bool moveInVertical = false;
 	private float offset = 0;
-	private Vector2 offSet;
+	private Vector2 textureOffset;
 	
 	public float increment = 0.25f;
 	public float incrementTime = 0.125f;
 	public float breakTime = 0.75f;
 	
-	private float tim;
+	private float nextStepTime;
 	
 	void Awake () 
 	{
-		tim = Time.time + 0.1f;
+		nextStepTime = Time.time + 0.1f;
 	}
 	
 	void Update () 
 	{
-		if(Time.time > tim)
+		if(Time.time > nextStepTime)
 		{
-			tim = Time.time + incrementTime;
+			nextStepTime = Time.time + incrementTime;
 			
 			offset += increment;
 			if(offset > breakTime)
@@ -30,9 +30,9 @@ public class LoaderAnim : MonoBehaviour {
 				offset = 0;
 			}
 			
-			offSet = new Vector2(moveInHorizontal? offset: 0, moveInVertical? offset: 0);
+			textureOffset = new Vector2(moveInHorizontal? offset: 0, moveInVertical? offset: 0);
 			
-			renderer.material.mainTextureOffset = offSet;
+			renderer.material.mainTextureOffset = textureOffset;
 		}
 	}
 }
