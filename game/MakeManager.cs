@@ -6,7 +6,7 @@ public class MakeManager : MonoBehaviour
 
     static MakeManager instance = null;
 
-    float erase = 2.5F;
+    float shakeThreshold = 2.5F;
 
     void Awake()
     {
@@ -22,7 +22,7 @@ public class MakeManager : MonoBehaviour
         {
             Vector3 accel = Input.acceleration;
             float len = Mathf.Sqrt(accel.x * accel.x + accel.y * accel.y + accel.z * accel.z);
-            if (len >= erase)
+            if (len >= shakeThreshold)
             {
                 shake = true;
                 if (TutorialBuilder.index == 4)
