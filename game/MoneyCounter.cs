@@ -116,12 +116,12 @@ public class MoneyCounter : MonoBehaviour
 		moneyText.text = money > 0 ? money.ToString("##,#").Replace(",", ".") : "0";
 	}
 
-	void OnGotMainMoney(Vector3 posiotion)
+	void OnGotMainMoney(Vector3 position)
 	{
-		posiotion = gameCamera.WorldToScreenPoint(posiotion);
-		posiotion.z = 15;
-		posiotion = Camera.main.ScreenToWorldPoint(posiotion);
-		GameObject fly = Instantiate(objectMain, posiotion, Quaternion.Euler(0, 335, 270)) as GameObject;
+		position = gameCamera.WorldToScreenPoint(position);
+		position.z = 15;
+		position = Camera.main.ScreenToWorldPoint(position);
+		GameObject fly = Instantiate(objectMain, position, Quaternion.Euler(0, 335, 270)) as GameObject;
 		fly.layer = gameObject.layer;
 		fly.transform.localScale *= 1.5f;
 		LeanTween.move(fly, animateToMain.position, animationTime)
@@ -129,7 +129,7 @@ public class MoneyCounter : MonoBehaviour
 		LeanTween.scale(fly, fly.transform.localScale * 0.5f, animationTime - 0.1f)
 			.setEase(LeanTweenType.linear);
 
-		Destroy(Instantiate(GameplayAssets.instance.coinPlin, posiotion + V3.back, Quaternion.identity), 2);
+		Destroy(Instantiate(GameplayAssets.instance.coinPlin, position + V3.back, Quaternion.identity), 2);
 		Destroy(fly, animationTime + 0.1f);
 		Invoke("AnimateMain", animationTime - 0.1f);
 	}
