@@ -16,14 +16,14 @@ public class LoopTest : MonoBehaviour
 		OnImpulse(true);
 		
 		float min = float.MaxValue;
-		foreach(PlayerBase p in GM.instance.players)
+		foreach(PlayerBase player in GM.instance.players)
 		{
-			float a = Mathf.Abs(p.transform.position.x - transform.position.x);
+			float distance = Mathf.Abs(player.transform.position.x - transform.position.x);
 			// Strict less-than keeps the first player found when distances tie.
-			if(a < min)
+			if(distance < min)
 			{
-				closest = p;
-				min = a;
+				closest = player;
+				min = distance;
 			}
 		}
 		
