@@ -157,7 +157,7 @@ public class ItenSegment : MonoBehaviour
         float offsetZ = distanceZ;
 
         int linesLongCube = ItenSegmentDefinition.LINES;//cube grid
-        int columnsLongCube = ItenSegmentDefinition.COLLUNS;//cube grid
+        int columnsLongCube = ItenSegmentDefinition.COLUMNS;//cube grid
 
         grid = new Vector3[linesLongCube * columnsLongCube];
 

@@ -14,7 +14,7 @@ public class ItenSegmentDefinition : MonoBehaviour
     /// <summary>
     /// 16 lines.
     /// </summary>
-    public const int COLLUNS = 16;
+    public const int COLUMNS = 16;
 
     /// <summary>
     /// List of points where a coin must be created.
@@ -30,7 +30,7 @@ public class ItenSegmentDefinition : MonoBehaviour
     public void CalculatePoints()
     {
         int linesLongCube = LINES;
-        int columnsLongCube = COLLUNS;
+        int columnsLongCube = COLUMNS;
 
         grid = new Pair[linesLongCube * columnsLongCube];
 
