@@ -14,7 +14,7 @@ public class MoneySound : MonoBehaviour {
 		properties.gotCoin = (System.Action<Vector3, bool>)System.Delegate.Combine(properties.gotCoin, new System.Action<Vector3, bool>(OnGotCoin));
 	}
 	
-	void OnGotCoin (Vector3 coinPos, bool p) {
+	void OnGotCoin (Vector3 coinPos, bool mainItem) {
 		counter = resetTime;
 		
 		if (MusicStatic.Volume > 0f) {

@@ -59,9 +59,9 @@ public class PowerUpButton : MonoBehaviour
 		button.renderer.material.SetFloat("_Level", 0);
 		effectParent.transform.localScale = Vector3.zero;
 	
-		PlayerProperties p = GM.instance.mainPlayer.properties;
+		PlayerProperties properties = GM.instance.mainPlayer.properties;
 
-		p.gotCoin += (Vector3 coinPos, bool s) =>
+		properties.gotCoin += (Vector3 coinPos, bool mainItem) =>
 		{ 
 			coins++;
 			OnChangeCoins();
