@@ -7,7 +7,7 @@ public class NameSelector : MonoBehaviour {
 
     #region Variables
     private ArrayList nameList;
-    int num1, num2, num3;
+    int nameIndex1, nameIndex2, nameIndex3;
 
     [SerializeField] private UILabel textName1;
     [SerializeField] private UILabel textName2;
@@ -57,44 +57,44 @@ public class NameSelector : MonoBehaviour {
 
         ArrayList result = RandomNumbers(names.Count);
 
-        num1 = (int)result[0];
-        num2 = (int)result[1];
-        num3 = (int)result[2];
+        nameIndex1 = (int)result[0];
+        nameIndex2 = (int)result[1];
+        nameIndex3 = (int)result[2];
 
 
-        textName1.text = nameList[num1].ToString();
-        textName2.text = nameList[num2].ToString();
-        textName3.text = nameList[num3].ToString();
+        textName1.text = nameList[nameIndex1].ToString();
+        textName2.text = nameList[nameIndex2].ToString();
+        textName3.text = nameList[nameIndex3].ToString();
     }
 
-    public void ChangeName(GameObject obj)
+    public void ChangeName(GameObject button)
     {
-        if (obj.transform.parent.name.Equals("Selectors1"))
+        if (button.transform.parent.name.Equals("Selectors1"))
         {
-            num1 = (obj.name.Equals("Up")) ? ++num1 : --num1;
+            nameIndex1 = (button.name.Equals("Up")) ? ++nameIndex1 : --nameIndex1;
 
-            if (num1 < 0) num1 = 0;
-            if (num1 > nameList.Count - 1) num1 = nameList.Count - 1;
+            if (nameIndex1 < 0) nameIndex1 = 0;
+            if (nameIndex1 > nameList.Count - 1) nameIndex1 = nameList.Count - 1;
 
-            textName1.text = nameList[num1].ToString();
+            textName1.text = nameList[nameIndex1].ToString();
         }
-        else if (obj.transform.parent.name.Equals("Selectors2"))
+        else if (button.transform.parent.name.Equals("Selectors2"))
         {
-            num2 = (obj.name.Equals("Up")) ? ++num2 : --num2;
+            nameIndex2 = (button.name.Equals("Up")) ? ++nameIndex2 : --nameIndex2;
 
-            if(num2 < 0) num2 = 0;
-            if(num2 > nameList.Count - 1) num2 = nameList.Count - 1;
+            if(nameIndex2 < 0) nameIndex2 = 0;
+            if(nameIndex2 > nameList.Count - 1) nameIndex2 = nameList.Count - 1;
 
-            textName2.text = nameList[num2].ToString();
+            textName2.text = nameList[nameIndex2].ToString();
         }
-        else if (obj.transform.parent.name.Equals("Selectors3"))
+        else if (button.transform.parent.name.Equals("Selectors3"))
         {
-            num3 = (obj.name.Equals("Up")) ? ++num3 : --num3;
+            nameIndex3 = (button.name.Equals("Up")) ? ++nameIndex3 : --nameIndex3;
 
-            if(num3 < 0) num3 = 0;
-            if(num3 > nameList.Count - 1) num3 = nameList.Count - 1;
+            if(nameIndex3 < 0) nameIndex3 = 0;
+            if(nameIndex3 > nameList.Count - 1) nameIndex3 = nameList.Count - 1;
 
-            textName3.text = nameList[num3].ToString();
+            textName3.text = nameList[nameIndex3].ToString();
         }
 
     }
@@ -113,19 +113,19 @@ public class NameSelector : MonoBehaviour {
         ArrayList list = new ArrayList();
         System.Random random = new System.Random();
 
-        int num = random.Next(0, max);
-        list.Add(num);
+        int number = random.Next(0, max);
+        list.Add(number);
 
         int count = 0;
 
         do
         {
-            num = random.Next(0, max);
+            number = random.Next(0, max);
 
 
-            if (!list.Contains(num))
+            if (!list.Contains(number))
             {
-                list.Add(num);
+                list.Add(number);
                 count++;
             }
 
