@@ -14,10 +14,10 @@ public class PauseButton : MonoBehaviour
 		{
 			button.block = true;
 
-			Vector3 t = localScale;
-			t.x *= 0.85f; t.y *= 1.25f;
+			Vector3 squashScale = localScale;
+			squashScale.x *= 0.85f; squashScale.y *= 1.25f;
 
-			LeanTween.scale(gameObject, t, 0.05f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
+			LeanTween.scale(gameObject, squashScale, 0.05f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>
 			{
 				LeanTween.scale(gameObject, localScale, 0.2f).setEase(LeanTweenType.easeOutElastic).setOnComplete(() =>
 				{
