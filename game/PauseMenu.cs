@@ -67,7 +67,7 @@ public class PauseMenu : MonoBehaviour
 
 			countdownSprite.SetActive(true);
 			countdownSprite.transform.localScale = V3.zero;
-			LeanTween.scale(countdownSprite, oScale, 0.5f).setUseEstimatedTime(true).setEase(LeanTweenType.easeSpring).setOnComplete(Contdown);
+			LeanTween.scale(countdownSprite, oScale, 0.5f).setUseEstimatedTime(true).setEase(LeanTweenType.easeSpring).setOnComplete(Countdown);
 		};
 
 		//Retry
@@ -135,7 +135,7 @@ public class PauseMenu : MonoBehaviour
 		countdown.text = count.ToString();
 	}
 
-	void Contdown()
+	void Countdown()
 	{
 		if(count == 1)
 		{
@@ -174,7 +174,7 @@ public class PauseMenu : MonoBehaviour
 				Color c = lightCountdown.material.color;
 				c.a = val;
 				lightCountdown.material.color = c;
-			},1f, 0f, 1f).setUseEstimatedTime(true).setEase(LeanTweenType.easeInExpo).setOnComplete(Contdown);
+			},1f, 0f, 1f).setUseEstimatedTime(true).setEase(LeanTweenType.easeInExpo).setOnComplete(Countdown);
 
 		countdown.text = count.ToString();
 		count--;

@@ -38,10 +38,10 @@ public class PlayerAnimation : PlayerBase {
 		charAnimation.CrossFade("Idle");
 
 		GM.startGame += OnStartGame;
-		GM.finishGame += RemoveEveryting;
+		GM.finishGame += RemoveEverything;
 	}
 
-	void RemoveEveryting() {
+	void RemoveEverything() {
 		if ( ! GM.instance.isMainPlayer(transform))
             return;
 
