@@ -250,8 +250,8 @@ public class Photograph : MonoBehaviour
         while (File.Exists(myFilePath + "/MyObvanor" + n + ".png"))
             n++;
         
-		bool s = (EtceteraAndroid.saveImageToGallery(myFilePath, "MyObvanor"+n+".png"));
-        if (!s)
+		bool saved = (EtceteraAndroid.saveImageToGallery(myFilePath, "MyObvanor"+n+".png"));
+        if (!saved)
         {
 			LocationText lt = LocalizationManager.GetText("txCameraMessage");
 
