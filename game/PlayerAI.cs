@@ -27,9 +27,9 @@ public class PlayerAI : PlayerBase {
 			case WheelsGrounded.State.Unstable:
 				RaycastHit rHit;
 				if (Physics.Raycast (transform.position + V3.down*0.75f, V3.forward, out rHit, 12, groundHit.layer)) {
-					RaycastHit rHit2;
-					if (Physics.Raycast (transform.position + V3.up*1.25f, V3.forward, out rHit2, 12, groundHit.layer)) {
-						if ((180 - Vector3.Angle (transform.forward, rHit2.normal)) < 45) {
+					RaycastHit upperHit;
+					if (Physics.Raycast (transform.position + V3.up*1.25f, V3.forward, out upperHit, 12, groundHit.layer)) {
+						if ((180 - Vector3.Angle (transform.forward, upperHit.normal)) < 45) {
 							playerJump.Jump ();
 							break;
 						}
