@@ -154,11 +154,11 @@ public class PlayerMovement : PlayerBase {
             enabled = false;
             rigidbody.velocity = Vector3.zero;
         };
-        turbo += (t) => {
-            inTurbo = t;
+        turbo += (active) => {
+            inTurbo = active;
         };
-        special += (s, v) => {
-            properties.inSpecial = s;
+        special += (active, duration) => {
+            properties.inSpecial = active;
         };
         powerUps.UsePowerUp += (power) => {
             switch (power) {
@@ -249,8 +249,8 @@ public class PlayerMovement : PlayerBase {
             
         maxVel -= Mathf.Clamp(properties.distanceFromMain * 0.2f, -0.5f, 4);
         Vector3 vel = rigidbody.velocity;
-        Vector3 aux = vel.normalized * maxVel;
-        rigidbody.velocity = (aux - vel) * Time.fixedDeltaTime * 5 + vel;
+        Vector3 targetVel = vel.normalized * maxVel;
+        rigidbody.velocity = (targetVel - vel) * Time.fixedDeltaTime * 5 + vel;
 
         velocityMagnitude = vel.magnitude;
 
@@ -305,16 +305,16 @@ public class PlayerMovement : PlayerBase {
         Vector3 pos = rigidbody.position;
         float groundY = float.MinValue;
 
-        RaycastHit[] hit = Physics.SphereCastAll(
+        RaycastHit[] hits = Physics.SphereCastAll(
             rigidbody.position + Vector3.back * 5 + Vector3.down * 2,
             2,
             Vector3.forward,
             10,
             groundHit.layer);
-        if (hit != null) {
-            for (int i = 0; i < hit.Length; i++) {
-                if (hit[i].point.y > groundY) {
-                    groundY = hit[i].point.y;
+        if (hits != null) {
+            for (int i = 0; i < hits.Length; i++) {
+                if (hits[i].point.y > groundY) {
+                    groundY = hits[i].point.y;
                     pos.y = groundY + constYDist;
                 }
             }    
@@ -346,13 +346,13 @@ public class PlayerMovement : PlayerBase {
             case "Impulse":
                 //Salto
                 Vector3 size = ((BoxCollider)other).size;
-                float s = size.y;
-                float impulse = 30 * s;
+                float height = size.y;
+                float impulse = 30 * height;
                 fixedUpdateDelegate = FixedUpdateImpulse;
                 
-                Vector3 velP = groundHit.lastGroundPoint + Vector3.up;
-                Vector3 diff = transform.position - velP;
-                rigidbody.position = transform.position = velP;
+                Vector3 launchPos = groundHit.lastGroundPoint + Vector3.up;
+                Vector3 diff = transform.position - launchPos;
+                rigidbody.position = transform.position = launchPos;
                 properties.character.transform.localPosition = diff + properties.characterOPos;
                 LeanTween.moveLocalY(properties.character, inTurbo ? -0.5f : properties.characterOPos.y, 0.2f)
                     .setEase(LeanTweenType.easeOutQuad);
@@ -360,7 +360,7 @@ public class PlayerMovement : PlayerBase {
                 if (IsInvoking("CancelImpulse")) {
                     CancelInvoke("CancelImpulse");
                 }
-                float time = s * 1.4f;
+                float time = height * 1.4f;
                 Invoke("CancelImpulse", time);
                 inLoopImpulse = true;
                 if(loopImpulse != null) {
