@@ -22,10 +22,10 @@ public class PlayerParticle : PlayerBase {
 	private GameObject grind;
 
 	void Start () {
-		GameObject o;
-		o = Instantiate(GameplayAssets.instance.stars) as GameObject;
-		o.transform.parent = stars.transform;
-		o.transform.localPosition = V3.zero;
+		GameObject starsEffect;
+		starsEffect = Instantiate(GameplayAssets.instance.stars) as GameObject;
+		starsEffect.transform.parent = stars.transform;
+		starsEffect.transform.localPosition = V3.zero;
 		stars.SetActive(false);
 		playerFall.frontCollision +=  (collision)=> {
 			if (IsInvoking("DeactivateStars"))
@@ -99,9 +99,9 @@ public class PlayerParticle : PlayerBase {
 	
 	void CreateDirt(Vector3 pos)
     {
-        GameObject o = Instantiate(GameplayAssets.instance.dirt) as GameObject;
-        o.transform.position = pos;
-        Destroy(o, 2);
+        GameObject dirt = Instantiate(GameplayAssets.instance.dirt) as GameObject;
+        dirt.transform.position = pos;
+        Destroy(dirt, 2);
     } 
 
 	void DeactivateStars() {

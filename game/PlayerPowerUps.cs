@@ -83,8 +83,8 @@ public class PlayerPowerUps : PlayerBase
     /// </summary>
     private void CreateWaveObj()
     {
-        GameObject obj = Instantiate(GM.instance.powerUpWave, transform.position, Quaternion.identity) as GameObject;
+        GameObject wave = Instantiate(GM.instance.powerUpWave, transform.position, Quaternion.identity) as GameObject;
 
-        Physics.IgnoreCollision(collider, obj.collider);
+        Physics.IgnoreCollision(collider, wave.collider);
     }
 }
