@@ -39,14 +39,14 @@ public class ShowAndHideAnim : MonoBehaviour {
 		}
 		iTween.Stop (gameObject);
 
-		Vector3 d;
+		Vector3 hidePos;
 
 		if(specialMovement){
-			d=dest;
+			hidePos=dest;
 		}else{
-			d = oPos + dest;
+			hidePos = oPos + dest;
 		}
-        iTween.MoveTo(gameObject, iTween.Hash("position", d, "time", hideTime, "delay", hideDelay, "easetype", hideEase, "islocal", true));
+        iTween.MoveTo(gameObject, iTween.Hash("position", hidePos, "time", hideTime, "delay", hideDelay, "easetype", hideEase, "islocal", true));
 	}
 
 	public void HideImd(){
