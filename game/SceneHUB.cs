@@ -10,15 +10,15 @@ public class SceneHUB : MonoBehaviour
 	public BasicButton btnBen10;
 	public BasicButton btnRegular;
 	
-	string[] ZeroSynchronyzed = new string[] { "Level_ben10", "Ice_kingdom", "Level_RegularS_2", "Level_gumball_2" };
+	string[] levelNames = new string[] { "Level_ben10", "Ice_kingdom", "Level_RegularS_2", "Level_gumball_2" };
 		
     void Start()
     {
         // Buttons index the array out of order, e.g. Gumball uses index 3, "Level_gumball_2", so
         // reordering the array changes every destination.
-        btnGumball.onClick += () => { Loader.Load( ZeroSynchronyzed[3]); };
-        btnIceKingdom.onClick += () => { Loader.Load(ZeroSynchronyzed[1]); };
-        btnBen10.onClick += () => { Loader.Load(ZeroSynchronyzed[0]); };
-        btnRegular.onClick += () => { Loader.Load(ZeroSynchronyzed[2]); };
+        btnGumball.onClick += () => { Loader.Load( levelNames[3]); };
+        btnIceKingdom.onClick += () => { Loader.Load(levelNames[1]); };
+        btnBen10.onClick += () => { Loader.Load(levelNames[0]); };
+        btnRegular.onClick += () => { Loader.Load(levelNames[2]); };
     }
 }
