@@ -11,12 +11,12 @@ public class Reconfigure : MonoBehaviour {
         {
             Vector3 ls = transform.localScale;
 
-            ls.x *= 1 + (1.5f - ((float)Screen.height / (float)Screen.width)) * scaleFactor.x;
+            ls.x *= 1 + (1.5f - ((float)Screen.height / Screen.width)) * scaleFactor.x;
 
             transform.localScale = ls;
         }
 
-        transform.position += positionDirection * (1.5f - ((float)Screen.height / (float)Screen.width));
+        transform.position += positionDirection * (1.5f - ((float)Screen.height / Screen.width));
 
         Destroy(this);
 	}

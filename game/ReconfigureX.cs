@@ -8,6 +8,6 @@ public class ReconfigureX : MonoBehaviour {
 	public float positionFactor = 1;
 
 	public void Configure () {
-		transform.position += Vector3.right * positionFactor * ((float)Screen.width / (float)Screen.height - 1.5f);
+		transform.position += Vector3.right * positionFactor * ((float)Screen.width / Screen.height - 1.5f);
 	}
 }
