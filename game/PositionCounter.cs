@@ -19,9 +19,9 @@ public class PositionCounter : MonoBehaviour
 		text.text = msg.ToString();
 	}
 
-	public static char IntToChar(int num)
+	public static char IntToChar(int digit)
 	{
-		switch (num) 
+		switch (digit) 
 		{
 			case 0:
 			default:
