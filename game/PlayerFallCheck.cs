@@ -171,16 +171,16 @@ public class PlayerFallCheck : PlayerBase {
             }
         }
         Vector3 relative = transform.InverseTransformDirection(collision.contacts[0].normal);
-        float angle = relative.z;
+        float dz = relative.z;
 
-        if (angle < 0) {
-            angle = -angle;
+        if (dz < 0) {
+            dz = -dz;
         }
         float dy = relative.y;
         if (dy < 0) {
             dy = -dy;
         }
-        if(angle > dy) {
+        if(dz > dy) {
             if (GM.instance.isMainPlayer(transform)) {
                 if (GM.cameraShake != null) {
                     GM.cameraShake();
