@@ -7,7 +7,7 @@ public class TutorialBuilder : MonoBehaviour {
     public ButtonPressColor noMore;
     public List<GameObject> texts;
     public List<GameObject> ballons;
-    private float timmer;
+    private float timer;
     public static List<bool> action = new List<bool>() ;
     public static int index = 0;
 
@@ -59,14 +59,14 @@ public class TutorialBuilder : MonoBehaviour {
             CryptoPlayerPrefs.SetInt("ShowTuto", 0);
         }
 
-        if (timmer == 0)
+        if (timer == 0)
         {
             iTween.ScaleTo(texts[index], iTween.Hash("scale", scaleBackText[index], "easetype", "easeInOutExpo", "time", 1f));
             iTween.ScaleTo(ballons[index], iTween.Hash("scale", scaleBackBall[index], "easetype", "easeInOutExpo", "time", 1f));
 
-            timmer += Time.deltaTime;
+            timer += Time.deltaTime;
         }
-        else if (timmer >= 10 || action[index])
+        else if (timer >= 10 || action[index])
         {
             
             iTween.ScaleTo(texts[index], iTween.Hash("scale", Vector3.zero, "easetype", "easeInOutExpo", "time", 1f));
@@ -75,19 +75,19 @@ public class TutorialBuilder : MonoBehaviour {
             if (index < texts.Count - 1)
             {
                 index++;
-                timmer = 0;
+                timer = 0;
             }
             else
             {
                 index = 0;
                 // desapear Tutorial
                 iTween.ColorTo(gameObject, iTween.Hash("a", 0, "easetype", "easeInQuad", "OnComplete", "completeDestroy", "time", 0.5f));
-                timmer = -100;
+                timer = -100;
             }
         }
         else
         {
-            timmer += Time.deltaTime;
+            timer += Time.deltaTime;
         }
 	}
 
