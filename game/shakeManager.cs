@@ -95,7 +95,7 @@ public class ShakeManager : MonoBehaviour {
                     }
                     if (naEsquerda)
                     {
-                        esquerdaParaDireta();
+                        esquerdaParaDireita();
                     }
                     if (noTeto)
                     {
@@ -228,7 +228,7 @@ public class ShakeManager : MonoBehaviour {
         }
 
     }
-    void esquerdaParaDireta()
+    void esquerdaParaDireita()
     {
         if (Globals.getInstance.ttt != 5)
         {
