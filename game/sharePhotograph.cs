@@ -34,7 +34,7 @@ public class SharePhotograph : MonoBehaviour
     {
         gameObject.SetActive(true);
         myImage.material.mainTexture = Photograph.ScreenShot;
-        myImage.transform.parent.localScale = new Vector3((float)Photograph.ScreenShot.width / (float)Photograph.ScreenShot.height, 1f, 1f);
+        myImage.transform.parent.localScale = new Vector3((float)Photograph.ScreenShot.width / Photograph.ScreenShot.height, 1f, 1f);
 		
 		pivotLogo.position = new Vector3(YogSototh.position.x, pivotLogo.position.y, pivotLogo.position.z);
 		
