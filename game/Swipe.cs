@@ -71,8 +71,8 @@ public class Swipe : MonoBehaviour
                 rights.Add(son2);
             }
 
-            int j = objs.Count;
-            for (int i = 0; i < j; i++)
+            int originalCount = objs.Count;
+            for (int i = 0; i < originalCount; i++)
             {
                 objs.Insert(i, lefts[i]);
                 objs.Insert(objs.Count, rights[i]);
