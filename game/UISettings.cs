@@ -48,31 +48,31 @@ public class UISettings : MonoBehaviour {
 
 
 
-	public void GoBack(GameObject obj){
-		NGUITools.SetActive (obj, false);
+	public void GoBack(GameObject panel){
+		NGUITools.SetActive (panel, false);
 	}
-	public void ClickMenuOptions(GameObject obj){
-		NGUITools.SetActive (obj, true);
+	public void ClickMenuOptions(GameObject panel){
+		NGUITools.SetActive (panel, true);
 	}
 
-	public void OnSwitchChange(GameObject obj){
+	public void OnSwitchChange(GameObject knob){
 		// The knob's parent holds the UIToggle that sets the slide direction: 26 when on, -26 when
 		// off.
-		bool value = obj.transform.parent.gameObject.GetComponent<UIToggle>().value;
+		bool value = knob.transform.parent.gameObject.GetComponent<UIToggle>().value;
 
 		// Both volumes are rewritten from both toggles, whichever switch changed.
 		MusicStatic.Volume = this.music.value? 1: 0;
 		SoundEffectsStatic.Volume = effects.value? 1: 0;
 
-		LeanTween.moveLocalX (obj, value? 26: -26, 0.15f);
+		LeanTween.moveLocalX (knob, value? 26: -26, 0.15f);
 	}
 
-	public void ChangeLanguage(GameObject obj){
+	public void ChangeLanguage(GameObject button){
 		// The button's name must match a case in ClickChangeLanguage exactly; any other name
 		// applies English.
-		lang = obj.name;
+		lang = button.name;
 		NGUITools.SetActive (rollover, true);
-		LeanTween.moveLocalY (rollover, obj.transform.localPosition.y, 0.01f);
+		LeanTween.moveLocalY (rollover, button.transform.localPosition.y, 0.01f);
 		LeanTween.moveLocalX (rollover, -163, 0.01f);
 	}
 
@@ -110,37 +110,37 @@ public class UISettings : MonoBehaviour {
 	}
 
 	int IndexLang(){
-		int a = 1;
+		int index = 1;
 		switch (LocalizationManager.Language) {
 			case SystemLanguage.Spanish :
-				a = 6;
+				index = 6;
 				break;
 			case SystemLanguage.English :
-				a = 1;
+				index = 1;
 				break;
 			case SystemLanguage.Portuguese :
-				a = 4;
+				index = 4;
 				break;
 			case SystemLanguage.French :
-				a = 2;
+				index = 2;
 				break;
 			case SystemLanguage.Italian :
-				a = 3;
+				index = 3;
 				break;
 			case SystemLanguage.Russian :
-				a = 5;
+				index = 5;
 				break;
 			case SystemLanguage.Arabic :
-				a = 0;
+				index = 0;
 				break;
 			case SystemLanguage.Turkish :
-				a = 7;
+				index = 7;
 				break;
 			default :
-				a = 1;
+				index = 1;
 				break;
 		}
-		return a;
+		return index;
 	}
 
 	public void RateGame(){
