@@ -27,41 +27,41 @@ public class StringHelper
     public static int findIndexSubString(string text, string pattern, int startIndex, int index, int endIndex)
 	{
 		int length = pattern.Length;
-		int num = startIndex;
-		bool flag = false;
+		int position = startIndex;
+		bool found = false;
 		for (int i = 0; i < index; i++)
 		{
-			if (flag)
+			if (found)
 			{
-				num += length;
+				position += length;
 			}
-			for (int j = num; j <= endIndex; j++)
+			for (int j = position; j <= endIndex; j++)
 			{
-				flag = false;
+				found = false;
 				if (text[j] == pattern[0])
 				{
-					flag = true;
+					found = true;
 					for (int k = 1; k < length; k++)
 					{
 						if (text[j + k] == pattern[k])
 						{
-							flag = true;
+							found = true;
 						}
 						else
 						{
-							flag = false;
+							found = false;
 							break;
 						}
 					}
 				}
-				num = j;
-				if (flag)
+				position = j;
+				if (found)
 				{
 					break;
 				}
 			}
 		}
-		return (!flag) ? -1 : num;
+		return (!found) ? -1 : position;
 	}
 
 	/// <summary>
@@ -70,27 +70,27 @@ public class StringHelper
 	/// </summary>
 	public static int findIndexChar(string text, char pattern, int startIndex, int index)
 	{
-		int num = text.Length;
-		int num2 = startIndex;
-		bool flag = false;
+		int length = text.Length;
+		int position = startIndex;
+		bool found = false;
 		for (int i = 0; i < index; i++)
 		{
-			if (flag)
+			if (found)
 			{
-				num2++;
+				position++;
 			}
-			for (int j = num2; j <= num - 1; j++)
+			for (int j = position; j <= length - 1; j++)
 			{
-				flag = false;
+				found = false;
 				if (text[j] == pattern)
 				{
-					flag = true;
-					num2 = j;
+					found = true;
+					position = j;
 					break;
 				}
 			}
 		}
-		return (!flag) ? -1 : num2;
+		return (!found) ? -1 : position;
 	}
 
 	/// <summary>
@@ -99,17 +99,17 @@ public class StringHelper
 	/// </summary>
 	public static string removeCharacter(string text, char ch)
 	{
-		char[] array = new char[text.Length];
-		int num = 0;
+		char[] kept = new char[text.Length];
+		int count = 0;
 		foreach (char c in text)
 		{
 			if (c != ch)
 			{
-				array[num] = c;
-				num++;
+				kept[count] = c;
+				count++;
 			}
 		}
-		return new string(array, 0, num);
+		return new string(kept, 0, count);
 	}
 
     public static int findIndexSubString(char[] text, string pattern, int startIndex, int index)
@@ -120,97 +120,97 @@ public class StringHelper
 	public static int findIndexSubString(char[] text, string pattern, int startIndex, int index, int endIndex)
 	{
 		int length = pattern.Length;
-		int num = startIndex;
-		bool flag = false;
+		int position = startIndex;
+		bool found = false;
 		for (int i = 0; i < index; i++)
 		{
-			if (flag)
+			if (found)
 			{
-				num += length;
+				position += length;
 			}
-			for (int j = num; j <= endIndex; j++)
+			for (int j = position; j <= endIndex; j++)
 			{
-				flag = false;
+				found = false;
 				if (text[j] == pattern[0])
 				{
-					flag = true;
+					found = true;
 					for (int k = 1; k < length; k++)
 					{
 						if (text[j + k] == pattern[k])
 						{
-							flag = true;
+							found = true;
 						}
 						else
 						{
-							flag = false;
+							found = false;
 							break;
 						}
 					}
 				}
-				num = j;
-				if (flag)
+				position = j;
+				if (found)
 				{
 					break;
 				}
 			}
 		}
-		return (!flag) ? -1 : num;
+		return (!found) ? -1 : position;
 	}
 
 	public static int findIndexChar(char[] text, char pattern, int startIndex, int index)
 	{
-		int num = text.Length;
-		int num2 = startIndex;
-		bool flag = false;
+		int length = text.Length;
+		int position = startIndex;
+		bool found = false;
 		for (int i = 0; i < index; i++)
 		{
-			if (flag)
+			if (found)
 			{
-				num2++;
+				position++;
 			}
-			for (int j = num2; j <= num - 1; j++)
+			for (int j = position; j <= length - 1; j++)
 			{
-				flag = false;
+				found = false;
 				if (text[j] == pattern)
 				{
-					flag = true;
-					num2 = j;
+					found = true;
+					position = j;
 					break;
 				}
 			}
 		}
-		return (!flag) ? -1 : num2;
+		return (!found) ? -1 : position;
 	}
 
 	public static string removeCharacter(char[] text, char ch)
 	{
-		char[] array = new char[text.Length];
-		int num = 0;
+		char[] kept = new char[text.Length];
+		int count = 0;
 		foreach (char c in text)
 		{
 			if (c != ch)
 			{
-				array[num] = c;
-				num++;
+				kept[count] = c;
+				count++;
 			}
 		}
-		return new string(array, 0, num);
+		return new string(kept, 0, count);
 	}
 
 	/// <summary>
-	/// Copies lenght characters from index; reading past the end of text throws
+	/// Copies length characters from index; reading past the end of text throws
 	/// IndexOutOfRangeException.
 	/// </summary>
-	public static char[] substring(char[] text, int index, int lenght)
+	public static char[] substring(char[] text, int index, int length)
 	{
-		char[] array = new char[lenght];
-		int num = index;
-		for (int i = 0; i < lenght; i++)
+		char[] result = new char[length];
+		int position = index;
+		for (int i = 0; i < length; i++)
 		{
-			array[i] = text[num];
-			num++;
+			result[i] = text[position];
+			position++;
 		}
-		return array;
+		return result;
 	}
 
 	/// <summary>
@@ -246,100 +246,99 @@ public class StringHelper
 		// start; each pass removes one tag, so the loop ends when none remain or a tag is not closed.
 		while (true)
 		{
-			int num = StringHelper.findIndexSubString(subs, "<a ", 0, 1);
-			if (num < 0)
+			int tagStart = StringHelper.findIndexSubString(subs, "<a ", 0, 1);
+			if (tagStart < 0)
 			{
 				break;
 			}
-			int num2 = StringHelper.findIndexChar(subs, '>', num, 1) + 1;
-			if (num2 <= 0)
+			int tagEnd = StringHelper.findIndexChar(subs, '>', tagStart, 1) + 1;
+			if (tagEnd <= 0)
 			{
 				break;
 			}
-			subs = subs.Remove(num, num2 - num);
+			subs = subs.Remove(tagStart, tagEnd - tagStart);
 		}
 		return subs;
 	}
 
 	/// <summary>
-	/// Wraps by turning spaces into '\n': num3 is the current line start, num2 its limit. An
-	/// existing '\n' before the limit starts the next line after it; otherwise the last space at or
+	/// Wraps by turning spaces into '\n': lineStart is the current line start, lineLimit its limit.
+	/// An existing '\n' before the limit starts the next line after it; otherwise the last space at or
 	/// before the limit becomes the break, and a line with no space is left whole while the window
-	/// moves on by lineLenght. Example: "aaa bbb ccc" with 5 breaks at 3 and 7, giving three lines.
+	/// moves on by lineLength. Example: "aaa bbb ccc" with 5 breaks at 3 and 7, giving three lines.
 	/// </summary>
-	public static string StringBreaker(string input, int lineLenght, bool isArabic = false)
+	public static string StringBreaker(string input, int lineLength, bool isArabic = false)
 	{
-		char[] array = input.ToCharArray();
-		int num = 1;
-		int num2 = lineLenght;
-		int num3 = num;
-		if (num2 > 0)
+		char[] chars = input.ToCharArray();
+		int lineLimit = lineLength;
+		int lineStart = 1;
+		if (lineLimit > 0)
 		{
-			while (num2 < array.Length)
+			while (lineLimit < chars.Length)
 			{
-				bool flag = false;
-				for (int i = num3; i < num2; i++)
+				bool newlineFound = false;
+				for (int i = lineStart; i < lineLimit; i++)
 				{
-					if (array[i] == '\n')
+					if (chars[i] == '\n')
 					{
-						num3 = i + 1;
-						num2 = num3 + lineLenght;
-						flag = true;
+						lineStart = i + 1;
+						lineLimit = lineStart + lineLength;
+						newlineFound = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!newlineFound)
 				{
-					bool flag2 = false;
-					for (int j = num2; j > num3; j--)
+					bool spaceFound = false;
+					for (int j = lineLimit; j > lineStart; j--)
 					{
-						if (array[j] == ' ')
+						if (chars[j] == ' ')
 						{
-							array[j] = '\n';
-							num3 = j + 1;
-							num2 = num3 + lineLenght;
-							flag2 = true;
+							chars[j] = '\n';
+							lineStart = j + 1;
+							lineLimit = lineStart + lineLength;
+							spaceFound = true;
 							break;
 						}
 					}
-					if (!flag2)
+					if (!spaceFound)
 					{
-						num3 += lineLenght;
-						num2 = num3 + lineLenght;
+						lineStart += lineLength;
+						lineLimit = lineStart + lineLength;
 					}
 				}
 			}
 		}
-		string text = new string(array);
+		string text = new string(chars);
 		// Only the order of lines is reversed, so "a\nb\nc" becomes "c\nb\na".
 		if (isArabic)
 		{
-			string[] array2 = text.Split(new char[]
+			string[] lines = text.Split(new char[]
 			{
 				'\n'
 			});
-			Array.Reverse(array2);
+			Array.Reverse(lines);
 			text = string.Empty;
-			for (int k = 0; k < array2.Length - 1; k++)
+			for (int k = 0; k < lines.Length - 1; k++)
 			{
-				text = text + array2[k] + '\n';
+				text = text + lines[k] + '\n';
 			}
-			text += array2[array2.Length - 1];
+			text += lines[lines.Length - 1];
 		}
 		return text;
 	}
 
 	public static int ReturnCounter(string text)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (char c in text)
 		{
 			if (c == '\n')
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -432,10 +431,10 @@ public class StringHelper
 	/// </summary>
 	public static Vector3 StringToVector3(string vector)
 	{
-		int num = StringHelper.findIndexChar(vector, ',', 0, 1) + 1;
-		int num2 = StringHelper.findIndexChar(vector, ',', num, 1) + 1;
+		int yStart = StringHelper.findIndexChar(vector, ',', 0, 1) + 1;
+		int zStart = StringHelper.findIndexChar(vector, ',', yStart, 1) + 1;
 		int length = vector.Length;
-		return new Vector3(float.Parse(vector.Substring(0, num - 1)), float.Parse(vector.Substring(num, num2 - 1 - num)), float.Parse(vector.Substring(num2, length - num2)));
+		return new Vector3(float.Parse(vector.Substring(0, yStart - 1)), float.Parse(vector.Substring(yStart, zStart - 1 - yStart)), float.Parse(vector.Substring(zStart, length - zStart)));
 	}
 
 	/// <summary>
@@ -567,26 +566,26 @@ public class StringHelper
 	/// </summary>
 	public static int StringToInt(string integer)
 	{
-		int num = 0;
+		int result = 0;
 		for (int i = 0; i < integer.Length; i++)
 		{
-			int num2 = integer.Length - 1 - i;
-			int num3 = 1;
-			if (num2 == 0)
+			int exponent = integer.Length - 1 - i;
+			int weight = 1;
+			if (exponent == 0)
 			{
-				num3 = 1;
+				weight = 1;
 			}
 			else
 			{
-				num3 = 1;
-				for (int j = 0; j < num2; j++)
+				weight = 1;
+				for (int j = 0; j < exponent; j++)
 				{
-					num3 *= 10;
+					weight *= 10;
 				}
 			}
-			num += StringHelper.CharToInt(integer[i]) * num3;
+			result += StringHelper.CharToInt(integer[i]) * weight;
 		}
-		return num;
+		return result;
 	}
 
 	public static int CharToInt(char integer)
