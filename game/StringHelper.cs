@@ -352,10 +352,10 @@ public class StringHelper
 		{
 			color = color.Remove(0, 2);
 		}
-		float r = ((float)StringHelper.HexToInt(color[1]) + (float)StringHelper.HexToInt(color[0]) * 16f) / 255f;
-		float g = ((float)StringHelper.HexToInt(color[3]) + (float)StringHelper.HexToInt(color[2]) * 16f) / 255f;
-		float b = ((float)StringHelper.HexToInt(color[5]) + (float)StringHelper.HexToInt(color[4]) * 16f) / 255f;
-		float a = (color.Length <= 6) ? 1f : (((float)StringHelper.HexToInt(color[7]) + (float)StringHelper.HexToInt(color[6]) * 16f) / 255f);
+		float r = (StringHelper.HexToInt(color[1]) + StringHelper.HexToInt(color[0]) * 16f) / 255f;
+		float g = (StringHelper.HexToInt(color[3]) + StringHelper.HexToInt(color[2]) * 16f) / 255f;
+		float b = (StringHelper.HexToInt(color[5]) + StringHelper.HexToInt(color[4]) * 16f) / 255f;
+		float a = (color.Length <= 6) ? 1f : ((StringHelper.HexToInt(color[7]) + StringHelper.HexToInt(color[6]) * 16f) / 255f);
 		return new Color(r, g, b, a);
 	}
 
