@@ -77,21 +77,21 @@ public class Mouse
 	/// </summary>
 	public static Mouse.States TouchState(int fingerID)
 	{
-		SimpleTouch simpleTouch = null;
+		SimpleTouch found = null;
 		int count = Mouse.instance.hits.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch simpleTouch2 = Mouse.instance.hits[i];
-			if (simpleTouch2.touchID == fingerID)
+			SimpleTouch pointer = Mouse.instance.hits[i];
+			if (pointer.touchID == fingerID)
 			{
-				simpleTouch = simpleTouch2;
+				found = pointer;
 			}
 		}
-		if (simpleTouch == null)
+		if (found == null)
 		{
 			return Mouse.States.normal;
 		}
-		switch (simpleTouch.state)
+		switch (found.state)
 		{
 		case TouchPhase.Began:
 			return Mouse.States.startPress;
@@ -115,13 +115,13 @@ public class Mouse
 		int count = Mouse.instance.hits.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch simpleTouch = Mouse.instance.hits[i];
-			int collisionCount = simpleTouch.collisionCount;
+			SimpleTouch pointer = Mouse.instance.hits[i];
+			int collisionCount = pointer.collisionCount;
 			for (int j = 0; j < collisionCount; j++)
 			{
-				if (simpleTouch.hits[j].collider == coll)
+				if (pointer.hits[j].collider == coll)
 				{
-					return simpleTouch.touchID;
+					return pointer.touchID;
 				}
 			}
 		}
@@ -133,13 +133,13 @@ public class Mouse
 		int count = Mouse.instance.hits.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch simpleTouch = Mouse.instance.hits[i];
-			int collisionCount = simpleTouch.collisionCount;
+			SimpleTouch pointer = Mouse.instance.hits[i];
+			int collisionCount = pointer.collisionCount;
 			for (int j = 0; j < collisionCount; j++)
 			{
-				if (simpleTouch.hits[j].collider == coll)
+				if (pointer.hits[j].collider == coll)
 				{
-					return simpleTouch;
+					return pointer;
 				}
 			}
 		}
@@ -159,10 +159,10 @@ public class Mouse
 		int count = Mouse.instance.hits.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch simpleTouch = Mouse.instance.hits[i];
-			if (simpleTouch.hit.collider == coll)
+			SimpleTouch pointer = Mouse.instance.hits[i];
+			if (pointer.hit.collider == coll)
 			{
-				return simpleTouch.touchID;
+				return pointer.touchID;
 			}
 		}
 		return -1;
@@ -176,12 +176,12 @@ public class Mouse
 		int count = Mouse.instance.hits.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch simpleTouch = Mouse.instance.hits[i];
-			if (simpleTouch.collisionCount >= 1)
+			SimpleTouch pointer = Mouse.instance.hits[i];
+			if (pointer.collisionCount >= 1)
 			{
-				if (simpleTouch.hit.collider == coll)
+				if (pointer.hit.collider == coll)
 				{
-					return simpleTouch;
+					return pointer;
 				}
 			}
 		}
@@ -208,8 +208,8 @@ public class Mouse
 		}
 		Touch[] touches = Input.touches;
 		int j = 0;
-		int num = touches.Length;
-		while (j < num)
+		int touchCount = touches.Length;
+		while (j < touchCount)
 		{
 			Touch touch = touches[j];
 			for (int k = 0; k < Mouse.instance.cameras.Length; k++)
@@ -225,27 +225,27 @@ public class Mouse
 	}
 
 	/// <summary>
-	/// Returns the nearest of the first lenght hits (all when -1); an empty array or a lenght of 0
-	/// gives a default RaycastHit. The buffer is reused, so only the first lenght entries belong to the current
+	/// Returns the nearest of the first length hits (all when -1); an empty array or a length of 0
+	/// gives a default RaycastHit. The buffer is reused, so only the first length entries belong to the current
 	/// Update.
 	/// </summary>
-	private RaycastHit getClosest(RaycastHit[] hits, int lenght = -1)
+	private RaycastHit getClosest(RaycastHit[] hits, int length = -1)
 	{
-		if (hits.Length <= 0 || lenght == 0)
+		if (hits.Length <= 0 || length == 0)
 		{
 			return default(RaycastHit);
 		}
 		RaycastHit result = hits[0];
-		if (lenght == -1)
+		if (length == -1)
 		{
-			lenght = hits.Length;
+			length = hits.Length;
 		}
-		for (int i = 0; i < lenght; i++)
+		for (int i = 0; i < length; i++)
 		{
-			RaycastHit raycastHit = hits[i];
-			if (raycastHit.distance < result.distance)
+			RaycastHit candidate = hits[i];
+			if (candidate.distance < result.distance)
 			{
-				result = raycastHit;
+				result = candidate;
 			}
 		}
 		return result;
@@ -269,13 +269,13 @@ public class Mouse
 	public void Update()
 	{
 		this.hits.Clear();
-		SimpleTouch simpleTouch = this.tHits[5];
+		SimpleTouch slot = this.tHits[5];
 		Touch[] touches = Input.touches;
-		int num = touches.Length;
+		int count = touches.Length;
 		// At most five touches are read, one for each of slots 0-4.
-		if (num > 5)
+		if (count > 5)
 		{
-			num = 5;
+			count = 5;
 		}
 		// With no cameras assigned, rays are cast from Camera.main only.
 		if (this.cameras == null || this.cameras.Length < 1)
@@ -289,119 +289,119 @@ public class Mouse
 		// its one buffer.
 		if (!Input.multiTouchEnabled)
 		{
-			simpleTouch.collisionCount = 0;
+			slot.collisionCount = 0;
 			for (int i = 0; i < this.cameras.Length; i++)
 			{
-				RaycastHit[] array = Physics.RaycastAll(this.cameras[i].ScreenPointToRay(Input.mousePosition), 100f, Mouse.layer);
-				if (this.hits != null && array.Length > 0)
+				RaycastHit[] rayHits = Physics.RaycastAll(this.cameras[i].ScreenPointToRay(Input.mousePosition), 100f, Mouse.layer);
+				if (this.hits != null && rayHits.Length > 0)
 				{
-					for (int j = 0; j < array.Length; j++)
+					for (int j = 0; j < rayHits.Length; j++)
 					{
-						simpleTouch.hits[simpleTouch.collisionCount] = array[j];
-						simpleTouch.collisionCount++;
+						slot.hits[slot.collisionCount] = rayHits[j];
+						slot.collisionCount++;
 					}
 				}
 			}
-			simpleTouch.isTouch = false;
-			this.hits.Add(simpleTouch);
+			slot.isTouch = false;
+			this.hits.Add(slot);
 		}
-		for (int k = 0; k < num; k++)
+		for (int k = 0; k < count; k++)
 		{
 			Touch touch = touches[k];
 			// Each touch's slot is chosen by its fingerId, modulo the five touch slots.
-			simpleTouch = this.tHits[touch.fingerId % 5];
-			simpleTouch.touch = touch;
-			simpleTouch.touchID = touch.fingerId;
-			simpleTouch.collisionCount = 0;
+			slot = this.tHits[touch.fingerId % 5];
+			slot.touch = touch;
+			slot.touchID = touch.fingerId;
+			slot.collisionCount = 0;
 			for (int l = 0; l < this.cameras.Length; l++)
 			{
-				RaycastHit[] array2 = Physics.RaycastAll(this.cameras[l].ScreenPointToRay(touch.position), 100f, Mouse.layer);
-				if (this.hits != null && array2.Length > 0)
+				RaycastHit[] rayHits = Physics.RaycastAll(this.cameras[l].ScreenPointToRay(touch.position), 100f, Mouse.layer);
+				if (this.hits != null && rayHits.Length > 0)
 				{
-					for (int m = 0; m < array2.Length; m++)
+					for (int m = 0; m < rayHits.Length; m++)
 					{
-						simpleTouch.hits[simpleTouch.collisionCount] = array2[m];
-						simpleTouch.collisionCount++;
+						slot.hits[slot.collisionCount] = rayHits[m];
+						slot.collisionCount++;
 					}
 				}
 			}
-			simpleTouch.isTouch = true;
-			this.hits.Add(simpleTouch);
+			slot.isTouch = true;
+			this.hits.Add(slot);
 		}
-		num = this.hits.Count;
-		for (int n = 0; n < num; n++)
+		count = this.hits.Count;
+		for (int n = 0; n < count; n++)
 		{
-			SimpleTouch simpleTouch2 = this.hits[n];
-			Vector2 vector = Vector2.zero;
-			simpleTouch2.hit = this.getClosest(simpleTouch2.hits, simpleTouch2.collisionCount);
+			SimpleTouch pointer = this.hits[n];
+			Vector2 position = Vector2.zero;
+			pointer.hit = this.getClosest(pointer.hits, pointer.collisionCount);
 			// The mouse has no phase of its own, so one is emulated. While the button is held,
 			// Canceled becomes Began and Began becomes Stationary. When it is released, Began,
 			// Moved and Stationary become Ended and Ended becomes Canceled. A click thus runs
 			// Began, then Stationary, then Ended for one frame, and then rests in Canceled.
-			if (!simpleTouch2.isTouch)
+			if (!pointer.isTouch)
 			{
 				if (Input.GetMouseButton(0))
 				{
-					switch (simpleTouch2.state)
+					switch (pointer.state)
 					{
 					case TouchPhase.Canceled:
-						simpleTouch2.state = TouchPhase.Began;
+						pointer.state = TouchPhase.Began;
 						break;
 					case TouchPhase.Began:
-						simpleTouch2.state = TouchPhase.Stationary;
+						pointer.state = TouchPhase.Stationary;
 						break;
 					}
 				}
 				else
 				{
-					switch (simpleTouch2.state)
+					switch (pointer.state)
 					{
 					case TouchPhase.Began:
 					case TouchPhase.Moved:
 					case TouchPhase.Stationary:
-						simpleTouch2.state = TouchPhase.Ended;
+						pointer.state = TouchPhase.Ended;
 						break;
 					case TouchPhase.Ended:
-						simpleTouch2.state = TouchPhase.Canceled;
+						pointer.state = TouchPhase.Canceled;
 						break;
 					}
 				}
-				vector = Input.mousePosition;
+				position = Input.mousePosition;
 			}
 			else
 			{
-				simpleTouch2.state = simpleTouch2.touch.phase;
-				vector = simpleTouch2.touch.position;
+				pointer.state = pointer.touch.phase;
+				position = pointer.touch.position;
 			}
 			// Began resets the start position and colliders; Moved and Stationary update delta and
 			// distance from the start; Ended and Canceled record the end position and the collider
 			// under it.
-			switch (simpleTouch2.state)
+			switch (pointer.state)
 			{
 			case TouchPhase.Began:
-				simpleTouch2.beganPos = vector;
-				simpleTouch2.currentPos = vector;
-				simpleTouch2.distPos = Vector2.zero;
-				simpleTouch2.distPosMag = 0f;
-				simpleTouch2.beganColl = (simpleTouch2.currentColl = simpleTouch2.hit.collider);
-				simpleTouch2.endColl = null;
+				pointer.beganPos = position;
+				pointer.currentPos = position;
+				pointer.distPos = Vector2.zero;
+				pointer.distPosMag = 0f;
+				pointer.beganColl = (pointer.currentColl = pointer.hit.collider);
+				pointer.endColl = null;
 				break;
 			case TouchPhase.Moved:
 			case TouchPhase.Stationary:
-				simpleTouch2.deltaPos = vector - simpleTouch2.currentPos;
-				simpleTouch2.currentPos = vector;
-				simpleTouch2.distPos = vector - simpleTouch2.beganPos;
-				simpleTouch2.distPosMag = simpleTouch2.distPos.magnitude;
-				simpleTouch2.currentColl = simpleTouch2.hit.collider;
-				simpleTouch2.endColl = null;
+				pointer.deltaPos = position - pointer.currentPos;
+				pointer.currentPos = position;
+				pointer.distPos = position - pointer.beganPos;
+				pointer.distPosMag = pointer.distPos.magnitude;
+				pointer.currentColl = pointer.hit.collider;
+				pointer.endColl = null;
 				break;
 			case TouchPhase.Ended:
 			case TouchPhase.Canceled:
-				simpleTouch2.endPos = vector;
-				simpleTouch2.distPos = vector - simpleTouch2.beganPos;
-				simpleTouch2.distPosMag = simpleTouch2.distPos.magnitude;
-				simpleTouch2.currentColl = null;
-				simpleTouch2.endColl = simpleTouch2.hit.collider;
+				pointer.endPos = position;
+				pointer.distPos = position - pointer.beganPos;
+				pointer.distPosMag = pointer.distPos.magnitude;
+				pointer.currentColl = null;
+				pointer.endColl = pointer.hit.collider;
 				break;
 			}
 		}
@@ -411,8 +411,8 @@ public class Mouse
 		{
 			this.mouseState = Mouse.States.normal;
 		}
-		SimpleTouch simpleTouch3 = this.tHits[this.mainMouseIndex];
-		switch (simpleTouch3.state)
+		SimpleTouch mainSlot = this.tHits[this.mainMouseIndex];
+		switch (mainSlot.state)
 		{
 		case TouchPhase.Began:
 			this.mouseState = Mouse.States.startPress;
