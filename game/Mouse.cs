@@ -262,7 +262,7 @@ public class Mouse
 		for (int i = 0; i < this.tHits.Length; i++)
 		{
 			this.tHits[i] = new SimpleTouch();
-			this.tHits[i].hits = new RaycastHit[20];
+			this.tHits[i].hits = new RaycastHit[HIT_BUFFER];
 		}
 	}
 
