@@ -39,13 +39,13 @@ public class BasicSwipe : MonoBehaviour {
 
 	private void PosisionateItems(){
 		for(int i =0; i < transform.childCount; i++){
-			Transform obj = transform.GetChild(i);
+			Transform child = transform.GetChild(i);
 			if(Horizontal){
 				// Child i moves by i times its scale plus DivisorySpace, so scale 1, space 0.75
 				// and i 2 give 3.5.
-				obj.localPosition+= new Vector3((obj.localScale.x+DivisorySpace)*Direction*i,0,0);
+				child.localPosition+= new Vector3((child.localScale.x+DivisorySpace)*Direction*i,0,0);
 			}else{
-				obj.localPosition+= new Vector3(0,(obj.localScale.y+DivisorySpace)*Direction*i,0);
+				child.localPosition+= new Vector3(0,(child.localScale.y+DivisorySpace)*Direction*i,0);
 			}
 		}
 	}
@@ -76,8 +76,8 @@ public class BasicSwipe : MonoBehaviour {
 	}
 
 	private void HorizontalMovement(){
-		float temp = ((Input.GetTouch(0).deltaPosition.x)*deltaPosition);
-		transform.position+=new Vector3(temp,0,0);
+		float delta = ((Input.GetTouch(0).deltaPosition.x)*deltaPosition);
+		transform.position+=new Vector3(delta,0,0);
 		float posX;
 		// A negative LimitVal is the lower bound, so StartVal 0 and LimitVal -5 allow -5 to 0.
 		if(LimitVal<0){
@@ -90,14 +90,14 @@ public class BasicSwipe : MonoBehaviour {
 	}
 
 	private void VerticalMovement(){
-		float temp;
+		float delta;
 		// With a Camera component on this object, the vertical drag is inverted.
 		if(camera){
-			temp = -((Input.GetTouch(0).deltaPosition.y)*deltaPosition);
+			delta = -((Input.GetTouch(0).deltaPosition.y)*deltaPosition);
 		}else{
-			temp = ((Input.GetTouch(0).deltaPosition.y)*deltaPosition);
+			delta = ((Input.GetTouch(0).deltaPosition.y)*deltaPosition);
 		}
-		transform.position+=new Vector3(0,temp,0);
+		transform.position+=new Vector3(0,delta,0);
 		float posY;
 		if(LimitVal<0){
 			posY = Mathf.Clamp(transform.position.y, LimitVal,StartVal);

@@ -18,8 +18,8 @@ public class ProvisionalSwipe : MonoBehaviour {
 	public void PosisionateItems(){
 		StartVal = transform.position.x;
 		for(int i =0; i < transform.childCount; i++){
-			Transform obj = transform.GetChild(i);
-			obj.localPosition+= new Vector3((obj.localScale.x+DivisorySpace)*i,0,0);
+			Transform child = transform.GetChild(i);
+			child.localPosition+= new Vector3((child.localScale.x+DivisorySpace)*i,0,0);
 		}
 	}
 
@@ -69,8 +69,8 @@ public class ProvisionalSwipe : MonoBehaviour {
 	}
 
 	private void Movement(){
-		float temp = ((Input.GetTouch(0).deltaPosition.x)*deltaPosition);
-		transform.position+=new Vector3(temp,0,0);
+		float delta = ((Input.GetTouch(0).deltaPosition.x)*deltaPosition);
+		transform.position+=new Vector3(delta,0,0);
 		float posX;
 		if(LimitVal<0){
 			posX = Mathf.Clamp(transform.position.x, LimitVal,StartVal);
