@@ -9,23 +9,23 @@ using System;
 [RequireComponent(typeof(BasicButton))]
 public class ButtonSound : MonoBehaviour {
 
-	private BasicButton buttom;
+	private BasicButton button;
 	public bool playOwnSound;
 
 	void Start () {  
 		if(MusicStatic.Volume <= 0f){
 			return;
 		}
-		buttom = (BasicButton)GetComponent(typeof(BasicButton));
-		buttom.onClick += new System.Action(OnClick); 
+		button = (BasicButton)GetComponent(typeof(BasicButton));
+		button.onClick += new System.Action(OnClick); 
 	}
 
 	void OnDestroy() {
 		if(MusicStatic.Volume <= 0f){
 			return;
 		}
-		if (buttom!=null && buttom.onClick!=null) { 
-			buttom.onClick-= new System.Action(OnClick);
+		if (button!=null && button.onClick!=null) { 
+			button.onClick-= new System.Action(OnClick);
 		}
 	}
 
