@@ -10,7 +10,7 @@ public class AspectY : MonoBehaviour {
 
 	void Start() {
 		Vector3 scale = transform.localScale;
-		float relativeAspect = (float)Screen.width/(float)Screen.height;
+		float relativeAspect = (float)Screen.width/Screen.height;
 		scale*=relativeAspect/aspect;
 		transform.localScale = scale; 
 	}

@@ -30,7 +30,7 @@ public class SplashIpad_Code:MonoBehaviour
 	
 	void Awake()
 	{
-		if((float)Screen.width/(float)Screen.height<0.75f)
+		if((float)Screen.width/Screen.height<0.75f)
 		{
 			//El tamaño no corresponde al del iPad
 			Destroy(this);
