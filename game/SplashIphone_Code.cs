@@ -15,7 +15,7 @@ public class SplashIphone_Code:MonoBehaviour
 	private Vector2[] newUV;
 	private int[] newTriangles;
 	private WWWForm SendStatistics;
-	private WWW Direction;
+	private WWW XMLRequest;
 	private float size  =0.5f;
 	private string URL;
 	private string XMLDats;
@@ -125,15 +125,15 @@ public class SplashIphone_Code:MonoBehaviour
 	private IEnumerator Start()
 	{
 		Debug.Log(URL);
-		Direction = new WWW(URL);
-		yield return Direction;
+		XMLRequest = new WWW(URL);
+		yield return XMLRequest;
 		
-		if(Direction.error==null)
+		if(XMLRequest.error==null)
 		{
 			StartMyElements();
 			//Carga los datos del XML
 			Reader.XmlResolver = null;
-			Reader.LoadXml(Direction.text);
+			Reader.LoadXml(XMLRequest.text);
 			
 			//Empieza la función que recoge los datos del XML
 			ReadXMLNodes(Reader.SelectNodes("banner"));
@@ -141,7 +141,7 @@ public class SplashIphone_Code:MonoBehaviour
 		else
 		{
 			//Si no se carga, mandar mensaje
-			Debug.Log("Error de lectura: "+Direction.error);
+			Debug.Log("Error de lectura: "+XMLRequest.error);
 		}
 	}
 	
