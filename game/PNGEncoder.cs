@@ -21,7 +21,7 @@ public class PNGEncoder
 						bytes [index++] = c.g;
 						bytes [index++] = c.b;
 				}
-				var result = new object[] { bytes, texture.width, texture.height, fileName };
-				plugin.Call ("EncodeAndSave", result);
+				var args = new object[] { bytes, texture.width, texture.height, fileName };
+				plugin.Call ("EncodeAndSave", args);
 		}
 }
