@@ -2,7 +2,7 @@
  * Gathers mouse and touch input once per Update into a singleton and answers queries about which
  * pointer is over which collider. Update raycasts every pointer from each camera against
  * Mouse.layer and stores the hits in reusable SimpleTouch slots (0-4 by finger id modulo 5, 5 for the mouse
- * when multi-touch is off). It lists the active slots in hits and advances each slot's phase,
+ * when multi-touch is off). It lists the active slots in activeSlots and advances each slot's phase,
  * positions and colliders. The static queries only read that list, so they report the state of the
  * last Update; TouchedAnything alone raycasts on the spot.
  */
@@ -30,9 +30,9 @@ public class Mouse
 	/// </summary>
 	public static LayerMask layer = 1024;
 
-	private SimpleTouch[] tHits;
+	private SimpleTouch[] slots;
 
-	private List<SimpleTouch> hits;
+	private List<SimpleTouch> activeSlots;
 
 	private static Mouse instance = new Mouse();
 
@@ -47,7 +47,7 @@ public class Mouse
 		get
 		{
 			// Returns the slot at mainMouseIndex, which this class never changes from 0.
-			return Mouse.instance.tHits[Mouse.instance.mainMouseIndex];
+			return Mouse.instance.slots[Mouse.instance.mainMouseIndex];
 		}
 	}
 
@@ -60,7 +60,7 @@ public class Mouse
 		{
 			index = Mouse.instance.mainMouseIndex;
 		}
-		return Mouse.instance.tHits[Mathf.Clamp(index, 0, Mouse.instance.tHits.Length - 1)];
+		return Mouse.instance.slots[Mathf.Clamp(index, 0, Mouse.instance.slots.Length - 1)];
 	}
 
 	public static Mouse.States State
@@ -78,10 +78,10 @@ public class Mouse
 	public static Mouse.States TouchState(int fingerID)
 	{
 		SimpleTouch found = null;
-		int count = Mouse.instance.hits.Count;
+		int count = Mouse.instance.activeSlots.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch pointer = Mouse.instance.hits[i];
+			SimpleTouch pointer = Mouse.instance.activeSlots[i];
 			if (pointer.touchID == fingerID)
 			{
 				found = pointer;
@@ -112,10 +112,10 @@ public class Mouse
 	/// </summary>
 	public static int hasCollidedTouchID(Collider coll)
 	{
-		int count = Mouse.instance.hits.Count;
+		int count = Mouse.instance.activeSlots.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch pointer = Mouse.instance.hits[i];
+			SimpleTouch pointer = Mouse.instance.activeSlots[i];
 			int collisionCount = pointer.collisionCount;
 			for (int j = 0; j < collisionCount; j++)
 			{
@@ -130,10 +130,10 @@ public class Mouse
 
 	public static SimpleTouch hasCollidedTouch(Collider coll)
 	{
-		int count = Mouse.instance.hits.Count;
+		int count = Mouse.instance.activeSlots.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch pointer = Mouse.instance.hits[i];
+			SimpleTouch pointer = Mouse.instance.activeSlots[i];
 			int collisionCount = pointer.collisionCount;
 			for (int j = 0; j < collisionCount; j++)
 			{
@@ -156,10 +156,10 @@ public class Mouse
 	/// </summary>
 	public static int hasCollidedFirstTouchID(Collider coll)
 	{
-		int count = Mouse.instance.hits.Count;
+		int count = Mouse.instance.activeSlots.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch pointer = Mouse.instance.hits[i];
+			SimpleTouch pointer = Mouse.instance.activeSlots[i];
 			if (pointer.hit.collider == coll)
 			{
 				return pointer.touchID;
@@ -173,10 +173,10 @@ public class Mouse
 	/// </summary>
 	public static SimpleTouch hasCollidedFirstTouch(Collider coll)
 	{
-		int count = Mouse.instance.hits.Count;
+		int count = Mouse.instance.activeSlots.Count;
 		for (int i = 0; i < count; i++)
 		{
-			SimpleTouch pointer = Mouse.instance.hits[i];
+			SimpleTouch pointer = Mouse.instance.activeSlots[i];
 			if (pointer.collisionCount >= 1)
 			{
 				if (pointer.hit.collider == coll)
@@ -257,19 +257,19 @@ public class Mouse
 	/// </summary>
 	private Mouse()
 	{
-		this.tHits = new SimpleTouch[6];
-		this.hits = new List<SimpleTouch>();
-		for (int i = 0; i < this.tHits.Length; i++)
+		this.slots = new SimpleTouch[6];
+		this.activeSlots = new List<SimpleTouch>();
+		for (int i = 0; i < this.slots.Length; i++)
 		{
-			this.tHits[i] = new SimpleTouch();
-			this.tHits[i].hits = new RaycastHit[HIT_BUFFER];
+			this.slots[i] = new SimpleTouch();
+			this.slots[i].hits = new RaycastHit[HIT_BUFFER];
 		}
 	}
 
 	public void Update()
 	{
-		this.hits.Clear();
-		SimpleTouch slot = this.tHits[5];
+		this.activeSlots.Clear();
+		SimpleTouch slot = this.slots[5];
 		Touch[] touches = Input.touches;
 		int count = touches.Length;
 		// At most five touches are read, one for each of slots 0-4.
@@ -293,7 +293,7 @@ public class Mouse
 			for (int i = 0; i < this.cameras.Length; i++)
 			{
 				RaycastHit[] rayHits = Physics.RaycastAll(this.cameras[i].ScreenPointToRay(Input.mousePosition), 100f, Mouse.layer);
-				if (this.hits != null && rayHits.Length > 0)
+				if (this.activeSlots != null && rayHits.Length > 0)
 				{
 					for (int j = 0; j < rayHits.Length; j++)
 					{
@@ -303,20 +303,20 @@ public class Mouse
 				}
 			}
 			slot.isTouch = false;
-			this.hits.Add(slot);
+			this.activeSlots.Add(slot);
 		}
 		for (int k = 0; k < count; k++)
 		{
 			Touch touch = touches[k];
 			// Each touch's slot is chosen by its fingerId, modulo the five touch slots.
-			slot = this.tHits[touch.fingerId % 5];
+			slot = this.slots[touch.fingerId % 5];
 			slot.touch = touch;
 			slot.touchID = touch.fingerId;
 			slot.collisionCount = 0;
 			for (int l = 0; l < this.cameras.Length; l++)
 			{
 				RaycastHit[] rayHits = Physics.RaycastAll(this.cameras[l].ScreenPointToRay(touch.position), 100f, Mouse.layer);
-				if (this.hits != null && rayHits.Length > 0)
+				if (this.activeSlots != null && rayHits.Length > 0)
 				{
 					for (int m = 0; m < rayHits.Length; m++)
 					{
@@ -326,12 +326,12 @@ public class Mouse
 				}
 			}
 			slot.isTouch = true;
-			this.hits.Add(slot);
+			this.activeSlots.Add(slot);
 		}
-		count = this.hits.Count;
+		count = this.activeSlots.Count;
 		for (int n = 0; n < count; n++)
 		{
-			SimpleTouch pointer = this.hits[n];
+			SimpleTouch pointer = this.activeSlots[n];
 			Vector2 position = Vector2.zero;
 			pointer.hit = this.getClosest(pointer.hits, pointer.collisionCount);
 			// The mouse has no phase of its own, so one is emulated. While the button is held,
@@ -411,7 +411,7 @@ public class Mouse
 		{
 			this.mouseState = Mouse.States.normal;
 		}
-		SimpleTouch mainSlot = this.tHits[this.mainMouseIndex];
+		SimpleTouch mainSlot = this.slots[this.mainMouseIndex];
 		switch (mainSlot.state)
 		{
 		case TouchPhase.Began:
