@@ -98,7 +98,7 @@ public class DeathMenu : MonoBehaviour
         count = 5;
         countdown.text = count.ToString();
         price.text = money.ToString();
-        TickCountdown();
+        Countdown();
 
         PlayerProperties pp = GM.instance.mainPlayer.properties;
 
@@ -115,7 +115,7 @@ public class DeathMenu : MonoBehaviour
         button.collider.enabled = true;
 
     }
-    void TickCountdown () 
+    void Countdown () 
     {
         if(count == 0){
             pausedTime += System.Environment.TickCount - initTime;
@@ -131,7 +131,7 @@ public class DeathMenu : MonoBehaviour
         }else {
             countdownAudio.volume = SoundEffectsStatic.Volume;
             countdownAudio.Play();
-            LeanTween.alpha(lightCountdown.gameObject, 0.5f, 1).setUseEstimatedTime(true).setOnComplete(TickCountdown);
+            LeanTween.alpha(lightCountdown.gameObject, 0.5f, 1).setUseEstimatedTime(true).setOnComplete(Countdown);
             countdown.text = count.ToString();
             --count;
         }
