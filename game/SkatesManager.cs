@@ -5,10 +5,10 @@ using UnityEngine;
 public class SkatesManager : MonoBehaviour
 {
     public static SkatesManager SKM;
-    private Swipe rainbow;
-    private SwipeControl Dio;
+    private Swipe swipe;
+    private SwipeControl swipeControl;
     public GameObject ObvanorSkate;
-    private GameObject GaryLee;
+    private GameObject newSkate;
     private Transform son;
     private int index = 0;
     [SerializeField]
@@ -21,8 +21,8 @@ public class SkatesManager : MonoBehaviour
     public void Setup()
     {
         SKM = this;
-        rainbow = SKM.GetComponent<Swipe>();
-        Dio = SKM.GetComponent<SwipeControl>();
+        swipe = SKM.GetComponent<Swipe>();
+        swipeControl = SKM.GetComponent<SwipeControl>();
         int i = 0;
         foreach (UserInfo.Item bag in this.Skates)
         {
@@ -40,17 +40,17 @@ public class SkatesManager : MonoBehaviour
                     CurrentSkate = son.FindChild("Skate");
                     currentItemSkate = bag;
 
-                    GaryLee = Instantiate(CurrentSkate.gameObject, ObvanorSkate.transform.position, ObvanorSkate.transform.rotation) as GameObject;
-                    GaryLee.transform.parent = ObvanorSkate.transform.parent;
-                    GaryLee.transform.localScale = ObvanorSkate.transform.localScale;
+                    newSkate = Instantiate(CurrentSkate.gameObject, ObvanorSkate.transform.position, ObvanorSkate.transform.rotation) as GameObject;
+                    newSkate.transform.parent = ObvanorSkate.transform.parent;
+                    newSkate.transform.localScale = ObvanorSkate.transform.localScale;
                     Destroy(ObvanorSkate);
-                    ChangeLayerRecursive(GaryLee, 0);
-                    ObvanorSkate = GaryLee;
+                    ChangeLayerRecursive(newSkate, 0);
+                    ObvanorSkate = newSkate;
                     PresentSkate = son.name;
                     EditionManager.instance.ObvanorSkate = ObvanorSkate;
                     ObvanorSkate.SetActive(false);
 
-                    rainbow.realCurrentValue = i;
+                    swipe.realCurrentValue = i;
                 }
             }
             else
@@ -98,16 +98,16 @@ public class SkatesManager : MonoBehaviour
             }
         }
         CurrentSkate = skate.FindChild("Skate");
-        GaryLee = Instantiate(CurrentSkate.gameObject, ObvanorSkate.transform.position, ObvanorSkate.transform.rotation) as GameObject;
-        GaryLee.transform.parent = ObvanorSkate.transform.parent;
-        GaryLee.transform.localScale = ObvanorSkate.transform.localScale;
+        newSkate = Instantiate(CurrentSkate.gameObject, ObvanorSkate.transform.position, ObvanorSkate.transform.rotation) as GameObject;
+        newSkate.transform.parent = ObvanorSkate.transform.parent;
+        newSkate.transform.localScale = ObvanorSkate.transform.localScale;
         Destroy(ObvanorSkate);
-        ObvanorSkate = GaryLee;
-        ChangeLayerRecursive(GaryLee, 0);
+        ObvanorSkate = newSkate;
+        ChangeLayerRecursive(newSkate, 0);
         EditionManager.instance.ObvanorSkate = ObvanorSkate;
         if (MovingOn)
         {
-            SKM.Dio.currentValue = index;
+            SKM.swipeControl.currentValue = index;
             iTween.PunchScale(CurrentSkate.gameObject, iTween.Hash("amount", Vector3.one));
 
             if (currentItemSkate != null && !currentItemSkate.unlocked)

@@ -100,11 +100,11 @@ public class Swipe : MonoBehaviour
         {
             objs[i].localPosition = positions[i] + (i * swipeSmoothObjects - smooth) * direction;
             Skate = objs[i].transform.FindChild("Skate");
-            Khalifa = Skate.localPosition;
+            TargetPosition = Skate.localPosition;
             if (i == swipeCtrl.currentValue)
             {
                 Skate.Rotate(0, 0, 1, Space.Self);
-                Khalifa.z = -0.3f;
+                TargetPosition.z = -0.3f;
                 objs[i].localScale = Vector3.Lerp(objs[i].localScale, Vector3.one * 1.5f, Time.deltaTime * 5);
                 if (objs[i].transform != PresentItem)
                 {
@@ -121,14 +121,14 @@ public class Swipe : MonoBehaviour
             {
                 objs[i].localScale = Vector3.Lerp(objs[i].localScale, Vector3.one * 1.25f, Time.deltaTime * 5);
                 Skate.localEulerAngles = Vector3.forward * 220;
-                Khalifa.z = 0;
+                TargetPosition.z = 0;
             }
-            Skate.localPosition = Vector3.Lerp(Skate.localPosition, Khalifa, Time.deltaTime * 5);
+            Skate.localPosition = Vector3.Lerp(Skate.localPosition, TargetPosition, Time.deltaTime * 5);
         }
     }
 
     Transform PresentItem;
-    Vector3 Khalifa;
+    Vector3 TargetPosition;
     Transform Skate;
 
     void SelectionSkate()
