@@ -79,8 +79,6 @@ public class AnimManager : MonoBehaviour
 	private string anim23 = string.Empty;
 	private string anim24 = string.Empty;
 
-	private static Dictionary<string, int> hn;
-
 	public GUIText textoacel;
 	public bool HabilitarOrdemAnims;
 	public GameObject Juice;

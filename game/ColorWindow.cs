@@ -6,8 +6,6 @@ public class ColorWindow : MonoBehaviour
     Transform butCol;
     Transform col;
 
-    static Dictionary<string, int> fv;
-
     void Awake()
     {
         for (int i = 0; i < transform.childCount; i++)

@@ -25,8 +25,6 @@ public class ElrovoBanner : MonoBehaviour
 
     private bool canShow;
 
-    private static Dictionary<string, int> bc;
-
 		/// <summary>
 		/// Starts hidden and unclickable, with Update off until a URL tag is parsed, so a click
 		/// never opens an unset link.

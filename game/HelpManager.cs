@@ -8,7 +8,6 @@ public class HelpManager : MonoBehaviour {
 	public List<GameObject> objs = new List<GameObject>();
 
 	private List<Vector3> sizes = new List<Vector3>();
-	private static Dictionary<string, int> fw;
 	
 	private static HelpManager instance = null;
 	private bool canPress;

@@ -88,10 +88,6 @@ public class PopupPurchase : MonoBehaviour {
 
 	List<GooglePurchase> Purchases = new List<GooglePurchase>();
 	
-	static Dictionary<string, int> gw = null;
-	static Dictionary<string, int> gx = null;
-	static Dictionary<string, int> gy = null;
-	
 	public static PopupPurchase instance = null;
 
 	public static Dictionary<string, string> InAppPrices = new Dictionary<string, string>();

@@ -40,8 +40,6 @@ public class UISettings : MonoBehaviour {
 		this.OnSwitchChange (effects.transform.FindChild ("SoundEffects").gameObject);
 	}
 
-	static Dictionary<string, int> qf;
-	
 	public void Close(){
 		NGUITools.SetActive (this.gameObject, false);
 	}
