@@ -139,13 +139,13 @@ public class GD : MonoBehaviour {
 		if(string.IsNullOrEmpty(Head)){
 			return;
 		}
-		GameObject Neoheadss = Instantiate(Resources.Load("HeadsGameplay/"+Head, typeof(GameObject)),Vector3.zero,Quaternion.identity) as GameObject;
-		Neoheadss.transform.parent = toonixhead;
-		Neoheadss.transform.localEulerAngles=new Vector3(90f,0f,0f);
-		Neoheadss.transform.localPosition=HeadsPosition;
-		Neoheadss.transform.localScale=Vector3.one;
+		GameObject headObject = Instantiate(Resources.Load("HeadsGameplay/"+Head, typeof(GameObject)),Vector3.zero,Quaternion.identity) as GameObject;
+		headObject.transform.parent = toonixhead;
+		headObject.transform.localEulerAngles=new Vector3(90f,0f,0f);
+		headObject.transform.localPosition=HeadsPosition;
+		headObject.transform.localScale=Vector3.one;
 		if(IsInterface){
-			Neoheadss.layer=9;
+			headObject.layer=9;
 		}
 	}
 	

@@ -193,11 +193,11 @@ public class Photograph : MonoBehaviour
 			iTween.RotateTo(dress.gameObject, iTween.Hash("rotation", thatRotation, "islocal", true, "time", obvanor.animation[currentAnimation].length));
 		}
 		
-		Transform baku = EditionManager.instance.customizeObvanor.headPivot2;
+		Transform headPivot = EditionManager.instance.customizeObvanor.headPivot2;
 		
-		if (baku.childCount > 0)
+		if (headPivot.childCount > 0)
 		{
-			string headTag = baku.GetChild(0).tag;
+			string headTag = headPivot.GetChild(0).tag;
 			Transform headActual = EditionManager.instance.customizeObvanor.headPivot2.GetChild(0);
 			switch (headTag)
 			{
