@@ -78,13 +78,13 @@ public class PlayerFallCheck : PlayerBase {
                     isFallen = false;
                     repositioning = false;
 
-                    CancelInvoke("Respoition");
+                    CancelInvoke("Reposition");
                 }
             }
-            else if (transform.up.y < 0.75f && !IsInvoking("Respoition")) {
+            else if (transform.up.y < 0.75f && !IsInvoking("Reposition")) {
                 isFallen = true;
                 repositioning = true;
-                Invoke("Respoition", repositionTime);
+                Invoke("Reposition", repositionTime);
             }
             return;
         }
@@ -93,7 +93,7 @@ public class PlayerFallCheck : PlayerBase {
     /// <summary>
     /// Se restaura la posición y el giro del objeto.
     /// </summary>
-    private void Respoition() {
+    private void Reposition() {
         rigidbody.velocity = Vector3.zero;
 
         Transform near = null;
@@ -160,7 +160,7 @@ public class PlayerFallCheck : PlayerBase {
         if(collision.contacts.Length == 0) {
             return;
         }
-        if (IsInvoking("Respoition")) {
+        if (IsInvoking("Reposition")) {
             return;
         }
 
@@ -193,7 +193,7 @@ public class PlayerFallCheck : PlayerBase {
             if(wheelsGrounded.state == WheelsGrounded.State.OnGround)
                 repositionPoint = rigidbody.position;
 
-            Invoke("Respoition", repositionTime);
+            Invoke("Reposition", repositionTime);
         }
     }
 
@@ -208,16 +208,16 @@ public class PlayerFallCheck : PlayerBase {
                     fallen();
                 }
                 repositionPoint = rigidbody.position;
-                Invoke("Respoition", repositionTime);
+                Invoke("Reposition", repositionTime);
                 break;
             case "Out":
-                if (IsInvoking("Respoition")) {
+                if (IsInvoking("Reposition")) {
                     return;
                 }
                 if (fallen != null) {
                     fallen();
                 }
-                Invoke("Respoition", repositionTime);
+                Invoke("Reposition", repositionTime);
                 break;
         }
     }

@@ -135,7 +135,7 @@ public class PlayerMovement : PlayerBase {
                 enabled = true;
             }
             else {
-                ApplyImnpulse();
+                ApplyImpulse();
                 if (repositionImpulse != null) {
                     repositionImpulse();
                 }
@@ -143,13 +143,13 @@ public class PlayerMovement : PlayerBase {
         };
         playerFall.frontCollision += (collision) => {
             CancelTurbo();
-            CancelInvoke("ApplyImnpulse");
+            CancelInvoke("ApplyImpulse");
             inDamage = true;
             enabled = false;
         };
         playerFall.fallen += () => {
             CancelTurbo();
-            CancelInvoke("ApplyImnpulse");
+            CancelInvoke("ApplyImpulse");
             inDamage = true;
             enabled = false;
             rigidbody.velocity = Vector3.zero;
@@ -218,7 +218,7 @@ public class PlayerMovement : PlayerBase {
         }
     }
 
-    private void ApplyImnpulse() {
+    private void ApplyImpulse() {
         rigidbody.velocity = Vector3.forward * force;
         if (impulse != null) {
             impulse();
